@@ -1,0 +1,151 @@
+using UnityEngine;
+
+/// <summary>
+/// Places this object at a target plus offsets, both in play mode and in the editor.
+/// </summary>
+public class FollowTarget2D : MonoBehaviour {
+
+    public Transform target;
+    public enum Target { None, Max, Camera}
+    public float xOffset;
+    public float yOffset;
+    public float zOffset;
+    public bool followOnY = true;
+    public bool followOnZ = false;
+    public Target defaultTarget = Target.None;
+    public bool useUpdate = false;
+	
+	void Start ()
+    {
+        // Default targets come from GameHandler, which exists only in play mode.
+        if(Application.isPlaying)
+        {
+            if(defaultTarget == Target.Camera)
+            {
+                target = GameHandler.instance.gameObject.transform;
+            }
+
+            if(defaultTarget == Target.Max)
+            {
+                target = GameHandler.instance.max.transform;
+            }
+        }
+	}
+
+    /// <summary>
+    /// In the editor, looks the default target up by name each frame.
+    /// </summary>
+    void LateUpdate()
+    {
+        if (Application.isPlaying)
+        {
+            if (target == null)
+                return;
+
+            // followOnZ takes priority over followOnY; when neither is set only x follows and y
+            // stays put apart from the offset.
+            if (followOnZ)
+            {
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, target.position.z + zOffset);
+            }
+            else if (followOnY)
+            {
+                // Adds zOffset to the object's own z, so a non-zero offset makes it drift further
+                // every frame.
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z + zOffset);
+            }
+            else
+            {
+                transform.position = new Vector3(target.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+            }
+        }
+        else
+        {
+            Transform target2 = null;
+
+            if (defaultTarget == Target.Camera)
+            {
+                // Needs an object named "Camera" or "Max" in the scene, or Find returns null and
+                // reading its transform throws.
+                target2 = GameObject.Find("Camera").transform;
+            }
+
+            if (defaultTarget == Target.Max)
+            {
+                target2 = GameObject.Find("Max").transform;
+            }
+           
+            //still need this bit or the editor will not update the target
+            if (target != null)
+                target2 = target;
+
+            if (target2 == null)
+                return;
+
+            if (followOnZ)
+            {
+                // In the editor the followOnZ branch keeps the object's own y, unlike the play
+                // mode branch.
+                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, target2.position.z + zOffset);
+            }
+            else if (followOnY)
+            {
+                transform.position = new Vector3(target2.position.x + xOffset, target2.position.y + yOffset, transform.position.z + zOffset);
+            }
+            else
+            {
+                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Runs the same placement in Update as well as LateUpdate.
+    /// </summary>
+    void Update()
+    {
+		if(Application.isPlaying)
+        {
+            if (target == null)
+                return;
+
+            if (followOnZ)
+            {
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, target.position.z + zOffset);
+            }
+            else if (followOnY)
+            {
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z + zOffset);
+            }
+            else
+            {
+                transform.position = new Vector3(target.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+            }
+        }
+        else
+        {
+            // The editor path in Update uses only the explicit target, never a default target.
+            Transform target2 = null;
+
+            //still need this bit or the editor will not update the target
+            if (target != null)
+                target2 = target;
+
+            if (target2 == null)
+                return;
+
+            if (followOnZ)
+            {
+                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, target2.position.z + zOffset);
+            }
+            else if (followOnY)
+            {
+                transform.position = new Vector3(target2.position.x + xOffset, target2.position.y + yOffset, transform.position.z + zOffset);
+            }
+            else
+            {
+                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component does nothing yet.
+/// </summary>
+public class HandleWideScreen : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

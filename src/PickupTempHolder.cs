@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the current sparks as particles in the emitter on this object.
+/// </summary>
+public class PickupTempHolder : MonoBehaviour 
+{
+	private int curScore;
+	
+	public void AddSpark()
+	{
+		particleEmitter.Emit(1);
+	}
+	
+	public void RemoveSpark()
+	{
+		if (particleEmitter.particleCount > 0)
+		{
+			// Only one removal is requested, and only while particles exist.
+			particleEmitter.Emit(-1);
+		}
+	}
+	
+	public void RemoveAllSparks()
+	{
+		particleEmitter.Emit(-particleEmitter.particleCount);
+	}
+	
+}
