@@ -172,7 +172,7 @@ public class Drawing : MonoBehaviour
         InkFollowPen wof = goo.GetComponent<InkFollowPen>();
         wof.inkAmount = inkAmount;
     }
-    public void Delete(bool replenishPen)
+    public void Delete(bool replenishPen = true)
     {
         // Guards against a double refund when Delete is reached from several paths in the same
         // frame.

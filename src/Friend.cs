@@ -37,7 +37,7 @@ public class Friend : MonoBehaviour {
 	void Awake (){
 		// Removes the whole parent object. Destroy takes effect at the end of the frame, so the
 		// rest of Awake still runs.
-		if (destroyIfNotDKorUK && SettingsHandler.LANGUAGE != Language.ENGLISH){
+		if (destroyIfNotDKorUK && SettingsHandler.LANGUAGE != (int)SettingsHandler.Language.ENGLISH){
 			Destroy(transform.parent.gameObject);
 		}
 		

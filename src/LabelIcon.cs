@@ -32,7 +32,7 @@ public class LabelIcon : Label {
 	/// Builds an icon from the template for _type. The name is only set for some types, and
 	/// ACHIEVEMENT_INFO reuses the DrawHintsOffBG name.
 	/// </summary>
-	public static Label CreateLabel (LabelIcon.LabelIconType _type, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
+	public static LabelIcon CreateLabel (LabelIcon.LabelIconType _type, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
 
 		
 		LabelIcon returnValue = null;
@@ -116,7 +116,7 @@ public class LabelIcon : Label {
 	/// <summary>
 	/// Generic quad with a texture loaded from Resources, drawn at render queue _layer.
 	/// </summary>
-	public static Label CreateLabel (string texturePath, int _layer, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
+	public static LabelIcon CreateLabel (string texturePath, int _layer, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
 
 		
 		LabelIcon returnValue = null;
@@ -140,7 +140,7 @@ public class LabelIcon : Label {
 	/// <summary>
 	/// Generic quad filled with a solid colour, drawn at render queue _layer.
 	/// </summary>
-	public static Label CreateLabel (Color _color, int _layer, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
+	public static LabelIcon CreateLabel (Color _color, int _layer, Vector3 _pos, Vector2 _scale, MenuScreen _screen) {
 
 		
 		LabelIcon returnValue = null;

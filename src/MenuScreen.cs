@@ -357,7 +357,7 @@ public class MenuScreen : MonoBehaviour {
 	/// Maps a 0..1 screen fraction into the area letterboxed to menuCamAspect, with y measured from
 	/// the top.
 	/// </summary>
-	public static Vector3 GetWorldPointFromScreen(Vector2 percentage, float depth, bool isGUI)
+	public static Vector3 GetWorldPointFromScreen(Vector2 percentage, float depth, bool isGUI = true)
 	{
 		// Height of the letterboxed area; example: on 1920x1200 with aspect 16/9 it is 1080,
 		// leaving 60 px bars top and bottom.

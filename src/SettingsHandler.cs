@@ -10,6 +10,15 @@ public class SettingsHandler : MonoBehaviour
         MOVE,
         JOYPAD,
         MOUSE_KEYBOARD,
+        // Other names the code uses for the Move plus navigation controller scheme: its Move
+        // points like a mouse in menus and for the pen, the start screen asks for the Move button,
+        // and first-time setup treats it as a Move scheme. MOUSE_KEYBOARD (3) keeps one name, so it logs
+        // as MOUSE_KEYBOARD.
+        MOVE_NAV = MOVE_AND_OTHER,
+        MOVE_NAVIGATION = MOVE_AND_OTHER,
+        MOUSE = MOVE_AND_OTHER,
+        KEYBOARD = MOVE_AND_OTHER,
+        FTUE_MOVE = MOVE_AND_OTHER,
     }
 
     private static ControlScheme _controlScheme = ControlScheme.MOUSE_KEYBOARD;

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: PhysicMaterial, an asset that colliders hold (friction is not simulated).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class PhysicMaterial : Object
+	{
+		internal PhysicMaterial()
+		{
+		}
+	}
+}
