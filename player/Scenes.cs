@@ -40,6 +40,10 @@ namespace PlayerApp
 			{
 				BuildMenu();
 			}
+			else if (index < LOADER)
+			{
+				LevelScene.Build(index);
+			}
 			else if (index == LOADER)
 			{
 				new GameObject("LevelLoader").AddComponent<LevelLoader>();

@@ -323,6 +323,10 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Load();
 			Resources.ClearCache();
+			Physics.Reset();
+			Screen.Reset();
+			Random.Reset(0);
+			AudioListener.volume = 1f;
 		}
 	}
 }

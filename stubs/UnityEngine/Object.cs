@@ -227,7 +227,7 @@ namespace UnityEngine
 							list.Add(f);
 						}
 					}
-					else if (f.IsPublic && !f.IsNotSerialized && !f.IsInitOnly && IsSerializableType(f.FieldType))
+					else if (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && IsSerializableType(f.FieldType))
 					{
 						list.Add(f);
 					}
@@ -269,7 +269,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t);
+			return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
 		}
 
 		static void CopyComponentFields(Component src, Component dst, Dictionary<object, object> map)
@@ -337,12 +337,12 @@ namespace UnityEngine
 			}
 			if (!engine && t.Assembly != engineAssembly)
 			{
-				if (t.IsSerializable && !(value is IEnumerable))
+				if (t.IsDefined(typeof(SerializableAttribute), false) && !(value is IEnumerable))
 				{
 					object copy = Activator.CreateInstance(t, true);
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
 					{
-						if (!f.IsNotSerialized && !f.IsInitOnly && IsSerializableType(f.FieldType))
+						if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && IsSerializableType(f.FieldType))
 						{
 							f.SetValue(copy, CopyValue(f.GetValue(value), map, false));
 						}

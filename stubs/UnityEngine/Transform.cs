@@ -270,29 +270,29 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulerAngles)
 		{
-			localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
+			localRotationValue = Quaternion.Normalize(localRotationValue * Quaternion.Euler(eulerAngles));
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			localRotationValue = localRotationValue * Quaternion.Euler(xAngle, yAngle, zAngle);
+			localRotationValue = Quaternion.Normalize(localRotationValue * Quaternion.Euler(xAngle, yAngle, zAngle));
 		}
 
 		public void Rotate(Vector3 axis, float angle)
 		{
-			localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis);
+			localRotationValue = Quaternion.Normalize(localRotationValue * Quaternion.AngleAxis(angle, axis));
 		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
-			rotation = q * rotation;
+			rotation = Quaternion.Normalize(q * rotation);
 		}
 
 		public void RotateAroundLocal(Vector3 axis, float angle)
 		{
-			localRotationValue = localRotationValue * Quaternion.AxisAngle(axis, angle);
+			localRotationValue = Quaternion.Normalize(localRotationValue * Quaternion.AxisAngle(axis, angle));
 		}
 	}
 }
