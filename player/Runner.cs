@@ -126,19 +126,30 @@ namespace PlayerApp
 		}
 
 		/// <summary>
-		/// The visible texts with their screen positions (as the mouse command takes them), the GUI
-		/// texts of the last frame and the menu state.
+		/// The menu screens open (a screen takes clicks once it has come in), the visible texts top to
+		/// bottom with their screen positions (as the mouse command takes them; "button" where a
+		/// click there presses it), the GUI texts of the last frame and the menu state.
 		/// </summary>
 		public string Screen()
 		{
 			StringBuilder sb = new StringBuilder();
 			string state = MenuHandler.instance != null ? MenuHandler.instance.state.ToString() : "none";
 			sb.AppendLine("screen: frame " + frame + ", scene " + Application.loadedLevel + " (" + Application.loadedLevelName + "), state " + state);
+			if (MenuHandler.instance != null)
+			{
+				foreach (MenuScreen menu in MenuHandler.instance.GetComponents<MenuScreen>())
+				{
+					sb.AppendLine("  menu " + menu.GetType().Name + (menu.isEntering ? " (coming in)" : menu.isExiting ? " (leaving)" : ""));
+				}
+			}
 			Camera cam = MenuHandler.guiCam != null ? MenuHandler.guiCam : Camera.mainCamera;
-			List<string> lines = new List<string>();
+			List<KeyValuePair<Vector3, string>> texts = new List<KeyValuePair<Vector3, string>>();
 			foreach (TextMesh textMesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 			{
-				if (string.IsNullOrEmpty(textMesh.text) || (textMesh.renderer != null && !textMesh.renderer.enabled))
+				Renderer r = textMesh.renderer;
+				LabelButton button = textMesh.GetComponent<LabelButton>();
+				bool locked = button != null && button.locked;
+				if ((string.IsNullOrEmpty(textMesh.text) && !locked) || (r != null && (!r.enabled || (r.sharedMaterial != null && r.sharedMaterial.color.a <= 0))))
 				{
 					continue;
 				}
@@ -147,12 +158,13 @@ namespace PlayerApp
 				{
 					continue;
 				}
-				lines.Add(string.Format(CultureInfo.InvariantCulture, "  text \"{0}\" at {1:0} {2:0}", textMesh.text.Replace("\n", "\\n"), p.x, p.y));
+				string shown = locked ? "locked" : (button != null && button.clickable ? "button \"" : "text \"") + textMesh.text.Replace("\n", "\\n") + "\"";
+				texts.Add(new KeyValuePair<Vector3, string>(p, string.Format(CultureInfo.InvariantCulture, "  {0} at {1:0} {2:0}", shown, p.x, p.y)));
 			}
-			lines.Sort(StringComparer.Ordinal);
-			foreach (string l in lines)
+			texts.Sort((a, b) => Math.Round(a.Key.y) != Math.Round(b.Key.y) ? Math.Round(b.Key.y).CompareTo(Math.Round(a.Key.y)) : a.Key.x.CompareTo(b.Key.x));
+			foreach (KeyValuePair<Vector3, string> t in texts)
 			{
-				sb.AppendLine(l);
+				sb.AppendLine(t.Value);
 			}
 			foreach (string t in Host.guiTexts)
 			{

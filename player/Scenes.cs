@@ -49,6 +49,14 @@ namespace PlayerApp
 				new GameObject("LevelLoader").AddComponent<LevelLoader>();
 				new GameObject("LoadScreen").AddComponent<LoadScreen>();
 			}
+			else if (index == INTRO)
+			{
+				BuildIntro();
+			}
+			else if (index == OUTRO)
+			{
+				BuildOutro();
+			}
 		}
 
 		private static void BuildMenu()
@@ -62,11 +70,53 @@ namespace PlayerApp
 			Place("world2", 0, 0, 0);
 			Place("world3", 6, 0, 0);
 			Place("upsell", 0, -10, 0);
-			GameObject back = Place("BackSign", 8, -4, 0);
+			// The back sign slides in to the right edge (x set by MenuHandler); it keeps this height,
+			// the bottom of the GUI camera's view.
+			GameObject back = Place("BackSign", 8, -260, 0);
 			GameObject backText = new GameObject("BackText");
 			backText.AddComponent<TextMesh>();
 			backText.transform.parent = back.transform;
 			backText.transform.localPosition = Vector3.zero;
+		}
+
+		/// <summary>
+		/// The story: the camera flight (exit at 37 s or a click), with the hand and the letter that
+		/// it times, each with its "Take 001" clip; its own AudioSource is the music it fades out.
+		/// </summary>
+		private static void BuildIntro()
+		{
+			GameObject story = new GameObject("Intro");
+			story.AddComponent<AudioSource>();
+			Animate(story, 37);
+			AnimationTimerStory timer = story.AddComponent<AnimationTimerStory>();
+			timer.animation01 = Animate(new GameObject("hand"), 30);
+			timer.animation02 = Animate(new GameObject("letter"), 30);
+		}
+
+		/// <summary>
+		/// The ending: the handler (exit at 12 s or a click) with its animation, and the sounds
+		/// timed on the camera clip; their AudioSource is removed by OutroSounds.
+		/// </summary>
+		private static void BuildOutro()
+		{
+			GameObject sounds = new GameObject("OutroSounds");
+			sounds.AddComponent<AudioSource>();
+			Animate(sounds, 12);
+			OutroSounds outroSounds = sounds.AddComponent<OutroSounds>();
+			GameObject go = new GameObject("Outro");
+			OutroHandler handler = go.AddComponent<OutroHandler>();
+			handler.animGo = Animate(new GameObject("OutroAnimation"), 12);
+			handler.outroSnd = outroSounds;
+			outroSounds.oh = handler;
+		}
+
+		private static GameObject Animate(GameObject go, float seconds)
+		{
+			AnimationClip clip = new AnimationClip();
+			clip.name = "Take 001";
+			clip.lengthSeconds = seconds;
+			go.AddComponent<Animation>().animations = new AnimationClip[] { clip };
+			return go;
 		}
 
 		private static GameObject Place(string name, float x, float y, float z)
