@@ -242,11 +242,13 @@ namespace Game.Tests
 		[Fact]
 		public void UpsellBuyOnlyOpensTheStoreAddress()
 		{
-			using (Run run = ToMainMenu())
+			using (Run run = new Run())
 			{
+				run.Do("wait 10");
 				MenuHandler.instance.state = MenuHandler.MenuStates.UPSELL;
 				Application.LoadLevel(1);
 				run.Do("wait 150");
+				Assert.DoesNotContain("UNLOCK FULL GAME", run.Screen());
 				Assert.Contains("Get the full game!", run.Screen());
 				string log = Click(run, "Unlock full game", 150);
 				Assert.Contains("OpenURL: http://www.game-store.example/redirects/buy.php", log);
