@@ -16,7 +16,7 @@ public class MoveNavigationWarning : MenuScreen
 	{
 		base.Start();
 
-		pressStartBtn = LabelButton.CreateButton(string.Empty, LabelButton.ButtonType.MOVE_BUTTON, new Vector2(0.5f,0.85f), 3, new System.Action(GotoMainMenu), 0, "moveBtn", this);
+		pressStartBtn = LabelButton.CreateButton(string.Empty, LabelButton.ButtonType.MOVE_BUTTON, new Vector2(0.5f,0.85f), 3, new System.Action(GotoMainMenu), 0, "moveButton", this);
 		
 		title = Label.CreateLabel("IMPORTANT", Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.15f), 3, this);
 

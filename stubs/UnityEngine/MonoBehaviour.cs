@@ -211,6 +211,22 @@ namespace UnityEngine
 		internal static bool Send(MonoBehaviour target, string name, object value)
 		{
 			MethodInfo[] candidates = Candidates(target.GetType(), name);
+			// The console's native layer calls a script method by name with several values
+			// (PS3SystemNotificationHandler.OnSystemNotification): an object[] fills that many parameters.
+			object[] values = value as object[];
+			if (values != null && values.Length > 1)
+			{
+				for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && candidates.Length == 0; t = t.BaseType)
+				{
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.Name == name && m.GetParameters().Length == values.Length)
+						{
+							candidates = new MethodInfo[] { m };
+						}
+					}
+				}
+			}
 			if (candidates.Length == 0)
 			{
 				return false;
@@ -263,6 +279,14 @@ namespace UnityEngine
 					}
 				}
 				args = new object[] { arg };
+			}
+			else if (parameters.Length > 1)
+			{
+				args = new object[parameters.Length];
+				for (int i = 0; i < args.Length; i++)
+				{
+					args[i] = Convert.ChangeType(values[i], parameters[i].ParameterType);
+				}
 			}
 			try
 			{

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Console-only screens and handlers, each from its own entry: the screen's Create() as its
+	/// callers do, the message the console's native layer sends, the key name the code reads.
+	/// </summary>
+	public class ConsoleTests
+	{
+		/// <summary>
+		/// Boots to the main menu and lets its screen go, as a caller's ExitAndOpenScreen does
+		/// before the next screen's Create.
+		/// </summary>
+		private static void LeaveMainMenu(Run run)
+		{
+			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 120");
+			LeaveScreen(run);
+		}
+
+		private static void LeaveScreen(Run run)
+		{
+			MenuHandler.instance.GetComponent<MenuScreen>().Exit();
+			run.Do("wait 70");
+		}
+
+		/// <summary>
+		/// The console's native layer: PS3SystemNotificationHandler.OnSystemNotification(subSystem,
+		/// id, notification, status) on the static assets.
+		/// </summary>
+		private static void Notify(uint subSystem, uint id, uint notification, uint status)
+		{
+			GameObject.Find("__staticAssets").SendMessage("OnSystemNotification", new object[] { subSystem, id, notification, status });
+		}
+
+		/// <summary>
+		/// The visible icons by name, with their screen x.
+		/// </summary>
+		private static Dictionary<string, float> Icons()
+		{
+			Dictionary<string, float> icons = new Dictionary<string, float>();
+			foreach (LabelIcon icon in UnityEngine.Object.FindObjectsOfType(typeof(LabelIcon)))
+			{
+				icons[icon.name.Replace("(Clone)", "")] = Mathf.Round(MenuHandler.guiCam.WorldToScreenPoint(icon.transform.position).x);
+			}
+			return icons;
+		}
+
+		/// <summary>
+		/// Points the Move at a screen position, as the platform's Move layer writes it, and presses
+		/// its select button.
+		/// </summary>
+		private static string MoveSelect(Run run, float x, float y)
+		{
+			Ps3MoveInfo.movePos = new Vector3(x, y, 0);
+			return run.Do("wait 2", "press joystick 8 button 5");
+		}
+
+		[Fact]
+		public void ControlScreensShowTheirIconsAndPickAScheme()
+		{
+			using (Run run = new Run())
+			{
+				LeaveMainMenu(run);
+				ControlSelectionScreen.Create();
+				run.Do("wait 90");
+				string screen = run.Screen();
+				Assert.Contains("text \"CONTROLS\"", screen);
+				Assert.Contains("text \"Select\" at 482 240", screen);
+				Assert.Contains("text \"Select\" at 1438 240", screen);
+				Dictionary<string, float> icons = Icons();
+				Assert.Equal(482, icons["ControlSelect_Joypad"]);
+				Assert.Equal(1438, icons["ControlSelect_Move"]);
+				Assert.True(icons.ContainsKey("Connect_Move"));
+
+				// The pad: its controls picture for the scheme in use, then OK goes to the options.
+				run.Do("mouse 482 240", "click left", "wait 150");
+				Assert.Contains("text \"OK\"", run.Screen());
+				Assert.Equal(new[] { "ControlSchemeC" }, Icons().Keys);
+				run.Do("mouse 960 144", "click left", "wait 150");
+				Assert.NotNull(MenuHandler.instance.GetComponent<OptionsScreen>());
+				LeaveScreen(run);
+
+				// The scheme pages: mouse and keyboard (3) in the middle; L1 pages to the pad (2).
+				GameObject.Find("BackSign").AddComponent<MeshRenderer>();
+				ControlSchemesScreen.Create();
+				run.Do("wait 90");
+				Assert.Contains("text \"Use this\"", run.Screen());
+				Assert.Equal(960, Icons()["ControlSchemeD"]);
+				run.Do("press joystick 1 button 4", "wait 90");
+				Assert.Equal(960, Icons()["ControlSchemeC"]);
+				run.Do("mouse 960 300", "click left", "wait 150");
+				Assert.Equal(SettingsHandler.ControlScheme.JOYPAD, SettingsHandler.controlScheme);
+				Assert.NotNull(MenuHandler.instance.GetComponent<PressStartScreen>());
+			}
+		}
+
+		[Fact]
+		public void MoveScreensChooseTheMoveSetItUpAndCalibrate()
+		{
+			using (Run run = new Run())
+			{
+				LeaveMainMenu(run);
+				// The Move and the camera report in; the Move's column drops its "connect" sign.
+				Notify(2, 8, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
+				Notify(3, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
+				ControlSelectionScreen.Create();
+				run.Do("wait 90");
+				Assert.False(Icons().ContainsKey("Connect_Move"));
+				run.Do("mouse 1438 240", "click left", "wait 150");
+				Dictionary<string, float> icons = Icons();
+				Assert.Equal(480, icons["ControlSelect_Move"]);
+				Assert.Equal(1440, icons["ControlSelect_Move_Plus"]);
+				run.Do("mouse 480 240", "click left", "wait 150");
+				Assert.Equal(SettingsHandler.ControlScheme.MOVE, SettingsHandler.controlScheme);
+				Assert.Equal(new[] { "ControlSchemeB" }, Icons().Keys);
+				MoveSelect(run, 960, 144);
+				run.Do("wait 150");
+				LeaveScreen(run);
+
+				// Move settings: R1 R1 L1 on the navigation pad steps the sensitivity slider.
+				MoveSettingsScreen.Create();
+				run.Do("wait 90");
+				string screen = run.Screen();
+				Assert.Contains("text \"SENSITIVITY\"", screen);
+				Assert.Contains("text \"CHANGE CONTROLS\" at 614 264", screen);
+				run.Do("press joystick 1 button 5", "press joystick 1 button 5", "press joystick 1 button 4");
+				Assert.Equal(1f, SaveHandler.Instance.moveSensitivity);
+
+				// Calibrate, its picture and text; a failed calibration reported by the console.
+				MoveSelect(run, 614, 420);
+				run.Do("wait 150");
+				Assert.Contains("PRESS THE MOVE BUTTON", run.Screen());
+				Assert.True(Icons().ContainsKey("_LABELICON_MoveConfigScreens"));
+				Notify(2, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Calibrating, 0);
+				Notify(2, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.NotCalibrated, 4);
+				Assert.Contains("HandleCalibrationError", run.log.ToString());
+				// Nothing in CalibrateScreen captures the two Move points or calls ValidateCalibration
+				// (its steps are never advanced); call it on the live screen with the two points.
+				CalibrateScreen calibrate = MenuHandler.instance.GetComponent<CalibrateScreen>();
+				typeof(CalibrateScreen).GetField("lowerLeft", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calibrate, new Vector3(-80, -50, 0));
+				typeof(CalibrateScreen).GetField("sidePos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calibrate, new Vector3(80, -50, 0));
+				Assert.True((bool)typeof(CalibrateScreen).GetMethod("ValidateCalibration", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calibrate, null));
+				Assert.Equal(160f, Ps3MoveInfo.sreenWidthInMoveUnits);
+				Assert.Equal(100f, Ps3MoveInfo.sreenHeightInMoveUnits);
+				Assert.True(Ps3MoveInfo.center == new Vector3(-56, 10, 0));
+				Assert.True(Ps3MoveInfo.configured);
+
+				// Back (circle on the navigation pad) returns to the settings; Change goes to the
+				// control selection.
+				run.Do("press joystick 1 button 1", "wait 150");
+				Assert.NotNull(MenuHandler.instance.GetComponent<MoveSettingsScreen>());
+				MoveSelect(run, 614, 264);
+				run.Do("wait 150");
+				Assert.NotNull(MenuHandler.instance.GetComponent<ControlSelectionScreen>());
+				LeaveScreen(run);
+
+				// The navigation warning: the Move button goes on to the main menu.
+				MoveNavigationWarning.Create();
+				run.Do("wait 90");
+				Assert.Contains("text \"IMPORTANT\"", run.Screen());
+				run.Do("press joystick 8 button 5", "wait 150");
+				Assert.NotNull(MenuHandler.instance.GetComponent<MainMenuScreen>());
+			}
+		}
+	}
+}
