@@ -167,5 +167,110 @@ namespace Game.Tests
 				Assert.NotNull(MenuHandler.instance.GetComponent<MainMenuScreen>());
 			}
 		}
+
+		/// <summary>
+		/// An object with an Animation holding the clip "Take 001", as the intro and outro scenes
+		/// have.
+		/// </summary>
+		private static GameObject Animated(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<Animation>().AddClip((AnimationClip)Resources.Load(name, typeof(AnimationClip)), "Take 001", 0, 1800);
+			return go;
+		}
+
+		private static float Speed(GameObject go)
+		{
+			return go.animation["Take 001"].speed;
+		}
+
+		[Fact]
+		public void SystemMenuPausesTheIntroAndOutroAndExitRequestQuits()
+		{
+			using (Run run = new Run())
+			{
+				run.Do("wait 10", "press Space", "wait 120");
+				// The intro's and the outro's handlers with the animations they drive.
+				GameObject intro = Animated("Intro");
+				intro.AddComponent<AudioSource>();
+				AnimationTimerStory story = intro.AddComponent<AnimationTimerStory>();
+				story.startDelay = 0.5f;
+				story.animation01 = Animated("Hand");
+				story.animation02 = Animated("Letter");
+				GameObject outroAnim = Animated("OutroCamera");
+				OutroHandler outro = new GameObject("OutroHandler").AddComponent<OutroHandler>();
+				outro.animGo = outroAnim;
+				run.Do("wait 60");
+				Assert.Equal(1f, Speed(intro));
+				Assert.Equal(1f, Speed(outroAnim));
+
+				Notify(0, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_SystemNotification.SystemMenuOpen, 0);
+				run.Do("wait 2");
+				float outroTime = outro.time;
+				run.Do("wait 60");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal(0f, Speed(intro));
+				Assert.Equal(0f, Speed(story.animation01));
+				Assert.Equal(0f, Speed(outroAnim));
+				Assert.Equal(outroTime, outro.time);
+
+				Notify(0, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_SystemNotification.SystemMenuClosed, 0);
+				run.Do("wait 2");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.Equal(1f, Speed(intro));
+				Assert.Equal(1f, Speed(outroAnim));
+				Assert.True(outro.time > outroTime);
+
+				Notify(0, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_SystemNotification.ExitgameRequest, 0);
+				Assert.True(Host.quitRequested);
+			}
+		}
+
+		[Fact]
+		public void LosingTheMoveRaisesAPopupAndFallsBackToMouseAndKeyboard()
+		{
+			using (Run run = new Run())
+			{
+				run.Do("wait 10", "press Space", "wait 120");
+				Notify(2, 8, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
+				Notify(3, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
+				SettingsHandler.controlScheme = SettingsHandler.ControlScheme.MOVE;
+				run.Do("wait 30");
+				Assert.False(PopupHandler.isDisplayingMessage);
+
+				Notify(2, 8, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Disconnected, 0);
+				run.Do("wait 2");
+				Assert.True(PopupHandler.isDisplayingMessage);
+				PopupHandler popups = GameObject.Find("__staticAssets").GetComponent<PopupHandler>();
+				object queue = typeof(PopupHandler).GetField("messages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popups);
+				Assert.Equal(new[] { Consts.errorMotionController[SettingsHandler.LANGUAGE] }, (IEnumerable<string>)queue);
+				Assert.Equal(SettingsHandler.ControlScheme.MOVE, SettingsHandler.controlScheme);
+
+				// The next system notification (the popup closing) finds the Move still missing.
+				Notify(0, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_SystemNotification.SystemDrawingEnd, 0);
+				Assert.True(SettingsHandler.usingFallBackControlScheme);
+				Assert.Equal(SettingsHandler.ControlScheme.MOUSE_KEYBOARD, SettingsHandler.controlScheme);
+			}
+		}
+
+		[Fact]
+		public void TrophyAndMessageHandlersDoWhatTheirEntriesSay()
+		{
+			using (Run run = new Run())
+			{
+				run.Do("wait 10");
+				TrophyHandler trophies = GameObject.Find("__staticAssets").GetComponent<TrophyHandler>();
+				AchievementDescription first = AchievementHelper.achievements[0];
+				trophies.ShowAchievement(first);
+				trophies.ShowAchievement(new AchievementDescription(99, "", "", "", null, false));
+				string log = run.log.ToString();
+				Assert.Contains("Award Trophy  " + first.Name, log);
+				Assert.Contains("Achievement with id 99 does not exist", log);
+
+				Assert.False(MessageHandler.instance.showing);
+				MessageHandler.instance.Show8_10(3);
+				Assert.True(MessageHandler.instance.showing);
+			}
+		}
 	}
 }
