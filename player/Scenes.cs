@@ -73,6 +73,7 @@ namespace PlayerApp
 			// The back sign slides in to the right edge (x set by MenuHandler); it keeps this height,
 			// the bottom of the GUI camera's view.
 			GameObject back = Place("BackSign", 8, -260, 0);
+			back.AddComponent<MeshRenderer>();
 			GameObject backText = new GameObject("BackText");
 			backText.AddComponent<TextMesh>();
 			backText.transform.parent = back.transform;

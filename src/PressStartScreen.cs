@@ -23,7 +23,7 @@ public class PressStartScreen : MenuScreen {
 		// The prompt depends on the control scheme; for any other scheme no button is created and
 		// the Hide call below would fail.
 		if (SettingsHandler.controlScheme == SettingsHandler.ControlScheme.KEYBOARD || SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOVE)
-			pressStartBtn = LabelButton.CreateButton("PRESS MOVE BUTTON", LabelButton.ButtonType.MOVE_BUTTON, new Vector2(0.5f, 0.85f), 3, GotoMainMenu, -1, "moveBtn", this);
+			pressStartBtn = LabelButton.CreateButton("PRESS MOVE BUTTON", LabelButton.ButtonType.MOVE_BUTTON, new Vector2(0.5f, 0.85f), 3, GotoMainMenu, -1, "moveButton", this);
 		else
 		if (SettingsHandler.controlScheme == SettingsHandler.ControlScheme.JOYPAD)
 			pressStartBtn = LabelButton.CreateButton(Consts.Press_start[SettingsHandler.LANGUAGE], LabelButton.ButtonType.BUTTON_ACTIVATED, new Vector2(0.5f, 0.85f), 2f, GotoMainMenu, -1, "start", this);

@@ -86,7 +86,6 @@ namespace Game.Tests
 				LeaveScreen(run);
 
 				// The scheme pages: mouse and keyboard (3) in the middle; L1 pages to the pad (2).
-				GameObject.Find("BackSign").AddComponent<MeshRenderer>();
 				ControlSchemesScreen.Create();
 				run.Do("wait 90");
 				Assert.Contains("text \"Use this\"", run.Screen());
