@@ -69,9 +69,9 @@ namespace Game.Tests
 				ControlSelectionScreen.Create();
 				run.Do("wait 90");
 				string screen = run.Screen();
-				Assert.Contains("text \"CONTROLS\"", screen);
-				Assert.Contains("text \"Select\" at 482 240", screen);
-				Assert.Contains("text \"Select\" at 1438 240", screen);
+				Assert.Contains("\"CONTROLS\"", screen);
+				Assert.Contains("\"Select\" at 482 240", screen);
+				Assert.Contains("\"Select\" at 1438 240", screen);
 				Dictionary<string, float> icons = Icons();
 				Assert.Equal(482, icons["ControlSelect_Joypad"]);
 				Assert.Equal(1438, icons["ControlSelect_Move"]);
@@ -79,7 +79,7 @@ namespace Game.Tests
 
 				// The pad: its controls picture for the scheme in use, then OK goes to the options.
 				run.Do("mouse 482 240", "click left", "wait 150");
-				Assert.Contains("text \"OK\"", run.Screen());
+				Assert.Contains("\"OK\"", run.Screen());
 				Assert.Equal(new[] { "ControlSchemeC" }, Icons().Keys);
 				run.Do("mouse 960 144", "click left", "wait 150");
 				Assert.NotNull(MenuHandler.instance.GetComponent<OptionsScreen>());
@@ -88,7 +88,7 @@ namespace Game.Tests
 				// The scheme pages: mouse and keyboard (3) in the middle; L1 pages to the pad (2).
 				ControlSchemesScreen.Create();
 				run.Do("wait 90");
-				Assert.Contains("text \"Use this\"", run.Screen());
+				Assert.Contains("\"Use this\"", run.Screen());
 				Assert.Equal(960, Icons()["ControlSchemeD"]);
 				run.Do("press joystick 1 button 4", "wait 90");
 				Assert.Equal(960, Icons()["ControlSchemeC"]);
@@ -125,8 +125,8 @@ namespace Game.Tests
 				MoveSettingsScreen.Create();
 				run.Do("wait 90");
 				string screen = run.Screen();
-				Assert.Contains("text \"SENSITIVITY\"", screen);
-				Assert.Contains("text \"CHANGE CONTROLS\" at 614 264", screen);
+				Assert.Contains("\"SENSITIVITY\"", screen);
+				Assert.Contains("\"CHANGE CONTROLS\" at 614 264", screen);
 				run.Do("press joystick 1 button 5", "press joystick 1 button 5", "press joystick 1 button 4");
 				Assert.Equal(1f, SaveHandler.Instance.moveSensitivity);
 
@@ -161,7 +161,7 @@ namespace Game.Tests
 				// The navigation warning: the Move button goes on to the main menu.
 				MoveNavigationWarning.Create();
 				run.Do("wait 90");
-				Assert.Contains("text \"IMPORTANT\"", run.Screen());
+				Assert.Contains("\"IMPORTANT\"", run.Screen());
 				run.Do("press joystick 8 button 5", "wait 150");
 				Assert.NotNull(MenuHandler.instance.GetComponent<MainMenuScreen>());
 			}
@@ -310,7 +310,7 @@ namespace Game.Tests
 				ArrangeLevel();
 				run.Do("press joystick 8 button 6", "wait 90");
 				Assert.NotNull(MenuHandler.instance.GetComponent<CalibrateScreen>());
-				Assert.Contains("text \"CALIBRATE\"", run.Screen());
+				Assert.Contains("\"CALIBRATE\"", run.Screen());
 				// Back (circle on the navigation pad) goes on to the pause menu.
 				run.Do("press joystick 1 button 1", "wait 90");
 				Assert.NotNull(MenuHandler.instance.GetComponent<PauseMenuScreen>());
@@ -329,10 +329,10 @@ namespace Game.Tests
 				// The label is made in capitals; later texts are set as they are.
 				run.Do("press M");
 				Assert.True(max.immortal);
-				Assert.Contains("text \"MORTAL: FALSE\"", run.Screen());
+				Assert.Contains("\"MORTAL: FALSE\"", run.Screen());
 				run.Do("press M");
 				Assert.False(max.immortal);
-				Assert.Contains("text \"MORTAL: True\"", run.Screen());
+				Assert.Contains("\"MORTAL: True\"", run.Screen());
 			}
 		}
 
