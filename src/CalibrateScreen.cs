@@ -175,6 +175,60 @@ public class CalibrateScreen : MenuScreen {
 			screens.renderer.materials[step].color = new Color(1f, 1f, 1f, alpha);
 		}
 
+		// Fades in the picture of the step just reached; an error's text shows once it is in.
+		if(inStepTrans && !isEntering && !isExiting)
+		{
+			stepTrans = Mathf.Min(stepTrans + deltaTime / stepDur, 1f);
+			for(int i = 0; i < 3; i++)
+			{
+				screens.renderer.materials[i].color = i == step ? new Color(1f, 1f, 1f, stepTrans) : Color.clear;
+			}
+			if(stepTrans == 1f)
+			{
+				inStepTrans = false;
+				if(handlingCalibrationError)
+				{
+					SetCalibrationErrorText(lastCalibrationError);
+				}
+			}
+		}
+	}
+	
+	/// <summary>
+	/// The Move button steps through the calibration: step 1 takes the lower left corner, step 2 the
+	/// side; a result ValidateCalibration rejects starts again from step 1.
+	/// </summary>
+	public override void HandleButtonPresses()
+	{
+		base.HandleButtonPresses();
+		if(!InputHandler.instance.moveButton.onDown || inStepTrans)
+		{
+			return;
+		}
+		if(step == 0)
+		{
+			NextStep();
+			text.SetText(step1Text);
+		}
+		else if(step == 1)
+		{
+			lowerLeft = Ps3MoveInfo.movePos;
+			NextStep();
+			text.SetText(step2Text);
+		}
+		else
+		{
+			sidePos = Ps3MoveInfo.movePos;
+			if(ValidateCalibration())
+			{
+				GoBack();
+			}
+			else
+			{
+				Restart();
+				text.SetText(invalid);
+			}
+		}
 	}
 	
 	

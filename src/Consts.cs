@@ -96,8 +96,8 @@ public static class Consts
 	public static readonly string[] sensitivity = Text("Sensitivity");
 	public static readonly string[] calibrate = Text("Calibrate");
 	public static readonly string[] Calibrate_move_description = Text("Hold the controller towards the camera and press the Move button");
-	public static readonly string[] Move_config_step1 = Text("Point the controller at the screen");
-	public static readonly string[] Move_config_step2 = Text("Keep the controller still");
+	public static readonly string[] Move_config_step1 = Text("Point the controller at the lower left corner of the screen and press the Move button");
+	public static readonly string[] Move_config_step2 = Text("Now point it at the right edge of the screen and press the Move button");
 	public static readonly string[] Move_config_invalid = Text("Calibration failed. Please try again.");
 	public static readonly string[] calFailSphereNotVisibleHeadline = Text("Controller not seen");
 	public static readonly string[] calFailSphereNotVisible = Text("Make sure the camera can see the glowing ball.");

@@ -138,21 +138,29 @@ namespace Game.Tests
 				Notify(2, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Calibrating, 0);
 				Notify(2, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.NotCalibrated, 4);
 				Assert.Contains("HandleCalibrationError", run.log.ToString());
-				// Nothing in CalibrateScreen captures the two Move points or calls ValidateCalibration
-				// (its steps are never advanced); call it on the live screen with the two points.
-				CalibrateScreen calibrate = MenuHandler.instance.GetComponent<CalibrateScreen>();
-				typeof(CalibrateScreen).GetField("lowerLeft", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calibrate, new Vector3(-80, -50, 0));
-				typeof(CalibrateScreen).GetField("sidePos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calibrate, new Vector3(80, -50, 0));
-				Assert.True((bool)typeof(CalibrateScreen).GetMethod("ValidateCalibration", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calibrate, null));
+				run.Do("wait 90");
+				Assert.Contains("Make sure the camera can see the glowing ball.", run.Screen());
+				// The Move button steps on; two points too close together start again at step 1.
+				MoveSelect(run, 0, 0);
+				run.Do("wait 90");
+				MoveSelect(run, -80, -50);
+				run.Do("wait 90");
+				MoveSelect(run, -70, -50);
+				run.Do("wait 90");
+				Assert.Contains("Calibration failed", run.Screen());
+				Assert.False(Ps3MoveInfo.configured);
+				// The lower left corner, then the side: the screen in Move units, and back to the settings.
+				MoveSelect(run, -80, -50);
+				run.Do("wait 90");
+				MoveSelect(run, 80, -50);
+				run.Do("wait 150");
 				Assert.Equal(160f, Ps3MoveInfo.sreenWidthInMoveUnits);
 				Assert.Equal(100f, Ps3MoveInfo.sreenHeightInMoveUnits);
 				Assert.True(Ps3MoveInfo.center == new Vector3(-56, 10, 0));
 				Assert.True(Ps3MoveInfo.configured);
-
-				// Back (circle on the navigation pad) returns to the settings; Change goes to the
-				// control selection.
-				run.Do("press joystick 1 button 1", "wait 150");
 				Assert.NotNull(MenuHandler.instance.GetComponent<MoveSettingsScreen>());
+
+				// Change goes to the control selection.
 				MoveSelect(run, 614, 264);
 				run.Do("wait 150");
 				Assert.NotNull(MenuHandler.instance.GetComponent<ControlSelectionScreen>());
