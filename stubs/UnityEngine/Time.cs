@@ -31,9 +31,10 @@ namespace UnityEngine
 			get { return inFixedStep ? fixedDeltaTime : deltaValue; }
 		}
 
+		// The game's project setting: its physics code is tuned to a 0.01 s step (Max.cs, MaxStates.cs).
 		public static float fixedDeltaTime
 		{
-			get { return 0.02f; }
+			get { return 0.01f; }
 		}
 
 		public static float fixedTime
