@@ -107,6 +107,34 @@ namespace UnityEngine
 			return new Ray(origin, (through - origin).normalized);
 		}
 
+		// Whether some corner of the box lies in front of the camera, and the box's screen rectangle meets the screen.
+		internal bool Sees(Bounds b)
+		{
+			float x0 = float.MaxValue;
+			float y0 = float.MaxValue;
+			float x1 = float.MinValue;
+			float y1 = float.MinValue;
+			bool inFront = false;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 corner = new Vector3(
+					(i & 1) == 0 ? b.min.x : b.max.x,
+					(i & 2) == 0 ? b.min.y : b.max.y,
+					(i & 4) == 0 ? b.min.z : b.max.z);
+				Vector3 p = WorldToScreenPoint(corner);
+				if (p.z < nearClipPlane || p.z > farClipPlane)
+				{
+					continue;
+				}
+				inFront = true;
+				x0 = Math.Min(x0, p.x);
+				y0 = Math.Min(y0, p.y);
+				x1 = Math.Max(x1, p.x);
+				y1 = Math.Max(y1, p.y);
+			}
+			return inFront && x1 >= 0f && y1 >= 0f && x0 <= pixelWidth && y0 <= pixelHeight;
+		}
+
 		// v rotated by q, or by q's inverse.
 		static Vector3 Rotate(Quaternion q, Vector3 v, bool inverse)
 		{

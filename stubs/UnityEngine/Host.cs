@@ -101,6 +101,7 @@ namespace UnityEngine
 					Messages.Invoke(mb, mb.messages.lateUpdate);
 				}
 			}
+			Renderer.SendWillRender();
 			GUI.frameTexts.Clear();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: joints (Joint, HingeJoint, ConfigurableJoint, JointDrive, JointLimits); they hold their values and join nothing.
+// Stand-in for the Unity engine: joints (Joint, HingeJoint, ConfigurableJoint, JointDrive, JointLimits); they hold their values and join nothing,
+// except a ConfigurableJoint's x velocity drive, which moves its body.
 using System;
 using System.Collections.Generic;
 
@@ -168,6 +169,20 @@ namespace UnityEngine
 		{
 			get { return m_ProjectionAngle; }
 			set { m_ProjectionAngle = value; }
+		}
+
+		// A velocity drive on x (a stiff one) holds the body's speed along the joint's axis at the
+		// target; as in Unity, the body moves against targetVelocity's sign.
+		internal static Vector3 Drive(Rigidbody rb, Vector3 v)
+		{
+			ConfigurableJoint joint = (ConfigurableJoint)rb.GetComponent(typeof(ConfigurableJoint));
+			if (joint == null || (joint.m_XDrive.mode & JointDriveMode.Velocity) == 0)
+			{
+				return v;
+			}
+			Vector3 axis = joint.m_ConfiguredInWorldSpace ? joint.axis : rb.transform.rotation * joint.axis;
+			axis = axis.normalized;
+			return v + axis * (-joint.m_TargetVelocity.x - Vector3.Dot(v, axis));
 		}
 	}
 }

@@ -612,6 +612,7 @@ namespace UnityEngine
 					}
 				}
 				v = v * Mathf.Clamp01(1f - rb.drag * dt);
+				v = ConfigurableJoint.Drive(rb, v);
 				Vector3 w = rb.angularVelocity + angularAccel * dt;
 				w = w * Mathf.Clamp01(1f - rb.angularDrag * dt);
 				float maxW = rb.maxAngularVelocity;

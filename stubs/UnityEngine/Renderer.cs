@@ -174,6 +174,46 @@ namespace UnityEngine
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
+
+		// After LateUpdate: OnWillRenderObject to each enabled renderer's object that an enabled camera
+		// sees (its bounds in the camera's view), once a frame, as the stand-in's cameras have no
+		// culling masks.
+		internal static void SendWillRender()
+		{
+			List<Camera> cameras = new List<Camera>();
+			List<Renderer> renderers = new List<Renderer>();
+			foreach (GameObject go in GameObject.sceneObjects)
+			{
+				if (!go.active || go.destroyed)
+				{
+					continue;
+				}
+				foreach (Component c in go.components)
+				{
+					if (c.destroyed)
+					{
+						continue;
+					}
+					Camera cam = c as Camera;
+					if (cam != null && cam.enabled)
+					{
+						cameras.Add(cam);
+					}
+					Renderer r = c as Renderer;
+					if (r != null && r.enabled)
+					{
+						renderers.Add(r);
+					}
+				}
+			}
+			foreach (Renderer r in renderers)
+			{
+				if (!r.destroyed && r.gameObject.active && cameras.Exists(cam => !cam.destroyed && cam.Sees(r.bounds)))
+				{
+					r.gameObject.SendMessage("OnWillRenderObject", SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
 	}
 
 	public class MeshRenderer : Renderer
