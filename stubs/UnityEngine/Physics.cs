@@ -803,6 +803,12 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// Of two moving bodies, the upper one yields: the lower is not pushed down (into its own
+			// support), so a body can rest on another.
+			if (bestAxis == 1 && bestSign < 0f && other != null && !other.isKinematic)
+			{
+				return;
+			}
 			Vector3 delta = Set(Vector3.zero, bestAxis, bestSign * bestDepth);
 			Transform t = rb.transform;
 			t.position = t.position + delta;
