@@ -38,6 +38,21 @@ namespace Game.Tests
 			return box;
 		}
 
+		// A stroke of the pen across the screen points of two world points; the drawing falls.
+		public static Drawing Draw(Run run, Vector3 from, Vector3 to)
+		{
+			Camera cam = Camera.mainCamera;
+			Vector3 a = cam.WorldToScreenPoint(from);
+			Vector3 b = cam.WorldToScreenPoint(to);
+			run.Do("mouse " + (int)a.x + " " + (int)a.y, "mousedown left");
+			for (int i = 1; i <= 10; i++)
+			{
+				run.Do("mouse " + (int)(a.x + (b.x - a.x) * i / 10) + " " + (int)(a.y + (b.y - a.y) * i / 10));
+			}
+			run.Do("mouseup left", "wait 60");
+			return (Drawing)Object.FindObjectOfType(typeof(Drawing));
+		}
+
 		public static bool Dead(Max max)
 		{
 			return max.state.state == MaxStates.States.DEAD;
@@ -78,6 +93,140 @@ namespace Game.Tests
 				Assert.True(laser == null);
 				Assert.False(LevelObjects.Dead(GameHandler.instance.max.GetComponent<Max>()));
 			}
+		}
+
+		// A particle of a cloud striking a body, as the engine reports it: Max is killed, passed
+		// over when on the ignore list, or else pushed up (with half the force); a drawing is erased.
+		// (The stand-in moves no particles, so the test reports the hit.)
+		[Theory]
+		[InlineData("kill")]
+		[InlineData("ignore")]
+		[InlineData("push")]
+		[InlineData("erase")]
+		public void ParticleHitKillsIgnoresPushesOrErases(string effect)
+		{
+			using (Run run = new Run())
+			{
+				Max max = LevelObjects.Play(run);
+				Drawing drawing = LevelObjects.Draw(run, new Vector3(20, 20, 0), new Vector3(30, 20, 0));
+				Assert.NotNull(drawing);
+				GameObject toxic = LevelObjects.Make("ToxicWaste", 25, 30);
+				ToxicWasteActivator activator = toxic.AddComponent<ToxicWasteActivator>();
+				activator.particleSystem = LevelObjects.Make("ToxicCloud", 25, 30, toxic);
+				activator.particleSystem.AddComponent<ParticleEmitter>().emit = false;
+				ParticleCollisionEffect cloud = activator.particleSystem.AddComponent<ParticleCollisionEffect>();
+				cloud.ignoreRigidBodies = effect == "ignore" ? new Rigidbody[] { max.rigidbody } : new Rigidbody[0];
+				cloud.killmax = effect != "push";
+				cloud.killDrawings = true;
+				cloud.forceMultiplier = 40;
+				run.Do("wait 2");
+				toxic.SendMessage("OnBtnDown");
+				Assert.True(activator.particleSystem.particleEmitter.emit);
+
+				float vy = max.rigidbody.velocity.y;
+				GameObject struck = effect == "erase" ? drawing.GetComponentInChildren(typeof(Collider)).gameObject : max.gameObject;
+				cloud.gameObject.SendMessage("OnParticleCollision", struck);
+				Assert.Equal(effect == "push" ? vy + 20 : vy, max.rigidbody.velocity.y, 3);
+				Assert.Equal(effect == "kill", LevelObjects.Dead(max));
+				run.Do("wait 60");
+				// Max's death cleans the drawings away too.
+				Assert.Equal(effect == "erase" || effect == "kill", Object.FindObjectOfType(typeof(Drawing)) == null);
+			}
+		}
+
+		// A laser beam across the floor erases the drawing lying in it, and then reaches Max.
+		[Fact]
+		public void LaserErasesTheDrawingInItsBeamThenKillsMax()
+		{
+			using (Run run = new Run())
+			{
+				Max max = LevelObjects.Play(run);
+				LevelObjects.Draw(run, new Vector3(15, 20, 0), new Vector3(25, 20, 0));
+				GameObject laser = Laser(40, 180);
+				laser.transform.position = new Vector3(40, 1, 0);
+				run.Do("wait 1");
+				Assert.True(Object.FindObjectOfType(typeof(Drawing)) == null);
+				Assert.False(LevelObjects.Dead(max));
+				string log = run.Do("wait 2");
+				Assert.Contains("post OnDeath", log);
+			}
+		}
+
+		// A death counts for the cauldron only while it is hot (lowered to coldPos) and within 20
+		// of Max.
+		[Theory]
+		[InlineData(5, -10)]
+		[InlineData(-2, -40)]
+		public void CauldronCountsNoDeathWhenColdOrFar(float liftY, float x)
+		{
+			using (Run run = new Run())
+			{
+				Max max = LevelObjects.Play(run);
+				GameObject lift = LevelObjects.Make("CauldronLift", x, liftY);
+				GameObject cauldron = LevelObjects.Make("Cauldron", x, 5, lift);
+				cauldron.AddComponent<MeshRenderer>();
+				RedHotCauldron hot = cauldron.AddComponent<RedHotCauldron>();
+				hot.coldPos = 0;
+				run.Do("wait 2");
+				Assert.Equal(liftY <= 0, hot.hothothot);
+				max.gameObject.SendMessage("OnDeath");
+				Assert.True(LevelObjects.Dead(max));
+				Assert.False(AchievementHelper.killedByCauldron);
+			}
+		}
+
+		// Water: a body entering it is slowed (drag 5) and sinks; one that floats gets four times
+		// its mass, drag 2 and a lift that holds it near the surface.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void WaterFloatsOrSinksWhatFallsIn(bool floats)
+		{
+			using (Run run = new Run())
+			{
+				LevelObjects.Play(run);
+				GameObject water = LevelObjects.Make("Water", -30, 10);
+				LevelObjects.Trigger(water, 20);
+				water.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Mat("waterFront"), Mat("waterBack"), Mat("waterThird") };
+				water.AddComponent<Water>().direction = 10;
+				GameObject crate = LevelObjects.Make("Crate", -30, 30);
+				crate.AddComponent<Rigidbody>().mass = 2;
+				crate.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+				if (floats)
+				{
+					crate.AddComponent<FloatOnWater>();
+				}
+				run.Do("wait 300");
+				Rigidbody body = crate.rigidbody;
+				Assert.Equal(floats ? 2 : 5, body.drag);
+				Assert.Equal(floats ? 8 : 2, body.mass);
+				float y = crate.transform.position.y;
+				Assert.True(floats ? y > 12 && y < 22 : y < 3, "crate at " + y);
+			}
+		}
+
+		// The lava erupts and rests in turns of intervalLength seconds.
+		[Fact]
+		public void LavaEruptsAndRestsInTurns()
+		{
+			using (Run run = new Run())
+			{
+				LevelObjects.Play(run);
+				GameObject lava = LevelObjects.Make("Lava", -30, 0);
+				ParticleEmitter emitter = lava.AddComponent<ParticleEmitter>();
+				lava.AddComponent<TimedLava>().intervalLength = 1;
+				run.Do("wait 50");
+				Assert.True(emitter.emit);
+				run.Do("wait 20");
+				Assert.False(emitter.emit);
+				run.Do("wait 60");
+				Assert.True(emitter.emit);
+			}
+		}
+
+		static Material Mat(string name)
+		{
+			return (Material)Resources.Load("mat/" + name, typeof(Material));
 		}
 
 		// An OnOffLaser at (x, 5) whose beam runs along its local x, turned by angle about z.
