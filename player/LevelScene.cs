@@ -5,7 +5,7 @@ namespace PlayerApp
 {
 	/// <summary>
 	/// Stand-in for the game's level scenes: every level index gets the same blank level, holding
-	/// only the objects the code looks up. A flat floor runs from x -60 to 300 with its top at y 0;
+	/// only the objects the code looks up. A flat floor runs from x -150 to 300 with its top at y 0;
 	/// Max stands at x 0, and to his right lie the ink pickup (x 30), the pickup (x 60), the secret
 	/// (x 90) and the end zone (x 150), all at his height, so running right takes them in turn.
 	/// </summary>
@@ -39,8 +39,8 @@ namespace PlayerApp
 		static void Floor()
 		{
 			GameObject floor = new GameObject("Floor");
-			floor.transform.position = new Vector3(120, -5, 0);
-			floor.AddComponent<BoxCollider>().size = new Vector3(360, 10, 20);
+			floor.transform.position = new Vector3(75, -5, 0);
+			floor.AddComponent<BoxCollider>().size = new Vector3(450, 10, 20);
 		}
 
 		// A box on the Triggers layer at Max's height, so his ground and pen checks pass through it.
@@ -144,7 +144,7 @@ namespace PlayerApp
 			penObject.AddComponent<AudioSource>();
 			Pen pen = penObject.AddComponent<Pen>();
 			penObject.AddComponent<PenDrawingSound>();
-			pen.inkCapacity = 200;
+			pen.inkCapacity = 100;
 			pen.penEnd = Child("penEnd", penObject);
 			pen.lookPoint = Child("lookPoint", penObject);
 			Renders(Child("tank", penObject), "tank");
@@ -175,14 +175,14 @@ namespace PlayerApp
 			pen.drawingAttributes = attributes;
 		}
 
-		// Metronom (which the end screen stops) on "soundController", with the music looper it
-		// starts and the "Microphone" it sits under.
+		// Metronom (which the end screen stops) on "soundController", the music looper it starts on
+		// "soundLooper" below it, and the "Microphone" it sits under.
 		static void SoundController()
 		{
 			new GameObject("Microphone");
 			GameObject sound = new GameObject("soundController");
 			sound.AddComponent<Metronom>().bpm = 120;
-			MusicLooperWii looper = sound.AddComponent<MusicLooperWii>();
+			MusicLooperWii looper = Child("soundLooper", sound).AddComponent<MusicLooperWii>();
 			looper.musicPlayer = Asset("musicPlayer");
 			looper.musicPlayer.AddComponent<AudioSource>();
 			looper.musicLoop = Clip("musicLoop");

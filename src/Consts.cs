@@ -185,7 +185,7 @@ public static class Consts
 	/// <summary>
 	/// [row, language]: five rows a world, each row naming a group of four levels. Row world * 5 + i
 	/// is bar i of that world on the level selection screen; the HUD and pause menu read row
-	/// (Application.loadedLevel - 1) / 4.
+	/// (Application.loadedLevel - 2) / 4.
 	/// </summary>
 	public static readonly string[,] levelNames = Table(new string[]
 	{

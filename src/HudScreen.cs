@@ -52,9 +52,9 @@ public class HudScreen : MenuScreen {
 		// renderer's materials with a single entry and the other slots would be lost.
 		cheevoMaterials = (Material[])cheevos.transform.FindChild("pic").renderer.materials.Clone();
 
-		// Level names are stored four scene indices per row, offset by one. For example scene 9
-		// reads row (9-1)/4 = 2 and prints ": 8".
-		title = Label.CreateLabel(Consts.levelNames[(Application.loadedLevel - 1) / 4, SettingsHandler.LANGUAGE] + ": " + (Application.loadedLevel - 1), Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.9f), 2f, this);
+		// Level names are stored four levels per row, and level N is scene N+1. For example scene 9
+		// reads row (9-2)/4 = 1 and prints ": 8".
+		title = Label.CreateLabel(Consts.levelNames[(Application.loadedLevel - 2) / 4, SettingsHandler.LANGUAGE] + ": " + (Application.loadedLevel - 1), Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.9f), 2f, this);
 		Tools.Invoke("FadeOut", 2f, title.gameObject);
 
 		if (MenuHandler.instance.state == MenuHandler.MenuStates.PAUSEMENU)

@@ -55,7 +55,7 @@ public class PauseMenuScreen : MenuScreen {
 		GameHandler.instance.inGame = false;
 		
 		// Level Number
-		levelTitle = Label.CreateLabel(Consts.levelNames[(Application.loadedLevel - 1) / 4, SettingsHandler.LANGUAGE] + ": " + (Application.loadedLevel - 1), Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.9f), 2, this);
+		levelTitle = Label.CreateLabel(Consts.levelNames[(Application.loadedLevel - 2) / 4, SettingsHandler.LANGUAGE] + ": " + (Application.loadedLevel - 1), Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.9f), 2, this);
 		levelTitle.ChangeAlpha(0);
 		
 		

@@ -73,6 +73,8 @@ namespace UnityEngine
 					}
 				}
 				Time.inFixedStep = false;
+				// As Unity: what a fixed step destroys is gone before the next fixed step.
+				FlushDestroys();
 			}
 			RunStarts();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -174,6 +176,17 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
+			FlushDestroys();
+			if (pendingLevel >= 0)
+			{
+				int level = pendingLevel;
+				pendingLevel = -1;
+				LoadScene(level, true);
+			}
+		}
+
+		static void FlushDestroys()
+		{
 			while (pendingDestroys.Count > 0)
 			{
 				Object[] batch = pendingDestroys.ToArray();
@@ -182,12 +195,6 @@ namespace UnityEngine
 				{
 					Object.DestroyNow(o);
 				}
-			}
-			if (pendingLevel >= 0)
-			{
-				int level = pendingLevel;
-				pendingLevel = -1;
-				LoadScene(level, true);
 			}
 		}
 

@@ -1,0 +1,389 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LevelTests
+	{
+		/// <summary>
+		/// Boots to the main menu and starts a level with the calls the level selection makes on a
+		/// press (LevelSelectionScreen.ExitScreen: the screens leave, LoadHandler.StartLevel, state
+		/// LOADSCREEN), then runs frames until the level shows its HUD. Returns the scenes passed.
+		/// </summary>
+		static List<string> StartLevel(Run run, int level)
+		{
+			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
+			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
+			{
+				screen.Exit();
+			}
+			MenuHandler.instance.HideBackButton();
+			LoadHandler.GetInstance().StartLevel(level);
+			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
+			List<string> scenes = new List<string> { Application.loadedLevelName };
+			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
+			{
+				run.Do("wait 1");
+				if (scenes[scenes.Count - 1] != Application.loadedLevelName)
+				{
+					scenes.Add(Application.loadedLevelName);
+				}
+			}
+			run.Do("wait 1");
+			return scenes;
+		}
+
+		/// <summary>
+		/// The mouse command that puts the pen on a point of the level.
+		/// </summary>
+		static string Mouse(float x, float y)
+		{
+			Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(x, y, 0));
+			return string.Format(CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y);
+		}
+
+		/// <summary>
+		/// A stroke with the left button through level points given as x, y pairs.
+		/// </summary>
+		static void Draw(Run run, params float[] xy)
+		{
+			run.Do(Mouse(xy[0], xy[1]), "mousedown left");
+			for (int i = 2; i < xy.Length; i += 2)
+			{
+				run.Do(Mouse(xy[i], xy[i + 1]));
+			}
+			run.Do("mouseup left");
+		}
+
+		static Max Max
+		{
+			get { return GameHandler.instance.maxScript; }
+		}
+
+		[Fact]
+		public void LevelStartsFrozenUntilTheFreezeKeyWhichThenTogglesFreezing()
+		{
+			using (Run run = new Run())
+			{
+				Assert.Equal(new List<string> { "Menu", "loader", "Level1" }, StartLevel(run, 1));
+				Assert.Equal(2, Application.loadedLevel);
+				run.Do("hold D", "wait 30", "release D");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(GameHandler.instance.freezeMode);
+				Assert.Equal(0f, Max.transform.position.x);
+				GameObject frozenMax = Max.transform.FindChild("FrozenMax").gameObject;
+				Assert.True(frozenMax.renderer.enabled);
+
+				run.Do("press Space", "wait 10");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.False(GameHandler.instance.freezeMode);
+				Assert.False(frozenMax.renderer.enabled);
+
+				string log = run.Do("press Space");
+				Assert.Contains("Freezemode toggle to freezemoe=True", log);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(frozenMax.renderer.enabled);
+				run.Do("press Space");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.False(frozenMax.renderer.enabled);
+			}
+		}
+
+		[Fact]
+		public void MaxRunsJumpsAndGrabsStandingOnTheFloor()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				run.Do("press Space", "wait 60");
+				Assert.Equal(5f, Max.transform.position.y, 1);
+				Assert.True(Max.onGround);
+
+				run.Do("hold D", "wait 60", "release D", "wait 30");
+				Assert.InRange(Max.transform.position.x, 26f, 34f);
+				Assert.Equal(5f, Max.transform.position.y, 1);
+				run.Do("hold LeftArrow", "wait 30", "release LeftArrow", "wait 30");
+				Assert.InRange(Max.transform.position.x, 12f, 22f);
+
+				float x = Max.transform.position.x;
+				run.Do("press W", "wait 20");
+				Assert.True(Max.transform.position.y > 30f);
+				run.Do("wait 120");
+				Assert.Equal(5f, Max.transform.position.y, 1);
+				Assert.True(Max.onGround);
+				run.Do("press UpArrow", "wait 20");
+				Assert.True(Max.transform.position.y > 30f);
+				run.Do("wait 120");
+
+				// A post drawn just right of him falls beside him; E grabs it and a push moves
+				// him, joined to it.
+				Draw(run, x + 5, 25, x + 5, 15, x + 5, 5);
+				run.Do("wait 60", "hold D", "wait 5", "hold E", "wait 5");
+				Assert.True(Max.isGrabbing);
+				Assert.Same(Drawing.drawings[0].rigidbody, Max.grabJoint.connectedBody);
+				Assert.Equal(MaxStates.SubStates.ON_GROUND_PUSH, Max.state.subState);
+				run.Do("release E", "release D", "wait 5");
+				Assert.False(Max.isGrabbing);
+				run.Do("hold LeftShift", "hold A", "wait 5");
+				Assert.True(Max.isGrabbing);
+				Assert.Equal(MaxStates.SubStates.ON_GROUND_PULL, Max.state.subState);
+			}
+		}
+
+		[Fact]
+		public void PenDrawsAFallingDrawingThatDeletesAndErasesForItsInk()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				run.Do("press Space", "wait 10");
+				Pen pen = GameHandler.instance.penScript;
+
+				Draw(run, -60, 35, -50, 35, -40, 35, -30, 35);
+				Assert.Single(Drawing.drawings);
+				Drawing drawing = Drawing.drawings[0];
+				Assert.Equal(drawing.inkAmount, pen.inkUsed);
+				Assert.InRange(pen.inkUsed, 25f, 31f);
+				Assert.NotEmpty(drawing.GetComponentsInChildren<CapsuleCollider>());
+				run.Do("wait 60");
+				Assert.Equal(-34f, drawing.transform.position.y, 0);
+
+				// Right mouse on it deletes it; its ink flies back into the pen.
+				run.Do(Mouse(-45, 1), "click right");
+				Assert.Empty(Drawing.drawings);
+				run.Do("wait 70");
+				Assert.Equal(0f, pen.inkUsed, 2);
+
+				Draw(run, -60, 35, -50, 35, -40, 35);
+				run.Do("wait 60", Mouse(-50, 1), "press Q", "wait 70");
+				Assert.Empty(Drawing.drawings);
+				Assert.Equal(0f, pen.inkUsed, 2);
+
+				Draw(run, -60, 35, -50, 35, -40, 35);
+				run.Do("wait 60", Mouse(-50, 1), "press LeftControl", "wait 70");
+				Assert.Empty(Drawing.drawings);
+
+				Draw(run, -60, 35, -50, 35, -40, 35);
+				Draw(run, -60, 45, -50, 45, -40, 45);
+				Assert.Equal(2, Drawing.drawings.Count);
+				run.Do("press X", "wait 70");
+				Assert.Empty(Drawing.drawings);
+				Assert.Equal(0f, pen.inkUsed, 2);
+				Draw(run, -60, 35, -50, 35, -40, 35);
+				run.Do("press Backspace", "wait 70");
+				Assert.Empty(Drawing.drawings);
+			}
+		}
+
+		[Fact]
+		public void WithNoInkLeftNothingIsDrawnUntilTheInkPickup()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				run.Do("press Space", "wait 10");
+				Pen pen = GameHandler.instance.penScript;
+				Draw(run, -90, 40, -70, 40, -50, 40, -30, 40, -10, 40, 10, 40, 30, 40, 50, 40, 70, 40);
+				Assert.Equal(pen.inkCapacity, pen.inkUsed, 2);
+				Draw(run, -90, 50, -70, 50, -50, 50, -30, 50);
+				Assert.Single(Drawing.drawings);
+
+				run.Do("hold D", "wait 60", "release D", "wait 30");
+				Assert.Null(GameObject.Find("InkPowerUp"));
+				Assert.Equal(pen.inkCapacity - 100, pen.inkUsed, 2);
+				Draw(run, 0, 50, 20, 50, 40, 50);
+				Assert.Equal(2, Drawing.drawings.Count);
+			}
+		}
+
+		[Fact]
+		public void PickupAndSecretCountOnTheHudUnderTheLevelTitle()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				Assert.Contains("text \"FIRST STEPS: 1\"", run.Screen());
+				run.Do("press Space", "hold D", "wait 210", "release D", "wait 30");
+				Score score = GameHandler.instance.score;
+				Assert.Equal(1, score.score);
+				Assert.Equal(1, score.secrets);
+				Assert.Equal(1, score.maxScore);
+				Assert.Equal(1, score.maxSecrets);
+				Assert.Null(GameObject.Find("PickupSecret"));
+				Assert.Null(GameObject.Find("Pickup"));
+				string screen = run.Screen();
+				Assert.Contains("text \"1/1\" at 338 1137", screen);
+				Assert.Contains("text \"1/1\" at 504 1137", screen);
+				Assert.Contains("text \"" + Tools.ConvertSecsToTime((int)GameHandler.instance.inGameTime) + "\" at 173 1137", screen);
+			}
+		}
+
+		[Fact]
+		public void EscapeOpensThePauseMenuWhoseButtonsResumeRetryAndLeave()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				run.Do("press Space", "hold D", "wait 30", "release D", "press Escape", "wait 90");
+				Assert.Equal(MenuHandler.MenuStates.PAUSEMENU, MenuHandler.instance.state);
+				Assert.Equal(0f, Time.timeScale);
+				string screen = run.Screen();
+				Assert.Contains("text \"PAUSED\"", screen);
+				Assert.Contains("text \"RESUME\" at 960 780", screen);
+				Assert.Contains("text \"RETRY\" at 960 600", screen);
+				Assert.Contains("text \"MENU\" at 960 420", screen);
+				float x = Max.transform.position.x;
+
+				run.Do("mouse 960 780", "wait 5", "click left", "wait 90");
+				Assert.Equal(MenuHandler.MenuStates.LEVEL, MenuHandler.instance.state);
+				Assert.Equal(1f, Time.timeScale);
+				Assert.DoesNotContain("RESUME", run.Screen());
+				Assert.Equal(x, Max.transform.position.x, 1);
+
+				run.Do("press Escape", "wait 90", "mouse 960 600", "wait 5", "click left", "wait 150");
+				Assert.Equal(2, Application.loadedLevel);
+				Assert.Equal(0f, Max.transform.position.x);
+				Assert.True(GameHandler.instance.freezeMode);
+
+				run.Do("press Space", "wait 10", "press Escape", "wait 90", "mouse 960 420", "wait 5", "click left", "wait 150");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal(MenuHandler.MenuStates.LEVELSELECTION, MenuHandler.instance.state);
+				Assert.Equal(1f, Time.timeScale);
+			}
+		}
+
+		[Fact]
+		public void KKillsMaxAndTheLevelStartsAgain()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				run.Do("press Space", "hold D", "wait 150", "release D");
+				Assert.Equal(1, GameHandler.instance.score.score);
+				string log = run.Do("press K", "wait 10");
+				Assert.Contains("OnDeath", log);
+				Assert.Equal(MaxStates.States.DEAD, Max.state.state);
+				Assert.True(GameHandler.instance.freezeMode);
+				log = run.Do("wait 200");
+				Assert.Contains("DeathAnimationComplete", log);
+				Assert.Contains("Freeze from copyScreen", log);
+				Assert.Equal(2, Application.loadedLevel);
+				Assert.Equal(0f, Max.transform.position.x);
+				Assert.Equal(0, GameHandler.instance.score.score);
+				Assert.True(Score.died);
+			}
+		}
+
+		/// <summary>
+		/// Runs Max from the start through the pickup, the secret and into the end zone, then
+		/// waits for the end screen to count up and show its buttons.
+		/// </summary>
+		static string FinishLevel(Run run)
+		{
+			string log = run.Do("press Space", "hold D", "wait 330", "release D");
+			Assert.IsType<EndlevelScreen>(MenuHandler.instance.GetComponent<EndlevelScreen>());
+			return log + run.Do("wait 400");
+		}
+
+		[Fact]
+		public void TheEndZoneEndsTheLevelWithItsStarsSavedAndContinueLoadsTheNext()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				SettingsHandler.isTrial = false;
+				string log = FinishLevel(run);
+				Assert.Equal(MenuHandler.MenuStates.LEVELCOMPLETE, MenuHandler.instance.state);
+				string screen = run.Screen();
+				Assert.Contains("text \"LEVEL COMPLETE!\"", screen);
+				string time = Tools.ConvertSecsToTime((int)GameHandler.instance.inGameTime);
+				Assert.Contains("text \"" + time + "\" at 614 420", screen);
+				Assert.Contains("text \"(1:00)\" at 614 348", screen);
+				Assert.Contains("text \"1/1\" at 960 420", screen);
+				Assert.Contains("text \"1/1\" at 1306 420", screen);
+				Assert.Contains("text \"CONTINUE\" at 960 108", screen);
+				Assert.Equal(3, GameHandler.instance.score.starsEarned);
+				Assert.Equal(3, SaveHandler.Instance.GetStarsForLevel(0));
+				Assert.Equal(time, SaveHandler.Instance.GetTimeForLevel(0));
+				Assert.Equal(1, SaveHandler.Instance.GetHighestCompletedLevel());
+				Assert.Contains("Achievement complete Discoverer", log);
+				Assert.Contains("saving:", log);
+
+				run.Do("mouse 960 108", "wait 5", "click left", "wait 300");
+				Assert.Equal(3, Application.loadedLevel);
+				Assert.Equal(MenuHandler.MenuStates.LEVEL, MenuHandler.instance.state);
+				Assert.Contains("text \"FIRST STEPS: 2\"", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void SelectLevelAfterTheEndShowsTheNextLevelOpenAlsoInTheNextRun()
+		{
+			string folder;
+			using (Run run = new Run())
+			{
+				folder = run.folder;
+				StartLevel(run, 1);
+				FinishLevel(run);
+				run.Do("mouse 1440 108", "wait 5", "click left", "wait 300");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal(MenuHandler.MenuStates.LEVELSELECTION, MenuHandler.instance.state);
+				Assert.Contains("text \"2\"", run.Screen());
+				run.Quit();
+			}
+			using (Run run = new Run(folder))
+			{
+				run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60", "mouse 518 660", "wait 5", "click left", "wait 200");
+				Assert.Contains("text \"2\"", run.Screen());
+				Assert.DoesNotContain("text \"3\"", run.Screen());
+				Assert.Equal(3, SaveHandler.Instance.GetStarsForLevel(0));
+				LabelButton one = null;
+				foreach (LabelButton button in Object.FindObjectsOfType(typeof(LabelButton)))
+				{
+					if (button.GetComponent<TextMesh>().text == "1")
+					{
+						one = button;
+					}
+				}
+				Assert.StartsWith("stars_3", one.transform.FindChild("StarGfx").renderer.sharedMaterial.name);
+			}
+		}
+
+		[Fact]
+		public void InTheTrialContinueAfterLevelEightGoesToTheUpsell()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 8);
+				Assert.Equal(9, Application.loadedLevel);
+				FinishLevel(run);
+				run.Do("mouse 960 108", "wait 5", "click left", "wait 300");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal(MenuHandler.MenuStates.UPSELL, MenuHandler.instance.state);
+				Assert.NotNull(MenuHandler.instance.GetComponent<UpsellScreen>());
+			}
+		}
+
+		/// <summary>
+		/// Level N sits in row (N - 1) / 4 of the level selection, so level 4 closes the first row
+		/// and 5 opens the next.
+		/// </summary>
+		[Theory]
+		[InlineData(4, "FIRST STEPS: 4")]
+		[InlineData(5, "THE FOREST: 5")]
+		public void TheHudAndPauseMenuNameTheLevelsRowAsTheLevelSelectionDoes(int level, string title)
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, level);
+				string line = "  text \"" + title + "\" at 960 120";
+				Assert.Contains(line, run.Screen());
+				run.Do("press Space", "wait 10", "press Escape", "wait 90");
+				Assert.Equal(2, run.Screen().Split('\n').Count(l => l.TrimEnd() == line));
+			}
+		}
+	}
+}
