@@ -158,6 +158,23 @@ namespace PlayerApp
 			{
 				sb.AppendLine("  gui \"" + t.Replace("\n", "\\n") + "\"");
 			}
+			// The stars a level button shows: LevelSelectionScreen keeps one StarGfx material of
+			// stars_0 .. stars_3.
+			List<string> stars = new List<string>();
+			foreach (LabelButton button in UnityEngine.Object.FindObjectsOfType(typeof(LabelButton)))
+			{
+				Transform gfx = button.transform.FindChild("StarGfx");
+				Material m = gfx != null && gfx.renderer != null ? gfx.renderer.sharedMaterial : null;
+				if (m != null && m.name.StartsWith("stars_") && button.GetComponent<TextMesh>() != null)
+				{
+					stars.Add("  stars " + m.name.Substring(6, 1) + " on level " + button.GetComponent<TextMesh>().text);
+				}
+			}
+			stars.Sort(StringComparer.Ordinal);
+			foreach (string line in stars)
+			{
+				sb.AppendLine(line);
+			}
 			return sb.ToString();
 		}
 

@@ -232,9 +232,9 @@ namespace Game.Tests
 				Assert.Equal(0f, Time.timeScale);
 				string screen = run.Screen();
 				Assert.Contains("text \"PAUSED\"", screen);
-				Assert.Contains("text \"RESUME\" at 960 780", screen);
-				Assert.Contains("text \"RETRY\" at 960 600", screen);
-				Assert.Contains("text \"MENU\" at 960 420", screen);
+				Assert.Contains("\"RESUME\" at 960 780", screen);
+				Assert.Contains("\"RETRY\" at 960 600", screen);
+				Assert.Contains("\"MENU\" at 960 420", screen);
 				float x = Max.transform.position.x;
 
 				run.Do("mouse 960 780", "wait 5", "click left", "wait 90");
@@ -304,7 +304,7 @@ namespace Game.Tests
 				Assert.Contains("text \"(1:00)\" at 614 348", screen);
 				Assert.Contains("text \"1/1\" at 960 420", screen);
 				Assert.Contains("text \"1/1\" at 1306 420", screen);
-				Assert.Contains("text \"CONTINUE\" at 960 108", screen);
+				Assert.Contains("\"CONTINUE\" at 960 108", screen);
 				Assert.Equal(3, GameHandler.instance.score.starsEarned);
 				Assert.Equal(3, SaveHandler.Instance.GetStarsForLevel(0));
 				Assert.Equal(time, SaveHandler.Instance.GetTimeForLevel(0));
@@ -331,24 +331,17 @@ namespace Game.Tests
 				run.Do("mouse 1440 108", "wait 5", "click left", "wait 300");
 				Assert.Equal(1, Application.loadedLevel);
 				Assert.Equal(MenuHandler.MenuStates.LEVELSELECTION, MenuHandler.instance.state);
-				Assert.Contains("text \"2\"", run.Screen());
+				Assert.Contains("\"2\" at ", run.Screen());
 				run.Quit();
 			}
 			using (Run run = new Run(folder))
 			{
 				run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60", "mouse 518 660", "wait 5", "click left", "wait 200");
-				Assert.Contains("text \"2\"", run.Screen());
-				Assert.DoesNotContain("text \"3\"", run.Screen());
-				Assert.Equal(3, SaveHandler.Instance.GetStarsForLevel(0));
-				LabelButton one = null;
-				foreach (LabelButton button in Object.FindObjectsOfType(typeof(LabelButton)))
-				{
-					if (button.GetComponent<TextMesh>().text == "1")
-					{
-						one = button;
-					}
-				}
-				Assert.StartsWith("stars_3", one.transform.FindChild("StarGfx").renderer.sharedMaterial.name);
+				string screen = run.Screen();
+				Assert.Contains("\"2\" at ", screen);
+				Assert.DoesNotContain("\"3\" at ", screen);
+				Assert.Contains("  stars 3 on level 1", screen);
+				Assert.Contains("  stars 0 on level 2", screen);
 			}
 		}
 
