@@ -73,6 +73,8 @@ namespace UnityEngine
 					}
 				}
 				Time.inFixedStep = false;
+				// As Unity: what a fixed step destroys is gone before the next fixed step.
+				FlushDestroys();
 			}
 			RunStarts();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -175,6 +177,17 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
+			FlushDestroys();
+			if (pendingLevel >= 0)
+			{
+				int level = pendingLevel;
+				pendingLevel = -1;
+				LoadScene(level, true);
+			}
+		}
+
+		static void FlushDestroys()
+		{
 			while (pendingDestroys.Count > 0)
 			{
 				Object[] batch = pendingDestroys.ToArray();
@@ -183,12 +196,6 @@ namespace UnityEngine
 				{
 					Object.DestroyNow(o);
 				}
-			}
-			if (pendingLevel >= 0)
-			{
-				int level = pendingLevel;
-				pendingLevel = -1;
-				LoadScene(level, true);
 			}
 		}
 
