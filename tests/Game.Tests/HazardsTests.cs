@@ -8,12 +8,21 @@ namespace Game.Tests
 	/// </summary>
 	static class LevelObjects
 	{
-		// Level 1 from the menu, through the load screen, and Space to begin play.
+		// Level 1 from the menu as the level selection starts it, then Space to begin play.
 		public static Max Play(Run run)
 		{
 			run.Do("wait 10", "press Space", "wait 120");
-			LoadHandler.instance.StartLevel(1);
-			run.Do("wait 300", "press Space", "wait 60");
+			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
+			{
+				screen.Exit();
+			}
+			LoadHandler.GetInstance().StartLevel(1);
+			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
+			for (int i = 0; i < 600 && GameHandler.instance == null; i++)
+			{
+				run.Do("wait 1");
+			}
+			run.Do("wait 60", "press Space", "wait 60");
 			Assert.True(GameHandler.instance.inGame);
 			return GameHandler.instance.max.GetComponent<Max>();
 		}
