@@ -612,6 +612,7 @@ namespace UnityEngine
 					}
 				}
 				v = v * Mathf.Clamp01(1f - rb.drag * dt);
+				v = ConfigurableJoint.Drive(rb, v);
 				Vector3 w = rb.angularVelocity + angularAccel * dt;
 				w = w * Mathf.Clamp01(1f - rb.angularDrag * dt);
 				float maxW = rb.maxAngularVelocity;
@@ -799,6 +800,12 @@ namespace UnityEngine
 				}
 			}
 			if (bestAxis < 0 || bestDepth <= 0f)
+			{
+				return;
+			}
+			// Of two moving bodies, the upper one yields: the lower is not pushed down (into its own
+			// support), so a body can rest on another.
+			if (bestAxis == 1 && bestSign < 0f && other != null && !other.isKinematic)
 			{
 				return;
 			}
