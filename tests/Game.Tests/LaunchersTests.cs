@@ -1,0 +1,173 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LaunchersTests
+	{
+		// Boots to the menu, starts level 1 as the level menu does, waits for the blank level and
+		// presses Space to start play.
+		static Run Level()
+		{
+			Run run = new Run();
+			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
+			foreach (MenuScreen m in MenuHandler.instance.GetComponents<MenuScreen>())
+			{
+				m.Exit();
+			}
+			LoadHandler.instance.StartLevel(1);
+			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
+			for (int i = 0; i < 600 && GameHandler.instance == null; i++)
+			{
+				run.Do("wait 1");
+			}
+			run.Do("wait 60", "press Space", "wait 30");
+			return run;
+		}
+
+		// A prefab asset as the level's inspector refers to it: it runs nothing until instantiated.
+		static GameObject Prefab(string name)
+		{
+			MethodInfo create = typeof(GameObject).GetMethod("CreateAsset", BindingFlags.NonPublic | BindingFlags.Static);
+			return (GameObject)create.Invoke(null, new object[] { name });
+		}
+
+		static GameObject Box(string name, float x, float y, Vector3 size, bool trigger)
+		{
+			GameObject go = new GameObject(name);
+			if (trigger)
+			{
+				go.layer = LayerMask.NameToLayer("Triggers");
+			}
+			go.transform.position = new Vector3(x, y, 0);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			return go;
+		}
+
+		static T Sounding<T>(GameObject go) where T : Component
+		{
+			go.AddComponent<AudioSource>();
+			go.AddComponent<Audio>();
+			return go.AddComponent<T>();
+		}
+
+		static AudioClip Clip(string name)
+		{
+			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
+		}
+
+		static int Count(string name)
+		{
+			int n = 0;
+			foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+			{
+				if (t.name == name)
+				{
+					n++;
+				}
+			}
+			return n;
+		}
+
+		// Walks Max right (holding the arrow key) until he passes x, then lets go.
+		static void WalkTo(Run run, float x)
+		{
+			run.Do("hold RightArrow");
+			for (int i = 0; i < 300 && GameHandler.instance.max.transform.position.x < x; i++)
+			{
+				run.Do("wait 1");
+			}
+			run.Do("release RightArrow");
+		}
+
+		static GameObject Child(string name, GameObject parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			return go;
+		}
+
+		static GameObject Emitter(string name, GameObject parent)
+		{
+			GameObject go = Child(name, parent);
+			go.AddComponent<ParticleEmitter>();
+			return go;
+		}
+
+		// A cannon as the level holds it: the trigger barrel under the pivot that it turns.
+		static Cannon CannonAt(float x, float y)
+		{
+			GameObject pivot = new GameObject("CannonPivot");
+			pivot.transform.position = new Vector3(x, y, 0);
+			GameObject barrel = Box("Cannon", x, y, new Vector3(6, 10, 20), true);
+			barrel.transform.parent = pivot.transform;
+			return Sounding<Cannon>(barrel);
+		}
+
+		static GameObject Body(GameObject go, float radius)
+		{
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<BoxCollider>().size = Vector3.one * (2 * radius);
+			return go;
+		}
+
+		// Max walks over a spawn trigger, then a volcano's trigger (the camera pans to the volcano,
+		// which throws its stones, and back), then into a cannon that shoots him up with the camera
+		// following.
+		[Fact]
+		public void MaxSetsOffASpawnerAVolcanoAndACannon()
+		{
+			using (Run run = Level())
+			{
+				GameObject max = GameHandler.instance.max;
+				CameraScroller scroller = GameObject.Find("CameraPlatform").GetComponent<CameraScroller>();
+
+				ObjectSpawner spawner = new GameObject("BallSpawner").AddComponent<ObjectSpawner>();
+				spawner.transform.position = new Vector3(-30, 30, 0);
+				spawner.spawnObject = Body(Prefab("obj_ball"), 2);
+				Box("SpawnTrigger", 6, 5, new Vector3(2, 10, 20), true).AddComponent<SpawnTrigger>().linkedSpawner = spawner;
+
+				GameObject volcanoObject = new GameObject("Volcano");
+				volcanoObject.transform.position = new Vector3(200, 5, 0);
+				Volcano volcano = Sounding<Volcano>(volcanoObject);
+				volcano.particleBeam = Emitter("beam", volcanoObject);
+				volcano.particleBeamSmall = Emitter("beamSmall", volcanoObject);
+				volcano.particleDebris = Emitter("debris", volcanoObject);
+				volcano.rock = Body(Prefab("VolcanoRock"), 2);
+				volcano.rock.AddComponent<AudioSource>();
+				volcano.rock.AddComponent<VolcanoStone>().explosion = Prefab("RockExplosion");
+				volcano.eruptInterval = 8;
+				volcano.numberOfRocks = 3;
+				volcano.spawnVelocity = new Vector3(0, 50, 0);
+				volcano.RockLife = 1;
+				Box("VolcanoTrigger", 12, 5, new Vector3(2, 10, 20), true).AddComponent<VolcanoTrigger>().parentGO = volcanoObject;
+
+				Cannon cannon = CannonAt(22, 5);
+				cannon.fuse = Clip("fuse");
+				cannon.bang = Clip("bang");
+				cannon.power = 200;
+
+				WalkTo(run, 12);
+				Assert.Equal(1, Count("obj_ball(Clone)"));
+				Assert.Same(volcanoObject.transform, scroller.target);
+				run.Do("wait 150");
+				Assert.True(scroller.transform.position.x > 190);
+				Assert.Equal(3, Count("VolcanoRock(Clone)") + Count("RockExplosion(Clone)"));
+				run.Do("wait 150");
+				Assert.Equal(0, Count("VolcanoRock(Clone)"));
+				Assert.Equal(3, Count("RockExplosion(Clone)"));
+				Assert.Same(max.transform, scroller.target);
+				Assert.True(scroller.transform.position.x < 20);
+
+				WalkTo(run, 21);
+				run.Do("wait 90");
+				Assert.True(max.transform.position.y > 60);
+				Assert.True(scroller.transform.position.y > 30);
+			}
+		}
+	}
+}
