@@ -87,7 +87,7 @@ public class TennisBallLauncher : MonoBehaviour {
 	public void Spawn(){
 		
 		if(numSpawned < numberOfSpawns || numberOfSpawns == 0){
-			spawnedObject.transform.position = transform.position;
+			spawnedObject = (GameObject) Instantiate(spawnObject, transform.position, transform.rotation);
 			if(spawnedObject.rigidbody != null){
 				spawnedObject.rigidbody.velocity = spawnVelocity;
 			}

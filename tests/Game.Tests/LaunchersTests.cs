@@ -169,5 +169,147 @@ namespace Game.Tests
 				Assert.True(scroller.transform.position.y > 30);
 			}
 		}
+
+		// A cannon with shootThisObject aims during the fuse and shoots only that object, along its
+		// aim (z 45 shoots up and to the right), then swings back.
+		[Fact]
+		public void CannonShootsOnlyItsObjectAlongTheAimThenSwingsBack()
+		{
+			using (Run run = Level())
+			{
+				Cannon cannon = CannonAt(45, 5);
+				cannon.rotation = 45;
+				cannon.rotateBeforeShot = true;
+				cannon.power = 100;
+				cannon.shootThisObject = Body(new GameObject("ball"), 1);
+				cannon.shootThisObject.transform.position = new Vector3(43, 20, 0);
+				GameObject crate = Body(new GameObject("crate"), 1);
+				crate.transform.position = new Vector3(47, 20, 0);
+				Transform pivot = cannon.transform.parent;
+
+				run.Do("wait 60");
+				Assert.Equal(45, pivot.rotation.eulerAngles.z, 2);
+				Assert.Equal(Vector3.zero, cannon.shootThisObject.rigidbody.velocity);
+				run.Do("wait 30");
+				Assert.Equal(100 * 1.25f * Mathf.Cos(45 * Mathf.Deg2Rad), cannon.shootThisObject.rigidbody.velocity.x, 2);
+				Assert.True(cannon.shootThisObject.rigidbody.velocity.y > 0);
+				Assert.Equal(new Vector3(47, 1, 0), crate.transform.position);
+				run.Do("wait 60");
+				Assert.Equal(0, pivot.rotation.eulerAngles.z, 2);
+			}
+		}
+
+		// The tennis launcher serves one ball; the racket sends it back left into the goal, which
+		// sends OnBtnUp to the door.
+		[Fact]
+		public void TennisBallReturnedIntoTheGoalMovesTheDoor()
+		{
+			using (Run run = Level())
+			{
+				TennisBallLauncher launcher = new GameObject("TennisLauncher").AddComponent<TennisBallLauncher>();
+				launcher.transform.position = new Vector3(-40, 10, 0);
+				launcher.autoSpawn = true;
+				launcher.spawnInterval = 20;
+				launcher.spawnObject = Body(Prefab("obj_tennisBall"), 1);
+				launcher.spawnVelocity = new Vector3(50, 0, 0);
+				Box("Racket", -10, 5, new Vector3(2, 10, 20), true).AddComponent<TennisScript>();
+				GameObject door = Box("Door", -58, 30, new Vector3(2, 20, 20), false);
+				door.AddComponent<Rigidbody>().useGravity = false;
+				LanbeniaDoorMover mover = door.AddComponent<LanbeniaDoorMover>();
+				mover.horizontalMovement = true;
+				mover.upSpeed = 0;
+				mover.downSpeed = 20;
+				TennisGoalScript goal = Box("Goal", -55, 5, new Vector3(2, 10, 20), true).AddComponent<TennisGoalScript>();
+				goal.targetToActivate = door;
+				goal.sound = Clip("goal");
+
+				string log = run.Do("wait 120");
+				Assert.Contains("SHOOT", log);
+				Assert.Contains("GOAL", log);
+				Assert.True(door.transform.position.x < -60);
+				Assert.Equal(1, Count("obj_tennisBall(Clone)"));
+			}
+		}
+
+		class Recorder : MonoBehaviour
+		{
+			public int spawns;
+			public bool dead;
+
+			void OnSpawn()
+			{
+				spawns++;
+			}
+
+			void OnDeath()
+			{
+				dead = true;
+			}
+		}
+
+		static ObjectSpawner Spawner(string spawns, int interval)
+		{
+			ObjectSpawner spawner = new GameObject("Spawner").AddComponent<ObjectSpawner>();
+			spawner.transform.position = new Vector3(-40, 30, 0);
+			spawner.spawnObject = Prefab(spawns);
+			spawner.spawnObject.AddComponent<Recorder>();
+			spawner.spawnInterval = interval;
+			return spawner;
+		}
+
+		static int[] LiveAndDead(string name)
+		{
+			int[] counts = new int[2];
+			foreach (Recorder r in Object.FindObjectsOfType(typeof(Recorder)))
+			{
+				if (r.name == name)
+				{
+					counts[r.dead ? 1 : 0]++;
+				}
+			}
+			return counts;
+		}
+
+		// Auto spawning stops at numberOfSpawns, with OnSpawn sent offsetMessage steps ahead of
+		// each; with no limit, the active cap removes the oldest through OnDeath. A spawn trigger
+		// set to auto spawn runs its spawner only while Max is inside, and kills its spawns 2 s
+		// after he leaves.
+		[Fact]
+		public void SpawnersKeepToTheirLimitsAndTheTriggerClearsItsSpawns()
+		{
+			using (Run run = Level())
+			{
+				ObjectSpawner limited = Spawner("limited", 10);
+				limited.autoSpawn = true;
+				limited.numberOfSpawns = 3;
+				limited.offsetMessage = 4;
+				limited.spawnListener = new GameObject("Listener");
+				Recorder listener = limited.spawnListener.AddComponent<Recorder>();
+				ObjectSpawner capped = Spawner("capped", 10);
+				capped.autoSpawn = true;
+				capped.numberOfSpawns = 0;
+				capped.maxActiveSpawnsRunning = 2;
+				ObjectSpawner triggered = Spawner("triggered", 10);
+				triggered.numberOfSpawns = 0;
+				SpawnTrigger trigger = Box("SpawnTrigger", 8, 5, new Vector3(4, 10, 20), true).AddComponent<SpawnTrigger>();
+				trigger.linkedSpawner = triggered;
+				trigger.singleSpawn = false;
+				trigger.enableAutospawn = true;
+				trigger.killSpawns = true;
+
+				WalkTo(run, 16);
+				Assert.False(triggered.autoSpawn);
+				int[] walked = LiveAndDead("triggered(Clone)");
+				Assert.True(walked[0] >= 1);
+				Assert.Equal(0, walked[1]);
+				run.Do("wait 150");
+				Assert.Equal(new[] { 0, walked[0] }, LiveAndDead("triggered(Clone)"));
+				Assert.Equal(new[] { 3, 0 }, LiveAndDead("limited(Clone)"));
+				Assert.Equal(3, listener.spawns);
+				int[] capping = LiveAndDead("capped(Clone)");
+				Assert.Equal(2, capping[0]);
+				Assert.True(capping[1] >= 3);
+			}
+		}
 	}
 }
