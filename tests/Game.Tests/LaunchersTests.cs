@@ -91,6 +91,13 @@ namespace Game.Tests
 			return go;
 		}
 
+		static GameObject Crate(float x, float y)
+		{
+			GameObject crate = Body(new GameObject("crate"), 1);
+			crate.transform.position = new Vector3(x, y, 0);
+			return crate;
+		}
+
 		static GameObject Emitter(string name, GameObject parent)
 		{
 			GameObject go = Child(name, parent);
@@ -108,10 +115,10 @@ namespace Game.Tests
 			return Sounding<Cannon>(barrel);
 		}
 
-		static GameObject Body(GameObject go, float radius)
+		static GameObject Body(GameObject go, float half)
 		{
 			go.AddComponent<Rigidbody>();
-			go.AddComponent<BoxCollider>().size = Vector3.one * (2 * radius);
+			go.AddComponent<BoxCollider>().size = Vector3.one * (2 * half);
 			return go;
 		}
 
@@ -311,5 +318,116 @@ namespace Game.Tests
 				Assert.True(capping[1] >= 3);
 			}
 		}
+
+		// Bodies in a shoot-up zone are held up at its power, a speed-up zone turned round pushes
+		// left along its own right axis, Shootup throws its body up once, and a fountain holds a
+		// crate up on its column.
+		[Fact]
+		public void PushersMoveBodiesTheWayTheirCodeSays()
+		{
+			using (Run run = Level())
+			{
+				Box("ShootupZone", -50, 15, new Vector3(6, 10, 20), true).AddComponent<ShootupTrigger>().power = 80;
+				GameObject held = Crate(-50, 40);
+				held.rigidbody.velocity = new Vector3(1, 0, 0);
+				GameObject speedup = Box("Speedup", -30, 5, new Vector3(10, 10, 20), true);
+				speedup.transform.rotation = Quaternion.Euler(0, 0, 180);
+				speedup.AddComponent<Speedup>().power = 500;
+				GameObject pushed = Crate(-30, 1);
+				GameObject thrown = Crate(-15, 1);
+				thrown.AddComponent<Shootup>();
+				GameObject fountainObject = new GameObject("Fountain");
+				fountainObject.transform.position = new Vector3(170, 1, 0);
+				CartoonFountain fountain = fountainObject.AddComponent<CartoonFountain>();
+				fountain.emitStart = Child("emitStart", fountainObject);
+				fountain.topGfx = Child("top", fountainObject);
+				fountain.baseGfx = Child("base", fountainObject);
+				GameObject floated = Crate(170, 20);
+
+				run.Do("wait 20");
+				Assert.True(thrown.transform.position.y > 20);
+				Assert.True(pushed.transform.position.x < -35);
+				run.Do("wait 100");
+				Assert.True(held.transform.position.y > 15);
+				Assert.Equal(1, held.rigidbody.velocity.x, 3);
+				Assert.True(floated.transform.position.y > 40);
+				Assert.Equal(1, thrown.transform.position.y, 3);
+			}
+		}
+
+		// Max walking right: touching the copier makes a copy; the launch trigger fires the cannon
+		// ball, which blows up on the wall it hits (its fuse over) and takes the trigger away; he
+		// stands in the wind, which blows a particle left; he heads the basketball toward the hoop
+		// and, once it leaves the court, it is put back; walking back left he takes the copier again
+		// and the speed bump throws him up.
+		[Fact]
+		public void MaxSetsOffTheGimmicksHeTouches()
+		{
+			using (Run run = Level())
+			{
+				GameObject max = GameHandler.instance.max;
+				Box("Copier", 6, 5, new Vector3(2, 10, 20), true).AddComponent<InstantiateOnCollision>().gameObj = Prefab("Confetti");
+				GameObject ball = Crate(-20, 1);
+				ball.AddComponent<AudioSource>();
+				CannonBall cannonBall = ball.AddComponent<CannonBall>();
+				cannonBall.fuseTime = 0.3f;
+				cannonBall.explosion = Prefab("Blast");
+				GameObject wall = Box("Wall", -40, 5, new Vector3(2, 10, 20), false);
+				TriggerdObjectLauncher launcher = Box("LaunchTrigger", 10, 5, new Vector3(2, 10, 20), true).AddComponent<TriggerdObjectLauncher>();
+				launcher.projectile = ball;
+				launcher.launchVelocity = new Vector3(-100, 0, 0);
+				GameObject particle = Prefab("wind");
+				particle.AddComponent<WindEffectParticle>();
+				Box("Wind", 17, 5, new Vector3(6, 10, 20), true).AddComponent<WindEffect>().particle = particle;
+				GameObject basketball = Crate(27, 1);
+				basketball.AddComponent<BBall>().target = new GameObject("Hoop");
+				basketball.GetComponent<BBall>().target.transform.position = new Vector3(67, 11, 0);
+				ProtectBBall court = Box("Court", 30, 20, new Vector3(40, 40, 20), true).AddComponent<ProtectBBall>();
+				court.ball = basketball;
+				court.spawnParticles = Prefab("BallSpawn");
+				SpeedBump bump = Box("SpeedBump", -8, 5, new Vector3(2, 10, 20), true).AddComponent<SpeedBump>();
+				bump.changeToNewVector = true;
+				bump.newVector = new Vector3(0, 120, 0);
+
+				WalkTo(run, 17);
+				Assert.Equal(1, Count("Confetti(Clone)"));
+				Assert.True(launcher == null);
+				Assert.True(ball == null);
+				Assert.Equal(wall.transform.position, GameObject.Find("Blast(Clone)").transform.position);
+				// The first particle keeps its spawn point for a frame, then drifts 2 left a frame
+				// until it is gone.
+				GameObject wind = null;
+				System.Collections.Generic.List<float> blown = new System.Collections.Generic.List<float>();
+				for (int i = 0; i < 80 && (wind == null || wind); i++)
+				{
+					run.Do("wait 1");
+					wind = wind ?? GameObject.Find("wind(Clone)");
+					if (wind)
+					{
+						blown.Add(wind.transform.position.x);
+					}
+				}
+				Assert.False(wind);
+				Assert.Equal(new[] { 0f, -2f, -2f }, new[] { blown[1] - blown[0], blown[2] - blown[1], blown[3] - blown[2] });
+
+				WalkTo(run, 24.5f);
+				run.Do("wait 5");
+				Assert.Equal(37.5f, basketball.rigidbody.velocity.x);
+				Assert.True(basketball.rigidbody.velocity.y > 50);
+				run.Do("hold LeftArrow", "wait 20", "release LeftArrow", "wait 40");
+				Assert.Equal(new Vector3(27, 1, 0), basketball.transform.position);
+				Assert.Equal(1, Count("BallSpawn(Clone)"));
+
+				run.Do("hold LeftArrow");
+				for (int i = 0; i < 200 && max.transform.position.x > -6; i++)
+				{
+					run.Do("wait 1");
+				}
+				run.Do("release LeftArrow", "wait 10");
+				Assert.Equal(2, Count("Confetti(Clone)"));
+				Assert.True(max.transform.position.y > 9);
+			}
+		}
+
 	}
 }
