@@ -6,23 +6,24 @@ namespace Game.Tests
 {
 	public class LaunchersTests
 	{
-		// Boots to the menu, starts level 1 as the level menu does, waits for the blank level and
-		// presses Space to start play.
+		// Boots to the menu, starts level 1 with the calls the level selection makes, runs frames
+		// until the level shows its HUD and presses Space to start play.
 		static Run Level()
 		{
 			Run run = new Run();
 			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen m in MenuHandler.instance.GetComponents<MenuScreen>())
+			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
 			{
-				m.Exit();
+				screen.Exit();
 			}
-			LoadHandler.instance.StartLevel(1);
+			MenuHandler.instance.HideBackButton();
+			LoadHandler.GetInstance().StartLevel(1);
 			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && GameHandler.instance == null; i++)
+			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
 			{
 				run.Do("wait 1");
 			}
-			run.Do("wait 60", "press Space", "wait 30");
+			run.Do("press Space", "wait 30");
 			return run;
 		}
 
