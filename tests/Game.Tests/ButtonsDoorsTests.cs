@@ -150,5 +150,133 @@ namespace Game.Tests
 				Assert.False(timedTrigger.hasBeenTriggered);
 			}
 		}
+
+		/// <summary>
+		/// A plate held down and let go: one message per edge, swapped by reverseOnOff, a toggle
+		/// on both edges with useOnActivate; an inactive target silences the plain plate (and
+		/// stays off), while the one-time plate switches it on and sends.
+		/// </summary>
+		[Theory]
+		[InlineData("plain", false, false, true, "down up")]
+		[InlineData("plain", true, false, true, "up down")]
+		[InlineData("plain", false, true, true, "activate activate")]
+		[InlineData("plain", false, false, false, "")]
+		[InlineData("otmb", false, false, false, "down up")]
+		[InlineData("multi", false, false, true, "down up")]
+		public void PlateSendsOneMessagePerEdge(string kind, bool reverse, bool onActivate, bool targetActive, string expected)
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject button = Level.Object("Button", new Vector3(-30, 0, 0));
+				GameObject plate = Level.Box("Plate", new Vector3(0, 1, 0), new Vector3(10, 2, 20), true, true, button);
+				MessageLog first = Level.Object("Door", new Vector3(-20, 0, 0)).AddComponent<MessageLog>();
+				MessageLog second = Level.Object("Door2", new Vector3(-10, 0, 0)).AddComponent<MessageLog>();
+				first.gameObject.active = targetActive;
+				if (kind == "multi")
+				{
+					VerticalButtonScript_Multi multi = button.AddComponent<VerticalButtonScript_Multi>();
+					multi.targetButton = plate.transform;
+					multi.activationTargets = new GameObject[] { first.gameObject, second.gameObject };
+					multi.activateSound = Level.Clip("button");
+				}
+				else if (kind == "otmb")
+				{
+					VerticalButtonScript_otmb otmb = button.AddComponent<VerticalButtonScript_otmb>();
+					otmb.targetButton = plate.transform;
+					otmb.activationTarget = first.gameObject;
+					otmb.activateSound = Level.Clip("button");
+				}
+				else
+				{
+					VerticalButtonScript plain = button.AddComponent<VerticalButtonScript>();
+					plain.targetButton = plate.transform;
+					plain.activationTarget = first.gameObject;
+					plain.reverseOnOff = reverse;
+					plain.useOnActivate = onActivate;
+					plain.activateSound = Level.Clip("button");
+				}
+				run.Do("wait 10");
+				plate.transform.localPosition = new Vector3(0, -1, 0);
+				run.Do("wait 10");
+				plate.transform.localPosition = new Vector3(0, 1, 0);
+				run.Do("wait 10");
+				Assert.Equal(expected, first.Text);
+				Assert.Equal(kind == "multi" ? expected : "", second.Text);
+				Assert.Equal(expected != "", first.gameObject.active);
+			}
+		}
+
+		/// <summary>
+		/// Each door goes to its open place on its message and back on the next (or the closing
+		/// one).
+		/// </summary>
+		[Theory]
+		[InlineData("vertical")]
+		[InlineData("horizontal")]
+		[InlineData("lerp")]
+		[InlineData("lerpBo2")]
+		[InlineData("lanbenia")]
+		public void DoorOpensOnItsMessageAndCloses(string kind)
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject frame = Level.Object("DoorFrame", new Vector3(-30, 0, 0));
+				GameObject door = Level.Box("Door", Vector3.zero, new Vector3(2, 10, 20), kind == "lerp" || kind == "lanbenia", kind == "lerp", frame);
+				string open = "OnActivate";
+				string close = "OnActivate";
+				bool horizontal = false;
+				float openAt = 20;
+				if (kind == "vertical")
+				{
+					VerticalDoorScript vertical = door.AddComponent<VerticalDoorScript>();
+					vertical.openPOS = 20;
+					vertical.doorSound = Level.Clip("door");
+				}
+				else if (kind == "horizontal")
+				{
+					HorizontalDoorScript sliding = door.AddComponent<HorizontalDoorScript>();
+					sliding.openPOS = 20;
+					sliding.doorSound = Level.Clip("door");
+					open = close = "OnActivateHorizontal";
+					horizontal = true;
+				}
+				else if (kind == "lerp")
+				{
+					door.AddComponent<LerpDoorScript>().openPos = 20;
+				}
+				else if (kind == "lerpBo2")
+				{
+					LerpBoDoorScript lerpBo = door.AddComponent<LerpBoDoorScript>();
+					lerpBo.openPosition1 = new Vector3(0, 10, 0);
+					lerpBo.openPosition2 = new Vector3(0, 20, 0);
+					open = close = "OnActivate2";
+				}
+				else
+				{
+					// Rests on the floor going down; a button edge sends it up for half a second.
+					door.transform.localPosition = new Vector3(0, 5, 0);
+					door.rigidbody.useGravity = false;
+					door.rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
+					LanbeniaDoorMover mover = door.AddComponent<LanbeniaDoorMover>();
+					mover.goingUp = false;
+					mover.upSpeed = 30;
+					mover.downSpeed = 30;
+					open = "OnBtnDown";
+					close = "OnBtnUp";
+					openAt = 20;
+				}
+				run.Do("wait 30");
+				Vector3 closed = door.transform.localPosition;
+				door.SendMessage(open);
+				run.Do(kind == "lanbenia" ? "wait 30" : "wait 330");
+				float at = horizontal ? door.transform.localPosition.x : door.transform.localPosition.y;
+				Assert.True(Mathf.Abs(at - openAt) < 0.6f, kind + " open at " + door.transform.localPosition);
+				door.SendMessage(close);
+				run.Do("wait 330");
+				Assert.True(Vector3.Distance(door.transform.localPosition, closed) < 0.6f, kind + " closed at " + door.transform.localPosition);
+			}
+		}
 	}
 }
