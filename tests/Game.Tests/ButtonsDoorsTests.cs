@@ -61,12 +61,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A trigger zone across Max's path at x, as tall as he is.
+		/// A trigger zone across Max's path at x, as tall as he is, on the Triggers layer as the
+		/// level's zones are (Max's wall and ground checks pass through it).
 		/// </summary>
 		public static GameObject Zone(string name, float x)
 		{
 			GameObject go = Box(name, new Vector3(x, 5, 0), new Vector3(2, 10, 20), false);
 			go.collider.isTrigger = true;
+			go.layer = LayerMask.NameToLayer("Triggers");
 			return go;
 		}
 
@@ -276,6 +278,134 @@ namespace Game.Tests
 				door.SendMessage(close);
 				run.Do("wait 330");
 				Assert.True(Vector3.Distance(door.transform.localPosition, closed) < 0.6f, kind + " closed at " + door.transform.localPosition);
+			}
+		}
+
+		/// <summary>
+		/// Max walks through a row of zones: the unfiltered trigger answers him, the one waiting
+		/// for another object does not; the kinematic triggers release their bodies (the one-time
+		/// one for good, the new one flips); the sensor adds its script to its target.
+		/// </summary>
+		[Fact]
+		public void MaxWalkingThroughZonesFiresThem()
+		{
+			using (Run run = new Run())
+			{
+				GameHandler game = Level.Start(run);
+				MessageLog forMax = Level.Object("Door", new Vector3(-30, 0, 0)).AddComponent<MessageLog>();
+				MessageLog forBall = Level.Object("Door2", new Vector3(-40, 0, 0)).AddComponent<MessageLog>();
+				TriggerScript anyone = Level.Zone("Trigger", 4).AddComponent<TriggerScript>();
+				anyone.thingToActivate = forMax.gameObject;
+				TriggerScript onlyBall = Level.Zone("BallTrigger", 4).AddComponent<TriggerScript>();
+				onlyBall.thingToActivate = forBall.gameObject;
+				onlyBall.whatShouldTriggerMe = Level.Box("Ball", new Vector3(-50, 20, 0), Vector3.one, true, true);
+
+				GameObject hanging = Level.Box("Rock", new Vector3(-20, 40, 0), new Vector3(4, 4, 4), true, true);
+				Level.Zone("RockTrigger", 7).AddComponent<KinematicTriggerOneTime>().kinematicGameObject = hanging;
+				GameObject held = Level.Box("Rock2", new Vector3(-10, 40, 0), new Vector3(4, 4, 4), true, false);
+				Level.Zone("HoldTrigger", 10).AddComponent<KinematicTriggerNew>().kinematicGameObject = held;
+
+				GameObject sensorZone = Level.Object("Sensor", new Vector3(13, 5, 0));
+				sensorZone.layer = LayerMask.NameToLayer("Triggers");
+				sensorZone.AddComponent<BoxCollider>().size = new Vector3(2, 10, 20);
+				Sensor sensor = sensorZone.AddComponent<Sensor>();
+				GameObject lamp = Level.Object("Lamp", new Vector3(-60, 20, 0));
+				lamp.AddComponent<ParticleEmitter>();
+				sensor.targetGameObject = lamp;
+				sensor.monoScript = "OnActivateParticleController";
+				run.Do("wait 10");
+				Assert.True(held.rigidbody.isKinematic == false && hanging.rigidbody.isKinematic);
+
+				Level.Walk(run, 40);
+				Assert.True(game.max.transform.position.x > 14);
+				Assert.Equal("down", forMax.Text);
+				Assert.Equal("", forBall.Text);
+				Assert.False(hanging.rigidbody.isKinematic);
+				Assert.True(held.rigidbody.isKinematic);
+				Assert.NotNull(lamp.GetComponent<OnActivateParticleController>());
+				run.Do("wait 30");
+				Assert.True(hanging.transform.position.y < 39);
+				bool emitting = lamp.particleEmitter.emit;
+				lamp.SendMessage("OnActivate");
+				Assert.NotEqual(emitting, lamp.particleEmitter.emit);
+			}
+		}
+
+		/// <summary>
+		/// Two balls pass two timed zones: the secret replaces its target only while both windows
+		/// are open at once.
+		/// </summary>
+		[Theory]
+		[InlineData(20, true)]
+		[InlineData(80, false)]
+		public void TimedTriggersTogetherMakeTheSecret(int gap, bool made)
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject ballA = Level.Box("BallA", new Vector3(-40, 40, 0), new Vector3(2, 2, 2), true, true);
+				GameObject ballB = Level.Box("BallB", new Vector3(-20, 40, 0), new Vector3(2, 2, 2), true, true);
+				TimedTrigger first = Level.Box("HoopA", new Vector3(-40, 20, 0), new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
+				TimedTrigger second = Level.Box("HoopB", new Vector3(-20, 20, 0), new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
+				first.collider.isTrigger = second.collider.isTrigger = true;
+				first.triggerObject = ballA;
+				second.triggerObject = ballB;
+				first.triggerResetTime = second.triggerResetTime = 0.5f;
+				GameObject target = Level.Box("Statue", new Vector3(-30, 5, 0), new Vector3(4, 10, 4), true);
+				GameObject replacer = Level.Box("SecretStatue", new Vector3(-60, 40, 0), new Vector3(4, 10, 4), true);
+				TimedTriggerListener listener = Level.Object("Listener", Vector3.zero).AddComponent<TimedTriggerListener>();
+				listener.trigger1 = first;
+				listener.trigger2 = second;
+				listener.target = target;
+				listener.replacer = replacer;
+				run.Do("wait 2");
+				Assert.False(replacer.active);
+
+				ballA.transform.position = new Vector3(-40, 20, 0);
+				run.Do("wait " + gap);
+				ballB.transform.position = new Vector3(-20, 20, 0);
+				run.Do("wait 5");
+				Assert.Equal(made, replacer.active);
+				Assert.Equal(made, target == null);
+				if (made)
+				{
+					Assert.Equal(-30, replacer.transform.position.x);
+					Assert.True(first == null && second == null && listener == null);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The stay trigger counts only free drawings and level objects, and sends its message each
+		/// frame once the count reaches its threshold while something stays inside.
+		/// </summary>
+		[Fact]
+		public void StayTriggerWaitsForEnoughDrawings()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject zone = Level.Box("Scale", new Vector3(-30, 5, 0), new Vector3(20, 10, 20), false);
+				zone.collider.isTrigger = true;
+				StayTriggerScript stay = zone.AddComponent<StayTriggerScript>();
+				stay.triggerThreshold = 2;
+				stay.sendMessageOnTrigger = true;
+				stay.messageReciever = Level.Object("Door", new Vector3(-50, 0, 0)).AddComponent<MessageLog>();
+				stay.messageString = "OnActivate";
+				Level.Box("Held", new Vector3(-27, 7, 0), new Vector3(2, 2, 2), true, true).AddComponent<ObjectAttributes>();
+				Level.Box("Plain", new Vector3(-31, 15, 0), new Vector3(4, 4, 4), true);
+				Level.Box("Crate", new Vector3(-37, 15, 0), new Vector3(4, 4, 4), true).AddComponent<ObjectAttributes>();
+				run.Do("wait 60");
+				Assert.Equal(1, stay.triggerCount);
+				Assert.False(stay.activated);
+
+				Level.Box("Crate2", new Vector3(-23, 15, 0), new Vector3(2, 2, 2), true).AddComponent<ObjectAttributes>();
+				run.Do("wait 60");
+				Assert.Equal(2, stay.triggerCount);
+				Assert.True(stay.activated);
+				int sent = ((MessageLog)stay.messageReciever).got.Count;
+				run.Do("wait 10");
+				Assert.Equal(sent + 10, ((MessageLog)stay.messageReciever).got.Count);
 			}
 		}
 	}
