@@ -408,5 +408,59 @@ namespace Game.Tests
 				Assert.Equal(sent + 10, ((MessageLog)stay.messageReciever).got.Count);
 			}
 		}
+
+		/// <summary>
+		/// Pieces in the floor Max walks over: one shows its hidden group while he touches it and
+		/// hides it a while after he leaves; one drops after its delay and passes the drop on to its
+		/// neighbour, both removed later; a zone matching his name frees a body a few frames after
+		/// he enters and holds it again after he leaves.
+		/// </summary>
+		[Fact]
+		public void PiecesMaxTouchesShowAndDrop()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject group = Level.Object("Platform", new Vector3(-40, 30, 0));
+				GameObject part = Level.Object("Part", Vector3.zero, group);
+				ActivateGOWhenMaxInCollision shows = Level.Box("ShowPiece", new Vector3(6, -5, 0), new Vector3(4, 10, 20), true, true).AddComponent<ActivateGOWhenMaxInCollision>();
+				shows.GoToActivate = group;
+				shows.delayDeActivateTime = 0.5f;
+				GameObject drops = Level.Box("DropPiece", new Vector3(12, -5, 0), new Vector3(6, 10, 20), true, true);
+				GameObject neighbour = Level.Box("DropPiece2", new Vector3(-30, -5, 0), new Vector3(6, 10, 20), true, true);
+				TurnNonKinematic turn = drops.AddComponent<TurnNonKinematic>();
+				turn.delay = 0.8f;
+				turn.destructDelay = 0.5f;
+				turn.informArr = new GameObject[] { neighbour };
+				TurnNonKinematic turn2 = neighbour.AddComponent<TurnNonKinematic>();
+				turn2.delay = 0.8f;
+				turn2.destructDelay = 0.5f;
+				turn2.informArr = new GameObject[0];
+				GameObject zone = Level.Zone("CrateTrigger", 22);
+				zone.GetComponent<BoxCollider>().size = new Vector3(10, 10, 20);
+				KinematicTrigger byName = zone.AddComponent<KinematicTrigger>();
+				byName.targetName1 = "Max";
+				byName.releaseVal = 3;
+				byName.holdVal = 20;
+				byName.kinematicGameObject = Level.Box("Crate", new Vector3(-50, 40, 0), new Vector3(4, 4, 4), true, true);
+				run.Do("wait 2");
+				Assert.False(group.active || part.active);
+
+				Level.Walk(run, 20);
+				Assert.True(group.active && part.active);
+				Assert.True(drops.rigidbody.isKinematic);
+				Level.Walk(run, 40);
+				Assert.True(GameHandler.instance.max.transform.position.x > 28);
+				Assert.False(group.active || part.active);
+				Assert.True(drops.rigidbody.isKinematic);
+				run.Do("wait 30");
+				Assert.False(drops.rigidbody.isKinematic);
+				Assert.True(neighbour.rigidbody.isKinematic);
+				Assert.True(byName.kinematicGameObject.rigidbody.isKinematic);
+				Assert.True(byName.kinematicGameObject.transform.position.y < 39);
+				run.Do("wait 100");
+				Assert.True(drops == null && neighbour == null);
+			}
+		}
 	}
 }
