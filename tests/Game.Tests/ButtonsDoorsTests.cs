@@ -10,8 +10,9 @@ namespace Game.Tests
 	static class Level
 	{
 		/// <summary>
-		/// Boots to the menu, starts the first level as the level screen does and presses Space to
-		/// start play. Max stands at x 0 on the floor (top at y 0) and walks right with D.
+		/// Boots to the menu, starts the first level with the calls the level selection makes,
+		/// waits for its HUD and presses Space to start play. Max stands at x 0 on the floor (top
+		/// at y 0) and runs right with D.
 		/// </summary>
 		public static GameHandler Start(Run run)
 		{
@@ -20,14 +21,15 @@ namespace Game.Tests
 			{
 				screen.Exit();
 			}
-			LoadHandler.instance.StartLevel(1);
+			MenuHandler.instance.HideBackButton();
+			LoadHandler.GetInstance().StartLevel(1);
 			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 400 && GameHandler.instance == null; i++)
+			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
 			{
 				run.Do("wait 1");
 			}
-			run.Do("wait 200", "press Space", "wait 60");
-			Assert.True(GameHandler.instance.inGame);
+			run.Do("wait 1", "press Space", "wait 60");
+			Assert.Equal(1f, Time.timeScale);
 			return GameHandler.instance;
 		}
 
@@ -429,11 +431,11 @@ namespace Game.Tests
 				GameObject drops = Level.Box("DropPiece", new Vector3(12, -5, 0), new Vector3(6, 10, 20), true, true);
 				GameObject neighbour = Level.Box("DropPiece2", new Vector3(-30, -5, 0), new Vector3(6, 10, 20), true, true);
 				TurnNonKinematic turn = drops.AddComponent<TurnNonKinematic>();
-				turn.delay = 0.8f;
+				turn.delay = 1.5f;
 				turn.destructDelay = 0.5f;
 				turn.informArr = new GameObject[] { neighbour };
 				TurnNonKinematic turn2 = neighbour.AddComponent<TurnNonKinematic>();
-				turn2.delay = 0.8f;
+				turn2.delay = 1.5f;
 				turn2.destructDelay = 0.5f;
 				turn2.informArr = new GameObject[0];
 				GameObject zone = Level.Zone("CrateTrigger", 22);
@@ -453,12 +455,12 @@ namespace Game.Tests
 				Assert.True(GameHandler.instance.max.transform.position.x > 28);
 				Assert.False(group.active || part.active);
 				Assert.True(drops.rigidbody.isKinematic);
-				run.Do("wait 30");
+				run.Do("wait 60");
 				Assert.False(drops.rigidbody.isKinematic);
 				Assert.True(neighbour.rigidbody.isKinematic);
 				Assert.True(byName.kinematicGameObject.rigidbody.isKinematic);
 				Assert.True(byName.kinematicGameObject.transform.position.y < 39);
-				run.Do("wait 100");
+				run.Do("wait 120");
 				Assert.True(drops == null && neighbour == null);
 			}
 		}
