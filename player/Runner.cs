@@ -167,10 +167,11 @@ namespace PlayerApp
 				Material m = gfx != null && gfx.renderer != null ? gfx.renderer.sharedMaterial : null;
 				if (m != null && m.name.StartsWith("stars_") && button.GetComponent<TextMesh>() != null)
 				{
-					stars.Add("  stars " + m.name.Substring(6, 1) + " on level " + button.GetComponent<TextMesh>().text);
+					stars.Add("  level " + button.GetComponent<TextMesh>().text + " stars " + m.name.Substring(6, 1));
 				}
 			}
-			stars.Sort(StringComparer.Ordinal);
+			// In level order: shorter numbers first.
+			stars.Sort((a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b));
 			foreach (string line in stars)
 			{
 				sb.AppendLine(line);

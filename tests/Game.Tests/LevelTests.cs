@@ -340,8 +340,7 @@ namespace Game.Tests
 				string screen = run.Screen();
 				Assert.Contains("\"2\" at ", screen);
 				Assert.DoesNotContain("\"3\" at ", screen);
-				Assert.Contains("  stars 3 on level 1", screen);
-				Assert.Contains("  stars 0 on level 2", screen);
+				Assert.Contains("  level 1 stars 3\n  level 2 stars 0", screen.Replace("\r", ""));
 			}
 		}
 
