@@ -803,9 +803,9 @@ namespace UnityEngine
 			{
 				return;
 			}
-			// Of two moving bodies, the upper one yields: the lower is not pushed down (into its own
-			// support), so a body can rest on another.
-			if (bestAxis == 1 && bestSign < 0f && other != null && !other.isKinematic)
+			// Of two moving bodies under gravity, the upper one yields: the lower is not pushed down
+			// (into its own support), so a body can rest on another. One without gravity gives way.
+			if (bestAxis == 1 && bestSign < 0f && other != null && !other.isKinematic && rb.useGravity)
 			{
 				return;
 			}
