@@ -101,6 +101,7 @@ namespace UnityEngine
 					Messages.Invoke(mb, mb.messages.lateUpdate);
 				}
 			}
+			Renderer.SendWillRenderObject();
 			GUI.frameTexts.Clear();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{

@@ -114,6 +114,7 @@ namespace UnityEngine
 		internal MethodInfo lateUpdate;
 		internal MethodInfo onGUI;
 		internal MethodInfo onDestroy;
+		internal MethodInfo onWillRenderObject;
 	}
 
 	internal static class Messages
@@ -138,6 +139,7 @@ namespace UnityEngine
 				set.lateUpdate = Plain(type, "LateUpdate");
 				set.onGUI = Plain(type, "OnGUI");
 				set.onDestroy = Plain(type, "OnDestroy");
+				set.onWillRenderObject = Plain(type, "OnWillRenderObject");
 				sets[type] = set;
 			}
 			return set;

@@ -174,6 +174,73 @@ namespace UnityEngine
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
+
+		// After LateUpdate: each enabled camera that sees an enabled renderer of an active object
+		// sends OnWillRenderObject to that object's enabled scripts.
+		internal static void SendWillRenderObject()
+		{
+			List<Camera> cameras = new List<Camera>();
+			List<Renderer> renderers = new List<Renderer>();
+			foreach (GameObject go in GameObject.sceneObjects.ToArray())
+			{
+				if (!Object.IsAlive(go) || go.isAsset || !go.active)
+				{
+					continue;
+				}
+				Camera cam = go.GetComponent<Camera>();
+				if (cam != null && cam.enabled)
+				{
+					cameras.Add(cam);
+				}
+				Renderer r = go.renderer;
+				if (r != null && r.enabled)
+				{
+					renderers.Add(r);
+				}
+			}
+			foreach (Camera cam in cameras)
+			{
+				foreach (Renderer r in renderers)
+				{
+					if (!Object.IsAlive(r) || !r.gameObject.active || !Sees(cam, r.bounds))
+					{
+						continue;
+					}
+					foreach (Component c in r.gameObject.components.ToArray())
+					{
+						MonoBehaviour mb = c as MonoBehaviour;
+						if (mb != null && mb.live && mb.started && !mb.destroyed && mb.messages.onWillRenderObject != null)
+						{
+							Messages.Invoke(mb, mb.messages.onWillRenderObject);
+						}
+					}
+				}
+			}
+		}
+
+		static bool Sees(Camera cam, Bounds b)
+		{
+			float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
+			bool inDepth = false;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 corner = new Vector3(
+					(i & 1) == 0 ? b.min.x : b.max.x,
+					(i & 2) == 0 ? b.min.y : b.max.y,
+					(i & 4) == 0 ? b.min.z : b.max.z);
+				Vector3 p = cam.WorldToScreenPoint(corner);
+				if (p.z < cam.nearClipPlane || p.z > cam.farClipPlane)
+				{
+					continue;
+				}
+				inDepth = true;
+				minX = Math.Min(minX, p.x);
+				minY = Math.Min(minY, p.y);
+				maxX = Math.Max(maxX, p.x);
+				maxY = Math.Max(maxY, p.y);
+			}
+			return inDepth && maxX >= 0f && maxY >= 0f && minX <= cam.pixelWidth && minY <= cam.pixelHeight;
+		}
 	}
 
 	public class MeshRenderer : Renderer

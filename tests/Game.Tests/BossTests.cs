@@ -1,0 +1,257 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The boss (J16): the last level's monster, placed into the blank level as its inspector holds
+	/// it, hurt by drawings dropped on it.
+	/// </summary>
+	public class BossTests
+	{
+		/// <summary>
+		/// Boots to the menu and starts a level with the calls the level selection makes, then runs
+		/// frames until the level is in play (still frozen).
+		/// </summary>
+		internal static void StartLevel(Run run, int level)
+		{
+			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
+			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
+			{
+				screen.Exit();
+			}
+			MenuHandler.instance.HideBackButton();
+			LoadHandler.GetInstance().StartLevel(level);
+			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
+			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame); i++)
+			{
+				run.Do("wait 1");
+			}
+		}
+
+		/// <summary>
+		/// A stroke with the left button through level points given as x, y pairs.
+		/// </summary>
+		internal static void Draw(Run run, params float[] xy)
+		{
+			for (int i = 0; i < xy.Length; i += 2)
+			{
+				Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(xy[i], xy[i + 1], 0));
+				run.Do(string.Format(CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y));
+				if (i == 0)
+				{
+					run.Do("mousedown left");
+				}
+			}
+			run.Do("mouseup left");
+		}
+
+		internal static GameObject Child(string name, GameObject parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			return go;
+		}
+
+		internal static MeshRenderer Renders(GameObject go, int materials)
+		{
+			MeshRenderer r = go.AddComponent<MeshRenderer>();
+			Material[] list = new Material[materials];
+			for (int i = 0; i < materials; i++)
+			{
+				list[i] = (Material)Resources.Load("mat/" + go.name + i, typeof(Material));
+			}
+			r.sharedMaterials = list;
+			return r;
+		}
+
+		internal static AudioClip Sound(string name)
+		{
+			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
+		}
+
+		/// <summary>
+		/// A mesh holder whose Animation holds the named clips (one second each).
+		/// </summary>
+		internal static Animation Clips(GameObject holder, params string[] names)
+		{
+			Animation animation = holder.AddComponent<Animation>();
+			AnimationClip clip = (AnimationClip)Resources.Load("anim/" + holder.name, typeof(AnimationClip));
+			foreach (string name in names)
+			{
+				animation.AddClip(clip, name, 0, 30);
+			}
+			return animation;
+		}
+
+		/// <summary>
+		/// A prefab asset the level refers to: it runs nothing until instantiated (made as the
+		/// player's level scene makes its assets).
+		/// </summary>
+		internal static GameObject Asset(string name)
+		{
+			return (GameObject)typeof(GameObject).GetMethod("CreateAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { name });
+		}
+
+		/// <summary>
+		/// A prefab asset holding a particle emitter, as burbParticles and the explosion parts are.
+		/// </summary>
+		static GameObject Emitter(string name)
+		{
+			GameObject go = Asset(name);
+			go.AddComponent<ParticleEmitter>();
+			return go;
+		}
+
+		/// <summary>
+		/// The monster standing on the floor at x, 20 high, with its mesh, sprite sheet, sounds and the
+		/// health bar under the camera.
+		/// </summary>
+		static TheMonster Boss(float x, float startHealth)
+		{
+			GameObject go = new GameObject("TheMonster");
+			go.layer = LayerMask.NameToLayer("Enemies");
+			go.transform.position = new Vector3(x, 10, 0);
+			Rigidbody body = go.AddComponent<Rigidbody>();
+			body.mass = 100;
+			body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
+			go.AddComponent<BoxCollider>().size = new Vector3(10, 20, 10);
+			go.AddComponent<ConfigurableJoint>();
+
+			GameObject mesh = Child("monsterMesh", go);
+			Animation anim = Clips(mesh, "Laugh", "run", "turn", "hit", "hit to dizzy", "Dizzy", "Dizzy to Call of Doom", "Call of Doom", "Go to suck", "Suck/Shoot cycle", "Die", "Flying", "Fall and fly away", "Fly away loop");
+			GameObject sheet = Child("monsterSheet", go);
+			Renders(sheet, 3);
+			GameObject pause = Child("monsterPause", go);
+			Renders(pause, 1);
+			pause.AddComponent<ChangePauseDirMonster>();
+
+			GameObject bar = new GameObject("MonsterHealthBar");
+			bar.transform.position = new Vector3(0, 40, 50);
+			Renders(bar, 1);
+			Renders(Child("fill", bar), 1);
+			Renders(Child("frame", bar), 1);
+			Renders(Child("skull", bar), 1);
+			bar.AddComponent<MonsterHealthBarScript>();
+
+			GameObject explosion = Asset("MonsterDeathExplosion");
+			MonsterDeathExplosion parts = explosion.AddComponent<MonsterDeathExplosion>();
+			parts.exp1 = ExplosionPart("exp1", explosion);
+			parts.exp2 = ExplosionPart("exp2", explosion);
+			parts.exp3 = ExplosionPart("exp3", explosion);
+			parts.waitTime2 = 0.3f;
+			parts.waitTime3 = 0.6f;
+
+			MonsterSounds sounds = go.AddComponent<MonsterSounds>();
+			sounds.walkingSound = Sound("monsterWalk");
+			sounds.dieSound = Sound("monsterDie");
+			sounds.deathExplodeSound = Sound("monsterExplode");
+			sounds.deathExplodeBoomSound = Sound("monsterBoom");
+			sounds.stressMusicLoop = Sound("stressLoop");
+			sounds.normalMusic = Sound("bossLoop");
+			for (int i = 0; i < 4; i++)
+			{
+				sounds.monsterHitSounds[i] = Sound("monsterHit" + i);
+				sounds.monsterSoftHit[i] = Sound("monsterSoftHit" + i);
+			}
+
+			TheMonster monster = go.AddComponent<TheMonster>();
+			monster.meshAnimHolder = mesh.transform;
+			monster.meshAnim = anim;
+			monster.burbParticles = Emitter("burbParticles");
+			monster.deathExplosionPrefab = explosion;
+			monster.healthBar = bar;
+			monster.linkedEndZone = GameObject.Find("EndTrigger");
+			monster.startHealth = startHealth;
+			monster.hurtImpulseMin = 100;
+			monster.stunnedTime = 1;
+			monster.laughingTime = 1;
+			monster.dieTime = 1;
+			monster.explodeTime = 0.5f;
+			monster.linkedSpawners = new ObjectSpawner[0];
+			sheet.AddComponent<MonsterAnimation>();
+			return monster;
+		}
+
+		static GameObject ExplosionPart(string name, GameObject parent)
+		{
+			GameObject go = Child(name, parent);
+			go.AddComponent<ParticleEmitter>();
+			return go;
+		}
+
+		/// <summary>
+		/// The gobo spawner the monster summons from when it comes to after a stun.
+		/// </summary>
+		static ObjectSpawner Spawner(float x)
+		{
+			GameObject go = new GameObject("GoboSpawner");
+			go.transform.position = new Vector3(x, 10, 0);
+			ObjectSpawner spawner = go.AddComponent<ObjectSpawner>();
+			spawner.spawnObject = Asset("Gobo");
+			return spawner;
+		}
+
+		[Fact]
+		public void DrawingsDroppedOnTheBossHurtItUntilItDiesAndOpensTheEndZone()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 58);
+				Assert.Equal(59, Application.loadedLevel);
+				TheMonster monster = Boss(60, 15000);
+				monster.spawnAttackTime = 0.5f;
+				ObjectSpawner spawner = Spawner(80);
+				GameObject endZone = GameObject.Find("EndTrigger");
+				run.Do("press Space", "wait 30");
+				Assert.Equal(TheMonster.States.WALKING, monster.state);
+				Assert.False(endZone.active);
+				Transform fill = monster.healthBar.transform.GetChild(0);
+				Assert.Same(GameHandler.instance.penCam.transform, monster.healthBar.transform.parent);
+				Assert.Equal(1f, fill.localScale.x, 2);
+
+				// A bar dropped from 20 above it: the hit takes mass times speed off its health and
+				// stuns it, the pen is emptied and the bar falls to what is left.
+				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				string log = run.Do("wait 45");
+				Assert.Contains("HIT BY INK", log);
+				Assert.Equal(TheMonster.States.STUNNED, monster.state);
+				Assert.Empty(Drawing.drawings);
+				Pen pen = GameHandler.instance.penScript;
+				Assert.Equal(pen.inkCapacity, pen.inkUsed);
+				float health = monster.health;
+				Assert.InRange(health, 1f, 14000f);
+				run.Do("wait 45");
+				Assert.Equal(health / 15000f, fill.localScale.x, 2);
+
+				// Out of the stun it summons a gobo and walks again.
+				run.Do("wait 60");
+				Assert.Equal(TheMonster.States.WALKING, monster.state);
+				Assert.Equal(1, spawner.numSpawned);
+
+				// Max takes the ink pickup; the next drop kills it: it dies, explodes and the end
+				// zone appears above it.
+				run.Do("hold D", "wait 80", "release D", "wait 20");
+				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				run.Do("wait 45");
+				Assert.Equal(TheMonster.States.DYING, monster.state);
+				Assert.Equal(0f, monster.health);
+				Assert.Equal(0, spawner.numSpawned);
+				Assert.False(GameHandler.instance.score.bossKilled);
+				run.Do("wait 90");
+				Assert.Equal(TheMonster.States.DEAD, monster.state);
+				Assert.True(GameHandler.instance.score.bossKilled);
+				Assert.False(monster.gameObject.active);
+				Assert.True(endZone.active);
+				Assert.Equal(monster.transform.position + new Vector3(0, 10, 0), endZone.transform.position);
+				Assert.False(Metronom.getInstance().musicPlay);
+				// The sprite sheet shows the last dying frame, on the third sheet.
+				Renderer sheet = monster.transform.FindChild("monsterSheet").renderer;
+				Assert.Equal(new float[] { 0, 0, 1 }, System.Array.ConvertAll(sheet.materials, m => m.color.a));
+				Assert.DoesNotContain("Error:", run.log.ToString());
+			}
+		}
+	}
+}
