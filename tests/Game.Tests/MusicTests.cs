@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Music and sound (J22): the level's metronome and music looper, the music triggers placed in
+	/// a level, and the music and sound options.
+	/// </summary>
+	public class MusicTests
+	{
+		/// <summary>
+		/// A trigger box on the Triggers layer at Max's height, as the level's music triggers are.
+		/// </summary>
+		static GameObject Trigger(string name, float x)
+		{
+			GameObject go = new GameObject(name);
+			go.layer = LayerMask.NameToLayer("Triggers");
+			go.transform.position = new Vector3(x, 5, 0);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = new Vector3(4, 20, 20);
+			box.isTrigger = true;
+			return go;
+		}
+
+		[Fact]
+		public void TheMusicKeepsTheBeatChangesLoopAndTempoOnItsTriggersAndTheOptionsMuteIt()
+		{
+			using (Run run = new Run())
+			{
+				BossTests.StartLevel(run, 1);
+				// The level's tempo, where Max stands: a measure of 240 bpm lasts the one second
+				// of the loop clips.
+				Trigger("TempoTrigger", 0).AddComponent<ChangeMusicTempo>().newTempo = 240;
+				MusicTriggerWii change = Trigger("MusicTrigger", 20).AddComponent<MusicTriggerWii>();
+				change.changeToLoop = BossTests.Sound("caveLoop");
+				change.secondaryLoop = BossTests.Sound("caveLoop2");
+				GameObject waterfall = new GameObject("waterfall");
+				waterfall.AddComponent<AudioSource>();
+				waterfall.AddComponent<SoundOnOffHandler>().audioSources = new AudioSource[0];
+
+				Metronom metronom = Metronom.getInstance();
+				MusicLooperWii looper = (MusicLooperWii)Object.FindObjectOfType(typeof(MusicLooperWii));
+				run.Do("press Space", "wait 150");
+				Assert.True(metronom.musicPlay);
+				Assert.Equal(1f, metronom.secondsPerMeasure);
+				AudioSource music = looper.musicPlayers[looper.activePlayer].audio;
+				Assert.True(music.isPlaying);
+				Assert.Equal(0.8f, music.volume, 2);
+
+				// Each eighth of the loop is a beat; eight make a measure.
+				System.Collections.Generic.SortedSet<int> beats = new System.Collections.Generic.SortedSet<int>();
+				int measure = metronom.measure;
+				for (int i = 0; i < 60; i++)
+				{
+					run.Do("wait 1");
+					beats.Add(metronom.beatSub8Counter);
+				}
+				Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, beats);
+				Assert.Equal((measure + 1) % 4, metronom.measure);
+
+				run.Do("hold D", "wait 40", "release D");
+				Assert.Equal(2, metronom.measure);
+				Assert.Equal("caveLoop", looper.tempMusicLoop.name);
+				// Max passed it in measure 2, so measure 0 comes first: there the looper queues its
+				// secondary loop, which the trigger has set, and the players cross-fade to it.
+				run.Do("wait 150");
+				AudioSource cave = looper.musicPlayers[looper.activePlayer].audio;
+				Assert.NotSame(music, cave);
+				Assert.Equal("caveLoop2", cave.clip.name);
+				Assert.True(cave.isPlaying);
+				Assert.False(music.isPlaying);
+
+				// The options turn the music off and mute the sound.
+				SaveHandler.Instance.backgroundMusic = false;
+				SaveHandler.Instance.mute = true;
+				run.Do("wait 2");
+				Assert.Equal(0f, cave.volume);
+				Assert.Equal(0f, waterfall.audio.volume);
+				Assert.Equal(0f, AudioListener.volume);
+				SaveHandler.Instance.backgroundMusic = true;
+				SaveHandler.Instance.mute = false;
+				run.Do("wait 2");
+				Assert.Equal(0.8f, cave.volume, 2);
+				Assert.Equal(1f, waterfall.audio.volume);
+				Assert.Equal(1f, AudioListener.volume);
+				Assert.DoesNotContain("Error:", run.log.ToString());
+			}
+		}
+	}
+}
