@@ -111,6 +111,11 @@ namespace Game.Tests
 		/// </summary>
 		static TheMonster Boss(float x, float startHealth)
 		{
+			return Boss<TheMonster>(x, startHealth);
+		}
+
+		static T Boss<T>(float x, float startHealth) where T : TheMonster
+		{
 			GameObject go = new GameObject("TheMonster");
 			go.layer = LayerMask.NameToLayer("Enemies");
 			go.transform.position = new Vector3(x, 10, 0);
@@ -157,7 +162,7 @@ namespace Game.Tests
 				sounds.monsterSoftHit[i] = Sound("monsterSoftHit" + i);
 			}
 
-			TheMonster monster = go.AddComponent<TheMonster>();
+			T monster = go.AddComponent<T>();
 			monster.meshAnimHolder = mesh.transform;
 			monster.meshAnim = anim;
 			monster.burbParticles = Emitter("burbParticles");
@@ -171,6 +176,11 @@ namespace Game.Tests
 			monster.dieTime = 1;
 			monster.explodeTime = 0.5f;
 			monster.linkedSpawners = new ObjectSpawner[0];
+			monster.vacuumForce = 50;
+			monster.vacuumStartupTime = 0.5f;
+			monster.vacuumTimeBeforeDestroy = 2;
+			monster.vacuumDestroyDistance = 5;
+			monster.vacuumRandomForce = 5;
 			sheet.AddComponent<MonsterAnimation>();
 			return monster;
 		}
@@ -251,6 +261,67 @@ namespace Game.Tests
 				Renderer sheet = monster.transform.FindChild("monsterSheet").renderer;
 				Assert.Equal(new float[] { 0, 0, 1 }, System.Array.ConvertAll(sheet.materials, m => m.color.a));
 				Assert.DoesNotContain("Error:", run.log.ToString());
+			}
+		}
+
+		static void DropBar(Run run)
+		{
+			Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+			run.Do("wait 45");
+		}
+
+		[Fact]
+		public void ADropTooSoftToHurtMakesTheBossLaughAndSuckTheDrawingIn()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 58);
+				TheMonster monster = Boss(60, 15000);
+				monster.hurtImpulseMin = 20000;
+				run.Do("press Space", "wait 30");
+				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				Drawing drawing = Drawing.drawings[0];
+				string log = run.Do("wait 45");
+				Assert.Contains("FROM WALKING TO LAUGHING", log);
+				Assert.Equal(15000f, monster.health);
+				// Thrown back up, the drawing then counts as a slow one: it is sucked in.
+				Assert.Contains("FROM LAUGHING TO VACUM_DRAWING", log);
+				run.Do("wait 150");
+				Assert.True(drawing == null);
+				Assert.Equal(TheMonster.States.WALKING, monster.state);
+				Assert.Equal(15000f, monster.health);
+			}
+		}
+
+		[Fact]
+		public void TheFlyingBossBeatenShowsItsDeathObjectsAndFliesOff()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 58);
+				FlyingMonster monster = Boss<FlyingMonster>(60, 1000);
+				GameObject cage = new GameObject("cage");
+				GameObject wings = new GameObject("wings");
+				monster.disableOnDeathObjects = new GameObject[] { cage };
+				monster.enableOnDeathObjects = new GameObject[] { wings };
+				monster.popInOnDeathObjects = new GameObject[0];
+				monster.flyAwaySound = Sound("flyAway");
+				monster.flyForce = new Vector3(0, 200, 0);
+				run.Do("press Space", "wait 30");
+				Assert.False(wings.active);
+				DropBar(run);
+				Assert.Equal(TheMonster.States.DYING, monster.state);
+				Assert.False(cage.active);
+				run.Do("wait 90");
+				Assert.Equal(TheMonster.States.DEAD, monster.state);
+				Assert.True(GameHandler.instance.score.bossKilled);
+				Assert.True(wings.active);
+				Assert.True(monster.collider.isTrigger);
+				float y = monster.transform.position.y;
+				run.Do("wait 60");
+				Assert.True(monster.transform.position.y > y + 5f);
+				run.Do("wait 600");
+				Assert.False(monster.gameObject.active);
 			}
 		}
 	}
