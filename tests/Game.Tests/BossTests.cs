@@ -324,5 +324,92 @@ namespace Game.Tests
 				Assert.False(monster.gameObject.active);
 			}
 		}
+
+		/// <summary>
+		/// The dummy monster of the earlier levels: it waits for Max at its trigger, kicks the
+		/// football, runs off and puffs away; Max heading the ball back turns it into its reward.
+		/// </summary>
+		[Fact]
+		public void TheDummyKicksTheFootballWhenMaxComesAndRunsOffAndTheBallMaxHitsBecomesItsReward()
+		{
+			using (Run run = new Run())
+			{
+				StartLevel(run, 1);
+				GameObject reward = new GameObject("reward");
+				reward.AddComponent<Rigidbody>().isKinematic = true;
+				GameObject ball = new GameObject("football");
+				ball.transform.position = new Vector3(35, 3, 0);
+				ball.transform.localScale = new Vector3(4, 4, 4);
+				ball.AddComponent<SphereCollider>();
+				ball.AddComponent<Rigidbody>();
+				MonsterFootball football = ball.AddComponent<MonsterFootball>();
+				football.rewardObject = reward;
+				football.ballVelocity = new Vector3(-40, 0, 0);
+
+				GameObject go = new GameObject("MonsterDummy");
+				go.layer = LayerMask.NameToLayer("Enemies");
+				go.transform.position = new Vector3(45, 10, 0);
+				go.AddComponent<BoxCollider>().size = new Vector3(10, 20, 10);
+				Rigidbody body = go.AddComponent<Rigidbody>();
+				body.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
+				go.AddComponent<ConfigurableJoint>();
+				go.AddComponent<AudioSource>();
+				go.AddComponent<Audio>();
+				GameObject mesh = Child("dummyMesh", go);
+				GameObject trigger = Child("dummyTrigger", go);
+				trigger.layer = LayerMask.NameToLayer("Triggers");
+				trigger.transform.localPosition = new Vector3(-25, -5, 0);
+				BoxCollider area = trigger.AddComponent<BoxCollider>();
+				area.size = new Vector3(10, 20, 20);
+				area.isTrigger = true;
+				trigger.AddComponent<MonsterTrigger>();
+				MonsterDummyScript dummy = go.AddComponent<MonsterDummyScript>();
+				dummy.meshAnimHolder = mesh.transform;
+				dummy.meshAnim = Clips(mesh, "Laugh", "run", "Kick", "Load Cannon");
+				dummy.puffParticlesPrefab = Asset("puff");
+				dummy.football = ball;
+				dummy.actionState = MonsterDummyScript.States.KICK;
+				dummy.actionDir = -1;
+				dummy.runDir = 1;
+				dummy.moveSpeed = 30;
+				dummy.animationTime = 2;
+				dummy.beforeActionIdleTime = 1;
+				dummy.afterActionIdleTime = 1;
+				dummy.fleeTime = 1;
+				for (int i = 0; i < 4; i++)
+				{
+					dummy.monsterLaughSounds[i] = Sound("monsterLaugh" + i);
+				}
+				GameObject sheet = Child("dummySheet", go);
+				Renders(sheet, 3);
+				sheet.AddComponent<MonsterDummyAnimation>();
+				GameObject pause = Child("dummyPause", go);
+				Renders(pause, 1);
+				pause.AddComponent<ChangePauseDirMonsterDummy>();
+
+				run.Do("press Space", "wait 30");
+				Assert.Equal(MonsterDummyScript.States.READY_FOR_TRIGGER, dummy.state);
+				Assert.False(reward.active);
+				run.Do("hold D", "wait 30", "release D", "wait 10");
+				Assert.Equal(MonsterDummyScript.States.IDLE, dummy.state);
+				run.Do("wait 60");
+				Assert.Equal(MonsterDummyScript.States.KICK, dummy.state);
+				// Half way through its kick the ball flies at Max; touching him it turns into the
+				// reward half a second later.
+				run.Do("wait 60");
+				Assert.Equal(new Vector3(-40, 0, 0), ball.rigidbody.velocity);
+				Assert.False(reward.active);
+				run.Do("wait 60");
+				Assert.True(ball == null);
+				Assert.True(reward.active);
+				run.Do("wait 90");
+				Assert.Equal(MonsterDummyScript.States.RUN_RIGHT, dummy.state);
+				Assert.Equal(new Vector3(30, 0, 0), go.GetComponent<ConfigurableJoint>().targetVelocity);
+				run.Do("wait 60");
+				Assert.True(dummy == null);
+				Assert.NotNull(GameObject.Find("puff(Clone)"));
+				Assert.DoesNotContain("Error:", run.log.ToString());
+			}
+		}
 	}
 }
