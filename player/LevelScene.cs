@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace PlayerApp
@@ -11,10 +10,10 @@ namespace PlayerApp
 	/// </summary>
 	public static class LevelScene
 	{
-		public const float INK_X = 30;
-		public const float PICKUP_X = 60;
-		public const float SECRET_X = 90;
-		public const float END_X = 150;
+		const float INK_X = 30;
+		const float PICKUP_X = 60;
+		const float SECRET_X = 90;
+		const float END_X = 150;
 
 		static int triggersLayer = LayerMask.NameToLayer("Triggers");
 
@@ -22,8 +21,8 @@ namespace PlayerApp
 		{
 			Floor();
 			GameObject max = Max();
-			Camera cam = CameraRig(max.transform.position);
-			Pen(cam);
+			CameraRig(max.transform.position);
+			Pen();
 			new GameObject("ActivityArea").AddComponent<ActivityArea>();
 			SoundController();
 
@@ -69,7 +68,6 @@ namespace PlayerApp
 			capsule.radius = 2;
 			Max script = max.AddComponent<Max>();
 			script.maxCamera = Asset("maxCamera");
-			script.maxCamera.AddComponent<Camera>().enabled = false;
 			script.max2ndRender = Asset("max2ndRender");
 			script.inAirMaterial = new PhysicMaterial();
 			script.onGroundMaterial = new PhysicMaterial();
@@ -106,7 +104,7 @@ namespace PlayerApp
 
 		// "CameraPlatform" (CameraScroller) holds the GameHandler object: the main camera 100
 		// units in front of the floor, Score, the listener, the fade and the load-screen copy.
-		static Camera CameraRig(Vector3 at)
+		static void CameraRig(Vector3 at)
 		{
 			GameObject platform = new GameObject("CameraPlatform");
 			platform.transform.position = new Vector3(at.x, at.y, 0);
@@ -115,7 +113,7 @@ namespace PlayerApp
 			GameObject handlerObject = Child("GameHandler", platform);
 			handlerObject.tag = "MainCamera";
 			handlerObject.transform.localPosition = new Vector3(0, 0, -100);
-			Camera cam = handlerObject.AddComponent<Camera>();
+			handlerObject.AddComponent<Camera>();
 			handlerObject.AddComponent<AudioListener>();
 			Score score = handlerObject.AddComponent<Score>();
 			score.secretFeedbackPrefab = Asset("SecretFeedback");
@@ -132,12 +130,11 @@ namespace PlayerApp
 
 			GameObject copy = Child("CopyScreen", handlerObject);
 			copy.AddComponent<CopyScreen>();
-			return cam;
 		}
 
 		// The pen with its end, tank and ink gauge; a stroke becomes a copy of the drawing prefab,
 		// a kinematic body until the stroke ends.
-		static void Pen(Camera cam)
+		static void Pen()
 		{
 			GameObject penObject = new GameObject("Pen");
 			Renders(penObject, "pen");
@@ -146,7 +143,6 @@ namespace PlayerApp
 			penObject.AddComponent<PenDrawingSound>();
 			pen.inkCapacity = 100;
 			pen.penEnd = Child("penEnd", penObject);
-			pen.lookPoint = Child("lookPoint", penObject);
 			Renders(Child("tank", penObject), "tank");
 			GameObject inkObject = Child("ink", penObject);
 			inkObject.AddComponent<MeshFilter>();
@@ -186,8 +182,6 @@ namespace PlayerApp
 			looper.musicPlayer = Asset("musicPlayer");
 			looper.musicPlayer.AddComponent<AudioSource>();
 			looper.musicLoop = Clip("musicLoop");
-			looper.secondaryMusicLoop = Clip("musicLoop2");
-			looper.pauseMusik = Clip("pauseMusic");
 		}
 
 		static GameObject Child(string name, GameObject parent)

@@ -157,14 +157,27 @@ namespace Game.Tests
 				run.Do("wait 70");
 				Assert.Equal(0f, pen.inkUsed, 2);
 
+				// A stroke across another joins it: one drawing of two parts. Q deletes the part
+				// under the pen for its own ink, LeftCtrl the rest.
 				Draw(run, -60, 35, -50, 35, -40, 35);
-				run.Do("wait 60", Mouse(-50, 1), "press Q", "wait 70");
+				float first = pen.inkUsed;
+				Draw(run, -50, 45, -50, 35, -50, 25);
+				run.Do("wait 2");
+				Assert.Single(Drawing.drawings);
+				drawing = Drawing.drawings[0];
+				Assert.Equal(2, drawing.GetComponentsInChildren<DrawingPart>().Length);
+				float total = pen.inkUsed;
+				Assert.Equal(total, drawing.inkAmount, 2);
+				run.Do("wait 60");
+				Bounds across = drawing.GetComponentsInChildren<CapsuleCollider>().First(c => c.bounds.size.x > 20).bounds;
+				run.Do(Mouse(across.min.x + 3, across.center.y), "press Q", "wait 70");
+				Assert.Single(Drawing.drawings);
+				Assert.Single(Drawing.drawings[0].GetComponentsInChildren<DrawingPart>());
+				Assert.Equal(total - first, pen.inkUsed, 2);
+				Assert.Equal(total - first, Drawing.drawings[0].inkAmount, 2);
+				run.Do(Mouse(-50, 10), "press LeftControl", "wait 70");
 				Assert.Empty(Drawing.drawings);
 				Assert.Equal(0f, pen.inkUsed, 2);
-
-				Draw(run, -60, 35, -50, 35, -40, 35);
-				run.Do("wait 60", Mouse(-50, 1), "press LeftControl", "wait 70");
-				Assert.Empty(Drawing.drawings);
 
 				Draw(run, -60, 35, -50, 35, -40, 35);
 				Draw(run, -60, 45, -50, 45, -40, 45);
