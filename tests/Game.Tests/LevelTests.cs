@@ -99,6 +99,7 @@ namespace Game.Tests
 			{
 				StartLevel(run, 1);
 				run.Do("press Space", "wait 60");
+				Assert.Equal(-150f, Physics.gravity.y);
 				Assert.Equal(5f, Max.transform.position.y, 1);
 				Assert.True(Max.onGround);
 
