@@ -45,6 +45,18 @@ namespace Game.Tests
 			return go;
 		}
 
+		/// <summary>
+		/// Runs frames until the condition holds, at most the given number.
+		/// </summary>
+		public static void Until(Run run, System.Func<bool> condition, int frames)
+		{
+			for (int i = 0; i < frames && !condition(); i++)
+			{
+				run.Do("wait 1");
+			}
+			Assert.True(condition());
+		}
+
 		public static void Wake(params GameObject[] objects)
 		{
 			foreach (GameObject go in objects)
@@ -68,8 +80,11 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject("Drawing");
 			go.layer = LayerMask.NameToLayer("Drawings");
+			go.tag = "Drawings";
 			go.transform.position = new Vector3(x, y, 0);
-			go.AddComponent<Rigidbody>().mass = mass;
+			Rigidbody body = go.AddComponent<Rigidbody>();
+			body.mass = mass;
+			body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 			GameObject stroke = new GameObject("stroke");
 			stroke.layer = LayerMask.NameToLayer("DrawingColliders");
 			stroke.transform.parent = go.transform;
@@ -78,7 +93,25 @@ namespace Game.Tests
 			capsule.direction = 0;
 			capsule.height = length;
 			capsule.radius = 1;
-			return go.AddComponent<Drawing>();
+			Drawing drawing = go.AddComponent<Drawing>();
+			drawing.inkAmount = length;
+			drawing.deleteEffect = GameHandler.instance.penScript.drawingAttributes.particleOnDeleteEffect;
+			return drawing;
+		}
+
+		public static AudioClip Clip(string name)
+		{
+			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
+		}
+
+		public static AudioClip[] Clips(int count)
+		{
+			AudioClip[] clips = new AudioClip[count];
+			for (int i = 0; i < count; i++)
+			{
+				clips[i] = Clip("clip" + i);
+			}
+			return clips;
 		}
 	}
 
@@ -100,7 +133,7 @@ namespace Game.Tests
 				counter.AddComponent<Rigidbody>();
 				HammerGimickFloat floater = counter.AddComponent<HammerGimickFloat>();
 				GameObject bell = Level.Asleep("Bell", 240, 70);
-				bell.AddComponent<AudioSource>().clip = (AudioClip)Resources.Load("sound/bell", typeof(AudioClip));
+				bell.AddComponent<AudioSource>().clip = Level.Clip("bell");
 				HammerGimickBell ringer = bell.AddComponent<HammerGimickBell>();
 				GameObject reward = Level.Asleep("RewardPickup", 240, 75);
 				Level.Box(reward, 4, 4);
@@ -134,6 +167,132 @@ namespace Game.Tests
 				// The counter falls back and stays put under its start.
 				Assert.InRange(counter.transform.position.y, 0, 5);
 				Assert.Equal(Vector3.zero, counter.rigidbody.velocity);
+			}
+		}
+	
+		// Four moles, each a trigger that pops up on the gimmick's timer; a drawing must strike with
+		// momentum above the mole's force to count, and the fourth strike throws out the reward.
+		[Fact]
+		public void FourHardHitsOnTheMolesReleaseTheReward()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject game = Level.Asleep("WackAMole", 220, 0);
+				game.AddComponent<AudioSource>();
+				WackAMoleGimick wack = game.AddComponent<WackAMoleGimick>();
+				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
+				Level.Box(reward, 4, 4);
+				reward.AddComponent<Rigidbody>();
+				reward.AddComponent<Pickup>();
+				wack.rewardPickup = reward;
+				wack.pickUpPos = new Vector3(0, 20, 0);
+				wack.spawnVelocity = new Vector3(0, 50, 0);
+				wack.sndClips = Level.Clips(4);
+				wack.moles = new GameObject[4];
+				Level.Wake(game);
+				Mole[] moles = new Mole[4];
+				for (int i = 0; i < 4; i++)
+				{
+					GameObject go = Level.Asleep("Mole" + i, 205 + 10 * i, 6);
+					Level.Box(go, 4, 4).isTrigger = true;
+					moles[i] = go.AddComponent<Mole>();
+					moles[i].myParent = game;
+					moles[i].force = 300;
+					moles[i].deathParticles = new GameObject("MoleDeath");
+					wack.moles[i] = go;
+				}
+				Level.Wake(wack.moles);
+				Level.Wake(reward);
+
+				// Awake sends every mole 4 units down; the timer pops them up again.
+				run.Do("wait 10");
+				Assert.False(reward.active);
+				Assert.InRange(moles[0].transform.position.y, 1.5f, 2.5f);
+				run.Do("wait 120");
+				Assert.Contains(moles, m => m.imActive);
+
+				// A light drawing only knocks its mole down.
+				Level.Drawn(205, 30, 1);
+				run.Do("wait 60");
+				Assert.True(moles[0] != null);
+				Assert.False(moles[0].imActive);
+				for (int i = 0; i < 3; i++)
+				{
+					Level.Drawn(205 + 10 * i, 30, 10);
+					run.Do("wait 60");
+					Assert.True(moles[i] == null);
+					Assert.False(reward.active);
+				}
+				Level.Drawn(235, 30, 10);
+				Level.Until(run, () => reward.active, 60);
+				Assert.True(moles[3] == null);
+				Assert.Equal(220, reward.transform.position.x, 1);
+				Assert.InRange(reward.transform.position.y, 20, 21);
+				Assert.InRange(reward.rigidbody.velocity.y, 45, 50);
+			}
+		}
+
+		// Drawings dropped into the cannon are fired up after 2 s; only a drawing flying up faster
+		// than 100 downs an invader, and the third downed invader throws out the reward.
+		[Fact]
+		public void TheCannonShootsDrawingsAtTheInvadersAndTheThirdHitReleasesTheReward()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject game = Level.Asleep("SpaceInvaders", 220, 0);
+				SpaceInvadersGimmick invaders = game.AddComponent<SpaceInvadersGimmick>();
+				GameObject low = Level.Asleep("Space Camera Trigger", 220, 10);
+				Level.Box(low, 40, 20).isTrigger = true;
+				low.AddComponent<CameraTargetAttributes>();
+				low.AddComponent<CameraChangeTrigger>();
+				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
+				Level.Box(reward, 4, 4);
+				reward.AddComponent<Rigidbody>();
+				reward.AddComponent<Pickup>();
+				invaders.rewardPickup = reward;
+				invaders.cameraTriggerLow = low;
+				invaders.pickUpPos = new Vector3(0, 30, 0);
+				invaders.goboHitSounds = Level.Clips(3);
+				GameObject row = Level.Asleep("Invaders", 220, 60, game);
+				GameObject[] gobos = new GameObject[3];
+				for (int i = 0; i < 3; i++)
+				{
+					gobos[i] = Level.Asleep("Invader" + i, 220, 60 + 20 * i, row);
+					Level.Box(gobos[i], 6, 4).isTrigger = true;
+					gobos[i].AddComponent<SpaceInvaderTrigger>().explosion = new GameObject("Explosion");
+				}
+				GameObject cannon = Level.Asleep("SpaceInvaderCannon", 220, 4);
+				Level.Box(cannon, 10, 8).isTrigger = true;
+				cannon.AddComponent<AudioSource>();
+				cannon.AddComponent<Audio>();
+				SpaceInvaderCannon gun = cannon.AddComponent<SpaceInvaderCannon>();
+				gun.cannonBoom = Level.Clip("boom");
+				gun.cannonFuse = Level.Clip("fuse");
+				Level.Wake(game, low, reward, row, cannon);
+				Level.Wake(gobos);
+				run.Do("wait 10");
+				Assert.False(reward.active);
+
+				// The first falls down through the invaders into the cannon without harm.
+				Drawing first = Level.Drawn(220, 110, 10);
+				run.Do("wait 90");
+				Assert.Equal(0, invaders.hits);
+				Assert.Single(gun.shootObjects);
+				Assert.True(gobos[0] != null);
+				run.Do("wait 120");
+				Assert.Equal(1, invaders.hits);
+				Assert.True(gobos[0] == null);
+				Assert.True(first == null);
+				Level.Drawn(220, 20, 10);
+				run.Do("wait 180");
+				Assert.Equal(2, invaders.hits);
+				Assert.False(reward.active);
+				Level.Drawn(220, 20, 10);
+				Level.Until(run, () => reward.active, 180);
+				Assert.True(gobos[2] == null);
+				Assert.Equal(new Vector3(220, 30, 0), reward.transform.position);
 			}
 		}
 	}
