@@ -295,5 +295,51 @@ namespace Game.Tests
 				Assert.Equal(new Vector3(220, 30, 0), reward.transform.position);
 			}
 		}
+	
+		// The organ raises its next key on each half measure from measure 2; a key stops where it
+		// strikes what lies above it (here a ledge at a set height), which picks its tone. The half
+		// measure after the last key judges the attempt: every tone right throws out the reward.
+		[Theory]
+		[InlineData(21, true)]
+		[InlineData(31, false)]
+		[InlineData(26, false)]
+		public void AnOrganKeyStoppedAtItsNoteWinsTheReward(float stop, bool wins)
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject organ = Level.Asleep("Organ", 220, 10);
+				MusicGimmickScript music = organ.AddComponent<MusicGimmickScript>();
+				music.keyNotes = new int[] { 2 };
+				music.sounds = Level.Asleep("OrganSounds", 220, 10, organ);
+				music.sounds.AddComponent<AudioSource>();
+				music.soundFiles = Level.Clips(5);
+				music.goboWhistle = Level.Asleep("GoboWhistle", 220, 10, organ);
+				music.goboWhistle.AddComponent<AudioSource>().clip = Level.Clip("whistle");
+				music.reward = Level.Asleep("RewardPickup", 220, 10, organ);
+				Level.Box(music.reward, 4, 4);
+				music.reward.AddComponent<Rigidbody>();
+				music.reward.AddComponent<Pickup>();
+				GameObject key = Level.Asleep("Key", 210, 10, organ);
+				Level.Box(key, 4, 2);
+				key.AddComponent<Rigidbody>().useGravity = false;
+				MusicPipeCollider pipe = key.AddComponent<MusicPipeCollider>();
+				pipe.organ = organ;
+				music.keys = new GameObject[] { key };
+				Level.Box(new GameObject("Ledge"), 4, 2).transform.position = new Vector3(210, 12 + stop, 0);
+				Level.Wake(organ, music.sounds, music.goboWhistle, music.reward, key);
+				Metronom metronome = Metronom.getInstance();
+				Level.Until(run, () => metronome.measure == 2, 300);
+				Assert.False(music.reward.active);
+				Level.Until(run, () => metronome.beatSub8Counter == 3, 60);
+				Assert.Equal(stop, key.transform.localPosition.y, 1);
+				Level.Until(run, () => metronome.beatSub8Counter == 4, 30);
+				run.Do("wait 2");
+				Assert.Equal(wins, run.log.ToString().Contains("You Win!"));
+				Assert.Equal(wins, music.reward.active);
+				// The key goes back down for the next attempt.
+				Assert.Equal(0, key.transform.localPosition.y);
+			}
+		}
 	}
 }
