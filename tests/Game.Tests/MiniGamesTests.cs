@@ -341,5 +341,63 @@ namespace Game.Tests
 				Assert.Equal(0, key.transform.localPosition.y);
 			}
 		}
+	
+		// Three chests by id under the pirate's head: each counts once while inside and a chest
+		// taken out is subtracted; with all three in, the eye patch drops back and the secret shows,
+		// after which nothing counts any more.
+		[Fact]
+		public void ThreeChestsUnderThePirateHeadRevealTheSecret()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject head = Level.Asleep("PirateHead", 220, 5);
+				Level.Box(head, 30, 10).isTrigger = true;
+				head.AddComponent<AudioSource>();
+				PirateHeadGimick pirate = head.AddComponent<PirateHeadGimick>();
+				pirate.hitSounds = Level.Clips(4);
+				pirate.eyePatch = Level.Asleep("EyePatch", 220, 30, head).transform;
+				GameObject secret = Level.Asleep("Secret", 220, 40);
+				GameObject shine = Level.Asleep("Shine", 220, 40, secret);
+				pirate.secretPickup = secret.transform;
+				Level.Wake(head, pirate.eyePatch.gameObject, secret, shine);
+				GameObject[] chests = new GameObject[4];
+				for (int i = 0; i < 4; i++)
+				{
+					chests[i] = Level.Asleep("Chest" + i, 180, 3);
+					Level.Box(chests[i], 4, 4);
+					chests[i].AddComponent<Rigidbody>();
+					chests[i].AddComponent<ChestScript>().id = i % 3;
+				}
+				Level.Wake(chests);
+				run.Do("wait 5");
+				Assert.False(secret.active);
+				Assert.False(shine.active);
+				Assert.Equal(1000, pirate.eyePatch.localPosition.y);
+
+				chests[0].transform.position = new Vector3(210, 3, 0);
+				chests[1].transform.position = new Vector3(215, 3, 0);
+				// A second chest with id 0 does not count again.
+				chests[3].transform.position = new Vector3(220, 3, 0);
+				run.Do("wait 5");
+				Assert.Equal(2, pirate.chestsFound);
+				chests[1].transform.position = new Vector3(180, 3, 0);
+				run.Do("wait 5");
+				Assert.Equal(1, pirate.chestsFound);
+				chests[2].transform.position = new Vector3(225, 3, 0);
+				run.Do("wait 5");
+				Assert.Equal(2, pirate.chestsFound);
+				Assert.False(secret.active);
+				chests[1].transform.position = new Vector3(230, 3, 0);
+				string log = run.Do("wait 5");
+				Assert.Contains("TADDA!!", log);
+				Assert.True(secret.active);
+				Assert.True(shine.active);
+				Assert.Equal(new Vector3(0, 25, 0), pirate.eyePatch.localPosition);
+				chests[1].transform.position = new Vector3(180, 3, 0);
+				run.Do("wait 5");
+				Assert.Equal(-1, pirate.chestsFound);
+			}
+		}
 	}
 }
