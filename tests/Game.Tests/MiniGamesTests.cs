@@ -399,5 +399,70 @@ namespace Game.Tests
 				Assert.Equal(-1, pirate.chestsFound);
 			}
 		}
+	
+		// Max walking into the ship's trigger starts the sequence: the camera looks at the cannon
+		// ball, which is fired after 3 s while the pickups hide; 4 s later the ship tilts to its sink
+		// angle, and once the monster is gone the pickups come back and the camera returns to Max.
+		[Fact]
+		public void MaxSetsOffTheShipSinkingAndThePickupsComeBackAfter()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject monster = Level.Asleep("MonsterDummy", 60, 5);
+				Level.Box(monster, 6, 10);
+				monster.AddComponent<ConfigurableJoint>();
+				monster.AddComponent<AudioSource>();
+				monster.AddComponent<Audio>();
+				MonsterDummyScript dummy = monster.AddComponent<MonsterDummyScript>();
+				// It laughs on the spot for as long as the test needs.
+				dummy.state = MonsterDummyScript.States.DEAD;
+				dummy.actionState = MonsterDummyScript.States.KICK;
+				dummy.beforeActionIdleTime = 1000;
+				dummy.monsterLaughSounds = Level.Clips(4);
+				dummy.meshAnimHolder = Level.Asleep("MeshHolder", 60, 5, monster).transform;
+				dummy.meshAnim = dummy.meshAnimHolder.gameObject.AddComponent<Animation>();
+				dummy.meshAnim.AddClip((AnimationClip)Resources.Load("anim/monster", typeof(AnimationClip)), "Laugh", 0, 30);
+				GameObject sinker = Level.Asleep("ShipSinker", 0, 5);
+				Level.Box(sinker, 10, 10).isTrigger = true;
+				sinker.AddComponent<CameraTargetAttributes>();
+				ShipSinker ship = sinker.AddComponent<ShipSinker>();
+				ship.monster = monster;
+				ship.sinkingShip = Level.Asleep("Ship", 80, 5);
+				ship.cannonBall = Level.Asleep("CannonBall", 40, 20);
+				ship.watchSinkingShip = Level.Asleep("WatchShip", 80, 20);
+				ship.watchSinkingShip.AddComponent<CameraTargetAttributes>();
+				ship.pickupHolder = Level.Asleep("Pickups", 100, 5);
+				GameObject coin = Level.Asleep("Coin", 100, 5, ship.pickupHolder);
+				ship.sinkRotation = 30;
+				ship.rotationTime = 1;
+				Level.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
+				CameraScroller camera = GameHandler.instance.camScroller;
+
+				string log = run.Do("wait 5");
+				Assert.Contains("LookAtCannonBall", log);
+				Assert.True(camera.target == ship.cannonBall.transform);
+				Assert.False(ship.cannonBall.active);
+				log = run.Do("wait 185");
+				Assert.Contains("FireCannon", log);
+				Assert.True(ship.cannonBall.active);
+				Assert.False(coin.active);
+				log = run.Do("wait 240");
+				Assert.Contains("SinkShip", log);
+				Assert.True(camera.target == ship.watchSinkingShip.transform);
+				run.Do("wait 90");
+				Assert.Equal(30, ship.sinkingShip.transform.eulerAngles.z, 0);
+				Assert.True(camera.target == monster.transform);
+				Assert.False(coin.active);
+
+				Object.Destroy(monster);
+				log = run.Do("wait 5");
+				Assert.Contains("rotating ship DONE", log);
+				Assert.True(ship == null);
+				Assert.True(coin.active);
+				run.Do("wait 60");
+				Assert.True(camera.target == GameHandler.instance.max.transform);
+			}
+		}
 	}
 }
