@@ -464,5 +464,43 @@ namespace Game.Tests
 				Assert.True(camera.target == GameHandler.instance.max.transform);
 			}
 		}
+	
+		// The pirate ship rocks by a fixed angle a frame and turns back at a tilt of about 2.3
+		// degrees; the flying saucer shuttles to its end point and back, turning round at each end.
+		// The ship holds still in freeze mode.
+		[Fact]
+		public void PirateShipRocksAndFlyingSaucerShuttles()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject ship = Level.Asleep("PirateShip", 220, 20);
+				PirateShip rocking = ship.AddComponent<PirateShip>();
+				GameObject route = Level.Asleep("SaucerRoute", 220, 60);
+				GameObject saucer = Level.Asleep("FlyingSaucer", 220, 60, route);
+				FlyingSaucerScript flying = saucer.AddComponent<FlyingSaucerScript>();
+				flying.endPositionX = 40;
+				flying.movementSpeed = 0.5f;
+				Level.Wake(ship, route, saucer);
+
+				float most = 0;
+				for (int i = 0; i < 120; i++)
+				{
+					run.Do("wait 1");
+					most = Mathf.Max(most, Mathf.Abs(ship.transform.rotation.z));
+				}
+				Assert.InRange(most, 0.019f, 0.0205f);
+				Assert.True(rocking.rotSpeed < 0);
+				Assert.Equal(40, saucer.transform.localPosition.x, 0);
+				Assert.Equal(180, saucer.transform.eulerAngles.y, 0);
+				run.Do("wait 60");
+				Assert.Equal(20, saucer.transform.localPosition.x, 0);
+
+				run.Do("press Space");
+				Quaternion frozen = ship.transform.rotation;
+				run.Do("wait 10");
+				Assert.Equal(frozen, ship.transform.rotation);
+			}
+		}
 	}
 }

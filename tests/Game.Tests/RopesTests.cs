@@ -181,6 +181,66 @@ namespace Game.Tests
 			}
 		}
 
+		// Rope sections are capsule children with bodies; a rope set not to collide turns collisions
+		// off on every child, and deActivate makes all of them kinematic until it is cleared.
+		[Fact]
+		public void RopeSectionsStopAndGoWithDeActivate()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject go = Level.Asleep("Rope", 220, 60);
+				Rope rope = go.AddComponent<Rope>();
+				rope.detectCollisions = false;
+				Rigidbody[] parts = new Rigidbody[4];
+				for (int i = 0; i < 4; i++)
+				{
+					GameObject part = Level.Asleep(i < 3 ? "Section" + i : "Controller", 220, 60 - 4 * i, go);
+					parts[i] = part.AddComponent<Rigidbody>();
+					parts[i].useGravity = false;
+					if (i < 3)
+					{
+						part.AddComponent<CapsuleCollider>().height = 4;
+					}
+				}
+				Level.Wake(go);
+				Level.Wake(parts[0].gameObject, parts[1].gameObject, parts[2].gameObject, parts[3].gameObject);
+				run.Do("wait 5");
+				Assert.All(parts, p => Assert.False(p.detectCollisions));
+				Assert.All(parts, p => Assert.False(p.isKinematic));
+				rope.deActivate = true;
+				run.Do("wait 2");
+				Assert.All(parts, p => Assert.True(p.isKinematic));
+				rope.deActivate = false;
+				run.Do("wait 2");
+				Assert.All(parts, p => Assert.False(p.isKinematic));
+			}
+		}
+
+		// Near Max the wheel's angular drag rises as he closes in, up to maxAngularDrag; farther
+		// than startDistance it is spun at distance * divider, up to maxPushForce.
+		[Theory]
+		[InlineData(40, 3, 0)]
+		[InlineData(150, 0.05f, 7.5f)]
+		[InlineData(400, 0.05f, 10)]
+		public void RollingWheelBrakesNearMaxAndSpinsFarFromHim(float distance, float drag, float spin)
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				Vector3 max = GameHandler.instance.max.transform.position;
+				GameObject wheel = Level.Asleep("Wheel", max.x, max.y + distance);
+				Rigidbody body = wheel.AddComponent<Rigidbody>();
+				body.useGravity = false;
+				RollingWheelElastic elastic = wheel.AddComponent<RollingWheelElastic>();
+				elastic.maxPushForce = 10;
+				Level.Wake(wheel);
+				run.Do("wait 1");
+				Assert.Equal(drag, body.angularDrag, 2);
+				Assert.Equal(spin, body.angularVelocity.z, 1);
+			}
+		}
+
 		// A kinematic platform 12 wide that weighs itself (mass 10).
 		static PulleyTrigger Platform(string name, float x)
 		{
