@@ -1,20 +1,19 @@
-using System;
 using UnityEngine;
 
 namespace PlayerApp
 {
 	/// <summary>
 	/// Stand-in for the game's level scenes: every level index gets the same blank level, holding
-	/// only the objects the code looks up. A flat floor runs from x -60 to 300 with its top at y 0;
+	/// only the objects the code looks up. A flat floor runs from x -150 to 300 with its top at y 0;
 	/// Max stands at x 0, and to his right lie the ink pickup (x 30), the pickup (x 60), the secret
 	/// (x 90) and the end zone (x 150), all at his height, so running right takes them in turn.
 	/// </summary>
 	public static class LevelScene
 	{
-		public const float INK_X = 30;
-		public const float PICKUP_X = 60;
-		public const float SECRET_X = 90;
-		public const float END_X = 150;
+		const float INK_X = 30;
+		const float PICKUP_X = 60;
+		const float SECRET_X = 90;
+		const float END_X = 150;
 
 		static int triggersLayer = LayerMask.NameToLayer("Triggers");
 
@@ -22,8 +21,8 @@ namespace PlayerApp
 		{
 			Floor();
 			GameObject max = Max();
-			Camera cam = CameraRig(max.transform.position);
-			Pen(cam);
+			CameraRig(max.transform.position);
+			Pen();
 			new GameObject("ActivityArea").AddComponent<ActivityArea>();
 			SoundController();
 
@@ -39,8 +38,8 @@ namespace PlayerApp
 		static void Floor()
 		{
 			GameObject floor = new GameObject("Floor");
-			floor.transform.position = new Vector3(120, -5, 0);
-			floor.AddComponent<BoxCollider>().size = new Vector3(360, 10, 20);
+			floor.transform.position = new Vector3(75, -5, 0);
+			floor.AddComponent<BoxCollider>().size = new Vector3(450, 10, 20);
 		}
 
 		// A box on the Triggers layer at Max's height, so his ground and pen checks pass through it.
@@ -69,7 +68,6 @@ namespace PlayerApp
 			capsule.radius = 2;
 			Max script = max.AddComponent<Max>();
 			script.maxCamera = Asset("maxCamera");
-			script.maxCamera.AddComponent<Camera>().enabled = false;
 			script.max2ndRender = Asset("max2ndRender");
 			script.inAirMaterial = new PhysicMaterial();
 			script.onGroundMaterial = new PhysicMaterial();
@@ -106,7 +104,7 @@ namespace PlayerApp
 
 		// "CameraPlatform" (CameraScroller) holds the GameHandler object: the main camera 100
 		// units in front of the floor, Score, the listener, the fade and the load-screen copy.
-		static Camera CameraRig(Vector3 at)
+		static void CameraRig(Vector3 at)
 		{
 			GameObject platform = new GameObject("CameraPlatform");
 			platform.transform.position = new Vector3(at.x, at.y, 0);
@@ -115,7 +113,7 @@ namespace PlayerApp
 			GameObject handlerObject = Child("GameHandler", platform);
 			handlerObject.tag = "MainCamera";
 			handlerObject.transform.localPosition = new Vector3(0, 0, -100);
-			Camera cam = handlerObject.AddComponent<Camera>();
+			handlerObject.AddComponent<Camera>();
 			handlerObject.AddComponent<AudioListener>();
 			Score score = handlerObject.AddComponent<Score>();
 			score.secretFeedbackPrefab = Asset("SecretFeedback");
@@ -132,21 +130,19 @@ namespace PlayerApp
 
 			GameObject copy = Child("CopyScreen", handlerObject);
 			copy.AddComponent<CopyScreen>();
-			return cam;
 		}
 
 		// The pen with its end, tank and ink gauge; a stroke becomes a copy of the drawing prefab,
 		// a kinematic body until the stroke ends.
-		static void Pen(Camera cam)
+		static void Pen()
 		{
 			GameObject penObject = new GameObject("Pen");
 			Renders(penObject, "pen");
 			penObject.AddComponent<AudioSource>();
 			Pen pen = penObject.AddComponent<Pen>();
 			penObject.AddComponent<PenDrawingSound>();
-			pen.inkCapacity = 200;
+			pen.inkCapacity = 100;
 			pen.penEnd = Child("penEnd", penObject);
-			pen.lookPoint = Child("lookPoint", penObject);
 			Renders(Child("tank", penObject), "tank");
 			GameObject inkObject = Child("ink", penObject);
 			inkObject.AddComponent<MeshFilter>();
@@ -175,19 +171,17 @@ namespace PlayerApp
 			pen.drawingAttributes = attributes;
 		}
 
-		// Metronom (which the end screen stops) on "soundController", with the music looper it
-		// starts and the "Microphone" it sits under.
+		// Metronom (which the end screen stops) on "soundController", the music looper it starts on
+		// "soundLooper" below it, and the "Microphone" it sits under.
 		static void SoundController()
 		{
 			new GameObject("Microphone");
 			GameObject sound = new GameObject("soundController");
 			sound.AddComponent<Metronom>().bpm = 120;
-			MusicLooperWii looper = sound.AddComponent<MusicLooperWii>();
+			MusicLooperWii looper = Child("soundLooper", sound).AddComponent<MusicLooperWii>();
 			looper.musicPlayer = Asset("musicPlayer");
 			looper.musicPlayer.AddComponent<AudioSource>();
 			looper.musicLoop = Clip("musicLoop");
-			looper.secondaryMusicLoop = Clip("musicLoop2");
-			looper.pauseMusik = Clip("pauseMusic");
 		}
 
 		static GameObject Child(string name, GameObject parent)
