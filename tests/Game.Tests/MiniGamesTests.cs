@@ -46,6 +46,27 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A stroke with the left mouse button through level points given as x, y pairs, as the
+		/// player draws it; returns the drawing it makes.
+		/// </summary>
+		public static Drawing Draw(Run run, params float[] xy)
+		{
+			run.Do(Mouse(xy[0], xy[1]), "mousedown left");
+			for (int i = 2; i < xy.Length; i += 2)
+			{
+				run.Do(Mouse(xy[i], xy[i + 1]));
+			}
+			run.Do("mouseup left");
+			return Drawing.lastDrawn;
+		}
+
+		static string Mouse(float x, float y)
+		{
+			Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(x, y, 0));
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y);
+		}
+
+		/// <summary>
 		/// Runs frames until the condition holds, at most the given number.
 		/// </summary>
 		public static void Until(Run run, System.Func<bool> condition, int frames)
@@ -125,17 +146,17 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				Level.Start(run);
-				GameObject plate = Level.Asleep("HammerPlate", 220, 1);
-				Level.Box(plate, 12, 2);
+				GameObject plate = Level.Asleep("HammerPlate", -40, 1);
+				Level.Box(plate, 16, 2);
 				HammerGimickActivation activation = plate.AddComponent<HammerGimickActivation>();
 				activation.force = 60;
-				GameObject counter = Level.Asleep("PushCounter", 240, 5);
+				GameObject counter = Level.Asleep("PushCounter", -20, 5);
 				counter.AddComponent<Rigidbody>();
 				HammerGimickFloat floater = counter.AddComponent<HammerGimickFloat>();
-				GameObject bell = Level.Asleep("Bell", 240, 70);
+				GameObject bell = Level.Asleep("Bell", -20, 70);
 				bell.AddComponent<AudioSource>().clip = Level.Clip("bell");
 				HammerGimickBell ringer = bell.AddComponent<HammerGimickBell>();
-				GameObject reward = Level.Asleep("RewardPickup", 240, 75);
+				GameObject reward = Level.Asleep("RewardPickup", -20, 75);
 				Level.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
@@ -143,33 +164,34 @@ namespace Game.Tests
 				floater.bell = bell;
 				ringer.pushCounter = counter;
 				ringer.rewardPickup = reward;
-				ringer.spawnVelocity = new Vector3(-40, 60, 0);
+				ringer.spawnVelocity = new Vector3(40, 60, 0);
 				Level.Wake(plate, counter, bell, reward);
 
 				run.Do("wait 30");
 				Assert.False(reward.active);
 				Assert.Equal(5, counter.transform.position.y, 2);
 
-				// A light tap from just above does not move the counter.
-				Level.Drawn(215, 4, 5);
+				// A stroke drawn just above the plate only taps it: the counter stays put.
+				Assert.NotNull(Level.Draw(run, -46, 6, -40, 6, -34, 6));
 				run.Do("wait 60");
 				Assert.Equal(5, counter.transform.position.y, 2);
 				Assert.False(ringer.spawned);
+				run.Do("press X", "wait 70");
 
-				Level.Drawn(222, 40, 5);
+				Assert.NotNull(Level.Draw(run, -46, 40, -40, 40, -34, 40));
 				string log = run.Do("wait 90");
 				Assert.True(ringer.spawned);
 				Assert.Contains("NAME: Bell", log);
 				Assert.True(bell.audio.isPlaying);
 				Assert.True(reward.active);
-				Assert.True(reward.rigidbody.velocity.x < 0);
+				Assert.True(reward.rigidbody.velocity.x > 0);
 				run.Do("wait 120");
 				// The counter falls back and stays put under its start.
 				Assert.InRange(counter.transform.position.y, 0, 5);
 				Assert.Equal(Vector3.zero, counter.rigidbody.velocity);
 			}
 		}
-	
+
 		// Four moles, each a trigger that pops up on the gimmick's timer; a drawing must strike with
 		// momentum above the mole's force to count, and the fourth strike throws out the reward.
 		[Fact]
@@ -209,8 +231,13 @@ namespace Game.Tests
 				run.Do("wait 10");
 				Assert.False(reward.active);
 				Assert.InRange(moles[0].transform.position.y, 1.5f, 2.5f);
-				run.Do("wait 120");
-				Assert.Contains(moles, m => m.imActive);
+				bool rose = false;
+				for (int i = 0; i < 150 && !rose; i++)
+				{
+					run.Do("wait 1");
+					rose = System.Array.Exists(moles, m => m.imActive && m.transform.position.y > 4);
+				}
+				Assert.True(rose);
 
 				// A light drawing only knocks its mole down.
 				Level.Drawn(205, 30, 1);
@@ -243,7 +270,8 @@ namespace Game.Tests
 				Level.Start(run);
 				GameObject game = Level.Asleep("SpaceInvaders", 220, 0);
 				SpaceInvadersGimmick invaders = game.AddComponent<SpaceInvadersGimmick>();
-				GameObject low = Level.Asleep("Space Camera Trigger", 220, 10);
+				// Max stands in the camera trigger, which turns the camera to the game.
+				GameObject low = Level.Asleep("Space Camera Trigger", 0, 10);
 				Level.Box(low, 40, 20).isTrigger = true;
 				low.AddComponent<CameraTargetAttributes>();
 				low.AddComponent<CameraChangeTrigger>();
@@ -274,6 +302,7 @@ namespace Game.Tests
 				Level.Wake(gobos);
 				run.Do("wait 10");
 				Assert.False(reward.active);
+				Assert.True(GameHandler.instance.camScroller.target == low.transform);
 
 				// The first falls down through the invaders into the cannon without harm.
 				Drawing first = Level.Drawn(220, 110, 10);

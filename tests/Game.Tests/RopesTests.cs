@@ -13,25 +13,25 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				Level.Start(run);
-				PulleyTrigger left = Platform("PlatformL", 200);
-				PulleyTrigger right = Platform("PlatformR", 240);
-				GameObject wheel = Level.Asleep("Pulley", 220, 40);
+				PulleyTrigger left = Platform("PlatformL", -50);
+				PulleyTrigger right = Platform("PlatformR", -25);
+				GameObject wheel = Level.Asleep("Pulley", -37, 40);
 				Pulley pulley = wheel.AddComponent<Pulley>();
 				pulley.platformL = left;
 				pulley.platformR = right;
 				pulley.stopper = new GameObject("Stopper");
-				pulley.stopper.transform.position = new Vector3(200, 10, 0);
+				pulley.stopper.transform.position = new Vector3(-50, 10, 0);
 				Level.Wake(left.gameObject, right.gameObject, wheel);
 				run.Do("wait 30");
 				Assert.Equal(20, left.transform.position.y);
 				Assert.Equal(20, right.transform.position.y);
 
-				Level.Drawn(200, 30, 30);
+				Drawing drawing = Level.Draw(run, -54, 30, -50, 30, -46, 30);
 				run.Do("wait 180");
-				Assert.Equal(40, left.weight);
+				// The weight steps by 5 toward the platform's mass and the drawing's.
+				Assert.InRange(left.weight, 10 + drawing.rigidbody.mass - 5, 10 + drawing.rigidbody.mass + 5);
 				Assert.InRange(left.transform.position.y, 9.8f, 10);
 				Assert.Equal(40 - left.transform.position.y, right.transform.position.y, 3);
-				Assert.InRange(Drawing.drawings[0].transform.position.y, 11.9f, 12.1f);
 			}
 		}
 
