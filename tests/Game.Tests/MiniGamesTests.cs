@@ -6,7 +6,7 @@ namespace Game.Tests
 	/// <summary>
 	/// The blank level with a gimmick put in by hand, as a level holds it.
 	/// </summary>
-	public static class Level
+	public static class MiniGameLevel
 	{
 		/// <summary>
 		/// Boots to the menu, starts the first level with the calls the menu makes, and presses Space
@@ -145,19 +145,19 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject plate = Level.Asleep("HammerPlate", -40, 1);
-				Level.Box(plate, 16, 2);
+				MiniGameLevel.Start(run);
+				GameObject plate = MiniGameLevel.Asleep("HammerPlate", -40, 1);
+				MiniGameLevel.Box(plate, 16, 2);
 				HammerGimickActivation activation = plate.AddComponent<HammerGimickActivation>();
 				activation.force = 60;
-				GameObject counter = Level.Asleep("PushCounter", -20, 5);
+				GameObject counter = MiniGameLevel.Asleep("PushCounter", -20, 5);
 				counter.AddComponent<Rigidbody>();
 				HammerGimickFloat floater = counter.AddComponent<HammerGimickFloat>();
-				GameObject bell = Level.Asleep("Bell", -20, 70);
-				bell.AddComponent<AudioSource>().clip = Level.Clip("bell");
+				GameObject bell = MiniGameLevel.Asleep("Bell", -20, 70);
+				bell.AddComponent<AudioSource>().clip = MiniGameLevel.Clip("bell");
 				HammerGimickBell ringer = bell.AddComponent<HammerGimickBell>();
-				GameObject reward = Level.Asleep("RewardPickup", -20, 75);
-				Level.Box(reward, 4, 4);
+				GameObject reward = MiniGameLevel.Asleep("RewardPickup", -20, 75);
+				MiniGameLevel.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				activation.pushCounter = counter;
@@ -165,20 +165,20 @@ namespace Game.Tests
 				ringer.pushCounter = counter;
 				ringer.rewardPickup = reward;
 				ringer.spawnVelocity = new Vector3(40, 60, 0);
-				Level.Wake(plate, counter, bell, reward);
+				MiniGameLevel.Wake(plate, counter, bell, reward);
 
 				run.Do("wait 30");
 				Assert.False(reward.active);
 				Assert.Equal(5, counter.transform.position.y, 2);
 
 				// A stroke drawn just above the plate only taps it: the counter stays put.
-				Assert.NotNull(Level.Draw(run, -46, 6, -40, 6, -34, 6));
+				Assert.NotNull(MiniGameLevel.Draw(run, -46, 6, -40, 6, -34, 6));
 				run.Do("wait 60");
 				Assert.Equal(5, counter.transform.position.y, 2);
 				Assert.False(ringer.spawned);
 				run.Do("press X", "wait 70");
 
-				Assert.NotNull(Level.Draw(run, -46, 40, -40, 40, -34, 40));
+				Assert.NotNull(MiniGameLevel.Draw(run, -46, 40, -40, 40, -34, 40));
 				string log = run.Do("wait 90");
 				Assert.True(ringer.spawned);
 				Assert.Contains("NAME: Bell", log);
@@ -199,33 +199,33 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject game = Level.Asleep("WackAMole", 220, 0);
+				MiniGameLevel.Start(run);
+				GameObject game = MiniGameLevel.Asleep("WackAMole", 220, 0);
 				game.AddComponent<AudioSource>();
 				WackAMoleGimick wack = game.AddComponent<WackAMoleGimick>();
-				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
-				Level.Box(reward, 4, 4);
+				GameObject reward = MiniGameLevel.Asleep("RewardPickup", 0, 0);
+				MiniGameLevel.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				wack.rewardPickup = reward;
 				wack.pickUpPos = new Vector3(0, 20, 0);
 				wack.spawnVelocity = new Vector3(0, 50, 0);
-				wack.sndClips = Level.Clips(4);
+				wack.sndClips = MiniGameLevel.Clips(4);
 				wack.moles = new GameObject[4];
-				Level.Wake(game);
+				MiniGameLevel.Wake(game);
 				Mole[] moles = new Mole[4];
 				for (int i = 0; i < 4; i++)
 				{
-					GameObject go = Level.Asleep("Mole" + i, 205 + 10 * i, 6);
-					Level.Box(go, 4, 4).isTrigger = true;
+					GameObject go = MiniGameLevel.Asleep("Mole" + i, 205 + 10 * i, 6);
+					MiniGameLevel.Box(go, 4, 4).isTrigger = true;
 					moles[i] = go.AddComponent<Mole>();
 					moles[i].myParent = game;
 					moles[i].force = 300;
 					moles[i].deathParticles = new GameObject("MoleDeath");
 					wack.moles[i] = go;
 				}
-				Level.Wake(wack.moles);
-				Level.Wake(reward);
+				MiniGameLevel.Wake(wack.moles);
+				MiniGameLevel.Wake(reward);
 
 				// Awake sends every mole 4 units down; the timer pops them up again.
 				run.Do("wait 10");
@@ -240,19 +240,19 @@ namespace Game.Tests
 				Assert.True(rose);
 
 				// A light drawing only knocks its mole down.
-				Level.Drawn(205, 30, 1);
+				MiniGameLevel.Drawn(205, 30, 1);
 				run.Do("wait 60");
 				Assert.True(moles[0] != null);
 				Assert.False(moles[0].imActive);
 				for (int i = 0; i < 3; i++)
 				{
-					Level.Drawn(205 + 10 * i, 30, 10);
+					MiniGameLevel.Drawn(205 + 10 * i, 30, 10);
 					run.Do("wait 60");
 					Assert.True(moles[i] == null);
 					Assert.False(reward.active);
 				}
-				Level.Drawn(235, 30, 10);
-				Level.Until(run, () => reward.active, 60);
+				MiniGameLevel.Drawn(235, 30, 10);
+				MiniGameLevel.Until(run, () => reward.active, 60);
 				Assert.True(moles[3] == null);
 				Assert.Equal(220, reward.transform.position.x, 1);
 				Assert.InRange(reward.transform.position.y, 20, 21);
@@ -267,45 +267,45 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject game = Level.Asleep("SpaceInvaders", 220, 0);
+				MiniGameLevel.Start(run);
+				GameObject game = MiniGameLevel.Asleep("SpaceInvaders", 220, 0);
 				SpaceInvadersGimmick invaders = game.AddComponent<SpaceInvadersGimmick>();
 				// Max stands in the camera trigger, which turns the camera to the game.
-				GameObject low = Level.Asleep("Space Camera Trigger", 0, 10);
-				Level.Box(low, 40, 20).isTrigger = true;
+				GameObject low = MiniGameLevel.Asleep("Space Camera Trigger", 0, 10);
+				MiniGameLevel.Box(low, 40, 20).isTrigger = true;
 				low.AddComponent<CameraTargetAttributes>();
 				low.AddComponent<CameraChangeTrigger>();
-				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
-				Level.Box(reward, 4, 4);
+				GameObject reward = MiniGameLevel.Asleep("RewardPickup", 0, 0);
+				MiniGameLevel.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				invaders.rewardPickup = reward;
 				invaders.cameraTriggerLow = low;
 				invaders.pickUpPos = new Vector3(0, 30, 0);
-				invaders.goboHitSounds = Level.Clips(3);
-				GameObject row = Level.Asleep("Invaders", 220, 60, game);
+				invaders.goboHitSounds = MiniGameLevel.Clips(3);
+				GameObject row = MiniGameLevel.Asleep("Invaders", 220, 60, game);
 				GameObject[] gobos = new GameObject[3];
 				for (int i = 0; i < 3; i++)
 				{
-					gobos[i] = Level.Asleep("Invader" + i, 220, 60 + 20 * i, row);
-					Level.Box(gobos[i], 6, 4).isTrigger = true;
+					gobos[i] = MiniGameLevel.Asleep("Invader" + i, 220, 60 + 20 * i, row);
+					MiniGameLevel.Box(gobos[i], 6, 4).isTrigger = true;
 					gobos[i].AddComponent<SpaceInvaderTrigger>().explosion = new GameObject("Explosion");
 				}
-				GameObject cannon = Level.Asleep("SpaceInvaderCannon", 220, 4);
-				Level.Box(cannon, 10, 8).isTrigger = true;
+				GameObject cannon = MiniGameLevel.Asleep("SpaceInvaderCannon", 220, 4);
+				MiniGameLevel.Box(cannon, 10, 8).isTrigger = true;
 				cannon.AddComponent<AudioSource>();
 				cannon.AddComponent<Audio>();
 				SpaceInvaderCannon gun = cannon.AddComponent<SpaceInvaderCannon>();
-				gun.cannonBoom = Level.Clip("boom");
-				gun.cannonFuse = Level.Clip("fuse");
-				Level.Wake(game, low, reward, row, cannon);
-				Level.Wake(gobos);
+				gun.cannonBoom = MiniGameLevel.Clip("boom");
+				gun.cannonFuse = MiniGameLevel.Clip("fuse");
+				MiniGameLevel.Wake(game, low, reward, row, cannon);
+				MiniGameLevel.Wake(gobos);
 				run.Do("wait 10");
 				Assert.False(reward.active);
 				Assert.True(GameHandler.instance.camScroller.target == low.transform);
 
 				// The first falls down through the invaders into the cannon without harm.
-				Drawing first = Level.Drawn(220, 110, 10);
+				Drawing first = MiniGameLevel.Drawn(220, 110, 10);
 				run.Do("wait 90");
 				Assert.Equal(0, invaders.hits);
 				Assert.Single(gun.shootObjects);
@@ -314,12 +314,12 @@ namespace Game.Tests
 				Assert.Equal(1, invaders.hits);
 				Assert.True(gobos[0] == null);
 				Assert.True(first == null);
-				Level.Drawn(220, 20, 10);
+				MiniGameLevel.Drawn(220, 20, 10);
 				run.Do("wait 180");
 				Assert.Equal(2, invaders.hits);
 				Assert.False(reward.active);
-				Level.Drawn(220, 20, 10);
-				Level.Until(run, () => reward.active, 180);
+				MiniGameLevel.Drawn(220, 20, 10);
+				MiniGameLevel.Until(run, () => reward.active, 180);
 				Assert.True(gobos[2] == null);
 				Assert.Equal(new Vector3(220, 30, 0), reward.transform.position);
 			}
@@ -336,33 +336,33 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject organ = Level.Asleep("Organ", 220, 10);
+				MiniGameLevel.Start(run);
+				GameObject organ = MiniGameLevel.Asleep("Organ", 220, 10);
 				MusicGimmickScript music = organ.AddComponent<MusicGimmickScript>();
 				music.keyNotes = new int[] { 2 };
-				music.sounds = Level.Asleep("OrganSounds", 220, 10, organ);
+				music.sounds = MiniGameLevel.Asleep("OrganSounds", 220, 10, organ);
 				music.sounds.AddComponent<AudioSource>();
-				music.soundFiles = Level.Clips(5);
-				music.goboWhistle = Level.Asleep("GoboWhistle", 220, 10, organ);
-				music.goboWhistle.AddComponent<AudioSource>().clip = Level.Clip("whistle");
-				music.reward = Level.Asleep("RewardPickup", 220, 10, organ);
-				Level.Box(music.reward, 4, 4);
+				music.soundFiles = MiniGameLevel.Clips(5);
+				music.goboWhistle = MiniGameLevel.Asleep("GoboWhistle", 220, 10, organ);
+				music.goboWhistle.AddComponent<AudioSource>().clip = MiniGameLevel.Clip("whistle");
+				music.reward = MiniGameLevel.Asleep("RewardPickup", 220, 10, organ);
+				MiniGameLevel.Box(music.reward, 4, 4);
 				music.reward.AddComponent<Rigidbody>();
 				music.reward.AddComponent<Pickup>();
-				GameObject key = Level.Asleep("Key", 210, 10, organ);
-				Level.Box(key, 4, 2);
+				GameObject key = MiniGameLevel.Asleep("Key", 210, 10, organ);
+				MiniGameLevel.Box(key, 4, 2);
 				key.AddComponent<Rigidbody>().useGravity = false;
 				MusicPipeCollider pipe = key.AddComponent<MusicPipeCollider>();
 				pipe.organ = organ;
 				music.keys = new GameObject[] { key };
-				Level.Box(new GameObject("Ledge"), 4, 2).transform.position = new Vector3(210, 12 + stop, 0);
-				Level.Wake(organ, music.sounds, music.goboWhistle, music.reward, key);
+				MiniGameLevel.Box(new GameObject("Ledge"), 4, 2).transform.position = new Vector3(210, 12 + stop, 0);
+				MiniGameLevel.Wake(organ, music.sounds, music.goboWhistle, music.reward, key);
 				Metronom metronome = Metronom.getInstance();
-				Level.Until(run, () => metronome.measure == 2, 300);
+				MiniGameLevel.Until(run, () => metronome.measure == 2, 300);
 				Assert.False(music.reward.active);
-				Level.Until(run, () => metronome.beatSub8Counter == 3, 60);
+				MiniGameLevel.Until(run, () => metronome.beatSub8Counter == 3, 60);
 				Assert.Equal(stop, key.transform.localPosition.y, 1);
-				Level.Until(run, () => metronome.beatSub8Counter == 4, 30);
+				MiniGameLevel.Until(run, () => metronome.beatSub8Counter == 4, 30);
 				run.Do("wait 2");
 				Assert.Equal(wins, run.log.ToString().Contains("You Win!"));
 				Assert.Equal(wins, music.reward.active);
@@ -379,26 +379,26 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject head = Level.Asleep("PirateHead", 220, 5);
-				Level.Box(head, 30, 10).isTrigger = true;
+				MiniGameLevel.Start(run);
+				GameObject head = MiniGameLevel.Asleep("PirateHead", 220, 5);
+				MiniGameLevel.Box(head, 30, 10).isTrigger = true;
 				head.AddComponent<AudioSource>();
 				PirateHeadGimick pirate = head.AddComponent<PirateHeadGimick>();
-				pirate.hitSounds = Level.Clips(4);
-				pirate.eyePatch = Level.Asleep("EyePatch", 220, 30, head).transform;
-				GameObject secret = Level.Asleep("Secret", 220, 40);
-				GameObject shine = Level.Asleep("Shine", 220, 40, secret);
+				pirate.hitSounds = MiniGameLevel.Clips(4);
+				pirate.eyePatch = MiniGameLevel.Asleep("EyePatch", 220, 30, head).transform;
+				GameObject secret = MiniGameLevel.Asleep("Secret", 220, 40);
+				GameObject shine = MiniGameLevel.Asleep("Shine", 220, 40, secret);
 				pirate.secretPickup = secret.transform;
-				Level.Wake(head, pirate.eyePatch.gameObject, secret, shine);
+				MiniGameLevel.Wake(head, pirate.eyePatch.gameObject, secret, shine);
 				GameObject[] chests = new GameObject[4];
 				for (int i = 0; i < 4; i++)
 				{
-					chests[i] = Level.Asleep("Chest" + i, 180, 3);
-					Level.Box(chests[i], 4, 4);
+					chests[i] = MiniGameLevel.Asleep("Chest" + i, 180, 3);
+					MiniGameLevel.Box(chests[i], 4, 4);
 					chests[i].AddComponent<Rigidbody>();
 					chests[i].AddComponent<ChestScript>().id = i % 3;
 				}
-				Level.Wake(chests);
+				MiniGameLevel.Wake(chests);
 				run.Do("wait 5");
 				Assert.False(secret.active);
 				Assert.False(shine.active);
@@ -437,9 +437,9 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject monster = Level.Asleep("MonsterDummy", 60, 5);
-				Level.Box(monster, 6, 10);
+				MiniGameLevel.Start(run);
+				GameObject monster = MiniGameLevel.Asleep("MonsterDummy", 60, 5);
+				MiniGameLevel.Box(monster, 6, 10);
 				monster.AddComponent<ConfigurableJoint>();
 				monster.AddComponent<AudioSource>();
 				monster.AddComponent<Audio>();
@@ -448,24 +448,24 @@ namespace Game.Tests
 				dummy.state = MonsterDummyScript.States.DEAD;
 				dummy.actionState = MonsterDummyScript.States.KICK;
 				dummy.beforeActionIdleTime = 1000;
-				dummy.monsterLaughSounds = Level.Clips(4);
-				dummy.meshAnimHolder = Level.Asleep("MeshHolder", 60, 5, monster).transform;
+				dummy.monsterLaughSounds = MiniGameLevel.Clips(4);
+				dummy.meshAnimHolder = MiniGameLevel.Asleep("MeshHolder", 60, 5, monster).transform;
 				dummy.meshAnim = dummy.meshAnimHolder.gameObject.AddComponent<Animation>();
 				dummy.meshAnim.AddClip((AnimationClip)Resources.Load("anim/monster", typeof(AnimationClip)), "Laugh", 0, 30);
-				GameObject sinker = Level.Asleep("ShipSinker", 0, 5);
-				Level.Box(sinker, 10, 10).isTrigger = true;
+				GameObject sinker = MiniGameLevel.Asleep("ShipSinker", 0, 5);
+				MiniGameLevel.Box(sinker, 10, 10).isTrigger = true;
 				sinker.AddComponent<CameraTargetAttributes>();
 				ShipSinker ship = sinker.AddComponent<ShipSinker>();
 				ship.monster = monster;
-				ship.sinkingShip = Level.Asleep("Ship", 80, 5);
-				ship.cannonBall = Level.Asleep("CannonBall", 40, 20);
-				ship.watchSinkingShip = Level.Asleep("WatchShip", 80, 20);
+				ship.sinkingShip = MiniGameLevel.Asleep("Ship", 80, 5);
+				ship.cannonBall = MiniGameLevel.Asleep("CannonBall", 40, 20);
+				ship.watchSinkingShip = MiniGameLevel.Asleep("WatchShip", 80, 20);
 				ship.watchSinkingShip.AddComponent<CameraTargetAttributes>();
-				ship.pickupHolder = Level.Asleep("Pickups", 100, 5);
-				GameObject coin = Level.Asleep("Coin", 100, 5, ship.pickupHolder);
+				ship.pickupHolder = MiniGameLevel.Asleep("Pickups", 100, 5);
+				GameObject coin = MiniGameLevel.Asleep("Coin", 100, 5, ship.pickupHolder);
 				ship.sinkRotation = 30;
 				ship.rotationTime = 1;
-				Level.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
+				MiniGameLevel.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
 				CameraScroller camera = GameHandler.instance.camScroller;
 
 				string log = run.Do("wait 5");
@@ -502,15 +502,15 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject ship = Level.Asleep("PirateShip", 220, 20);
+				MiniGameLevel.Start(run);
+				GameObject ship = MiniGameLevel.Asleep("PirateShip", 220, 20);
 				PirateShip rocking = ship.AddComponent<PirateShip>();
-				GameObject route = Level.Asleep("SaucerRoute", 220, 60);
-				GameObject saucer = Level.Asleep("FlyingSaucer", 220, 60, route);
+				GameObject route = MiniGameLevel.Asleep("SaucerRoute", 220, 60);
+				GameObject saucer = MiniGameLevel.Asleep("FlyingSaucer", 220, 60, route);
 				FlyingSaucerScript flying = saucer.AddComponent<FlyingSaucerScript>();
 				flying.endPositionX = 40;
 				flying.movementSpeed = 0.5f;
-				Level.Wake(ship, route, saucer);
+				MiniGameLevel.Wake(ship, route, saucer);
 
 				float most = 0;
 				for (int i = 0; i < 120; i++)
