@@ -182,6 +182,8 @@ namespace PlayerApp
 			looper.musicPlayer = Asset("musicPlayer");
 			looper.musicPlayer.AddComponent<AudioSource>();
 			looper.musicLoop = Clip("musicLoop");
+			// The placeholder loop lasts whole measures (four at 120 bpm), as the game's music does.
+			looper.musicLoop.lengthSeconds = 8f;
 		}
 
 		static GameObject Child(string name, GameObject parent)
