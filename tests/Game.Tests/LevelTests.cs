@@ -13,7 +13,7 @@ namespace Game.Tests
 		/// press (LevelSelectionScreen.ExitScreen: the screens leave, LoadHandler.StartLevel, state
 		/// LOADSCREEN), then runs frames until the level shows its HUD. Returns the scenes passed.
 		/// </summary>
-		static List<string> StartLevel(Run run, int level)
+		internal static List<string> StartLevel(Run run, int level)
 		{
 			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
 			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
@@ -295,7 +295,7 @@ namespace Game.Tests
 		/// Runs Max from the start through the pickup, the secret and into the end zone, then
 		/// waits for the end screen to count up and show its buttons.
 		/// </summary>
-		static string FinishLevel(Run run)
+		internal static string FinishLevel(Run run)
 		{
 			string log = run.Do("press Space", "hold D", "wait 330", "release D");
 			Assert.IsType<EndlevelScreen>(MenuHandler.instance.GetComponent<EndlevelScreen>());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,26 @@ namespace Game.Tests
 				lines.Add((i == 0 ? firstDate.Ticks : i == 6 ? secondDate.Ticks : i * 1000L).ToString());
 			}
 			lines.Add("4321");
+			lines.Add("1");
+			return lines;
+		}
+
+		/// <summary>
+		/// A save as a first run writes it (default settings, nothing played, nothing unlocked) but
+		/// for the time played.
+		/// </summary>
+		static List<string> FreshSave(int timePlayed)
+		{
+			List<string> lines = new List<string> { "True", "True", "False", "False", "True", "1920", "1200" };
+			for (int i = 0; i < 58; i++)
+			{
+				lines.AddRange(new string[] { "0", "0", "0", "0", "False", "0", "False" });
+			}
+			for (int i = 0; i < 21; i++)
+			{
+				lines.AddRange(new string[] { "False", "0" });
+			}
+			lines.Add(timePlayed.ToString());
 			lines.Add("1");
 			return lines;
 		}
@@ -186,6 +207,87 @@ namespace Game.Tests
 				Assert.DoesNotContain("DISCOVERER", second);
 				run.Do("mouse 154 144", "click left", "wait 90");
 				Assert.Contains("\"DISCOVERER\"", run.Screen());
+			}
+		}
+
+		// More than 3 hours played: To the Max (an end-of-level rule) holds from the start.
+		const int threeHoursAndASecond = 10801;
+
+		[Fact]
+		public void ASecretTakenInPlayUnlocksDiscovererWithItsDateAndTheHudToastsIt()
+		{
+			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
+			{
+				LevelTests.StartLevel(run, 1);
+				SettingsHandler.isTrial = false;
+				DateTime before = DateTime.Now;
+				run.Do("press Space", "hold D", "wait 210", "release D");
+				Assert.Equal(1, GameHandler.instance.score.secrets);
+				AchievementDescription discoverer = AchievementHelper.achievements[0];
+				Assert.True(discoverer.IsUnlocked);
+				Assert.InRange(discoverer.UnlockDate, before, DateTime.Now);
+				// To the Max waits for the end of the level.
+				Assert.Single(AchievementHelper.achievements, a => a.IsUnlocked);
+
+				// The toast slides in at the top right with the achievement's picture, stays 3 s
+				// and slides out.
+				run.Do("wait 60");
+				Assert.Contains("text \"Discoverer\" at 1306 1080", run.Screen());
+				TextMesh toast = ((TextMesh[])UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))).First(t => t.text == "Discoverer");
+				Assert.Equal("achievement_0 (Instance)", toast.transform.FindChild("pic").renderer.sharedMaterial.name);
+				run.Do("wait 240");
+				Assert.DoesNotContain("Discoverer", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void TheEndOfTheLevelUnlocksItsRulesAndTheNextRunReadsTheUnlocksAndTheTimePlayed()
+		{
+			string folder;
+			int timePlayed;
+			DateTime discovered, maxed;
+			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
+			{
+				folder = run.folder;
+				LevelTests.StartLevel(run, 1);
+				SettingsHandler.isTrial = false;
+				string log = LevelTests.FinishLevel(run);
+				Assert.Contains("Achievement complete To the Max", log);
+				Assert.True(AchievementHelper.achievements[6].IsUnlocked);
+				Assert.False(AchievementHelper.achievements[7].IsUnlocked);
+				// Each completed level adds its whole seconds.
+				int levelTime = (int)GameHandler.instance.score.levelCompletionTime;
+				Assert.InRange(levelTime, 3, 6);
+				timePlayed = SaveHandler.Instance.timePlayed;
+				Assert.Equal(threeHoursAndASecond + levelTime, timePlayed);
+				discovered = AchievementHelper.achievements[0].UnlockDate;
+				maxed = AchievementHelper.achievements[6].UnlockDate;
+				run.Quit();
+			}
+			using (Run run = new Run(folder))
+			{
+				Assert.Contains("timePlayed= " + timePlayed, run.Do("wait 10"));
+				Assert.Equal(timePlayed, SaveHandler.Instance.timePlayed);
+				Assert.Equal(discovered, AchievementHelper.achievements[0].UnlockDate);
+				Assert.Equal(maxed, AchievementHelper.achievements[6].UnlockDate);
+				Assert.Equal(2, AchievementHelper.achievements.Count(a => a.IsUnlocked));
+			}
+		}
+
+		[Fact]
+		public void InTheTrialNothingUnlocks()
+		{
+			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
+			{
+				LevelTests.StartLevel(run, 1);
+				string log = LevelTests.FinishLevel(run);
+				Assert.Equal(1, GameHandler.instance.score.secrets);
+				Assert.Equal(1, SaveHandler.Instance.GetHighestCompletedLevel());
+				Assert.DoesNotContain("Achievement complete", log);
+				Assert.DoesNotContain(AchievementHelper.achievements, a => a.IsUnlocked);
+				run.Quit();
+				List<string> saved = new List<string>(Saved(run.folder).Split('\n'));
+				Assert.Equal(Enumerable.Repeat("False", 21), Enumerable.Range(0, 21).Select(i => saved[7 + 58 * 7 + 2 * i]));
 			}
 		}
 	}
