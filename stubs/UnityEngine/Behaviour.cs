@@ -8,6 +8,10 @@ namespace UnityEngine
 	{
 		internal bool enabledFlag = true;
 
+		internal Behaviour()
+		{
+		}
+
 		public bool enabled
 		{
 			get

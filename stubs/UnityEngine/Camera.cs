@@ -14,6 +14,10 @@ namespace UnityEngine
 		internal float farClipPlane = 1000f;
 		internal float depth = 0f;
 
+		internal Camera()
+		{
+		}
+
 		// The enabled camera on an active object tagged "MainCamera", or null.
 		public static Camera mainCamera
 		{

@@ -8,6 +8,10 @@ namespace UnityEngine
 	{
 		internal GameObject gameObjectRef;
 
+		internal Component()
+		{
+		}
+
 		public GameObject gameObject
 		{
 			get

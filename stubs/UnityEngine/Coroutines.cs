@@ -7,6 +7,9 @@ namespace UnityEngine
 {
 	public class YieldInstruction
 	{
+		internal YieldInstruction()
+		{
+		}
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

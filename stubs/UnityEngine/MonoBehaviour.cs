@@ -13,6 +13,10 @@ namespace UnityEngine
 		internal bool started;
 		internal MessageSet messageSet;
 
+		protected MonoBehaviour()
+		{
+		}
+
 		internal MessageSet messages
 		{
 			get

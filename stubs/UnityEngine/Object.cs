@@ -15,6 +15,10 @@ namespace UnityEngine
 		internal bool destroyed;
 		internal bool destroyPending;
 
+		internal Object()
+		{
+		}
+
 		public string name
 		{
 			get

@@ -6,10 +6,10 @@ namespace UnityEngine
 {
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
+		internal float x;
+		internal float y;
 		public float z;
-		public float w;
+		internal float w;
 
 		internal Quaternion(float x, float y, float z, float w)
 		{
