@@ -492,6 +492,26 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The live components of type T on the active scene objects whose layer is in the mask (~0: every layer).
+		internal static IEnumerable<T> SceneComponents<T>(int layerMask) where T : Component
+		{
+			foreach (GameObject go in sceneObjects)
+			{
+				if (!go.active || go.destroyed || ((1 << go.layer) & layerMask) == 0)
+				{
+					continue;
+				}
+				foreach (Component comp in go.components)
+				{
+					T c = comp as T;
+					if (c != null && !c.destroyed)
+					{
+						yield return c;
+					}
+				}
+			}
+		}
+
 		// ---- Destroy ----
 
 		internal void DestroyHierarchy()

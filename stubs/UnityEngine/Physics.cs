@@ -104,30 +104,18 @@ namespace UnityEngine
 			float r2 = radius * radius;
 			Vector3 cmin = Vector3.Min(start, end) - new Vector3(radius, radius, radius);
 			Vector3 cmax = Vector3.Max(start, end) + new Vector3(radius, radius, radius);
-			foreach (GameObject go in GameObject.sceneObjects)
+			foreach (Collider c in GameObject.SceneComponents<Collider>(layerMask))
 			{
-				if (!QueryObject(go, layerMask))
+				Vector3 min;
+				Vector3 max;
+				c.GetWorldBounds(out min, out max);
+				if (!Overlap(cmin, cmax, min, max, 0f))
 				{
 					continue;
 				}
-				foreach (Component comp in go.components)
+				if (SegmentBoxSqrDistance(start, end, min, max) <= r2)
 				{
-					Collider c = comp as Collider;
-					if (c == null || c.destroyed)
-					{
-						continue;
-					}
-					Vector3 min;
-					Vector3 max;
-					c.GetWorldBounds(out min, out max);
-					if (!Overlap(cmin, cmax, min, max, 0f))
-					{
-						continue;
-					}
-					if (SegmentBoxSqrDistance(start, end, min, max) <= r2)
-					{
-						return true;
-					}
+					return true;
 				}
 			}
 			return false;
@@ -140,11 +128,6 @@ namespace UnityEngine
 				return;
 			}
 			s_Ignored.Add(new PairKey(collider1, collider2));
-		}
-
-		static bool QueryObject(GameObject go, int layerMask)
-		{
-			return go.active && !go.destroyed && ((1 << go.layer) & layerMask) != 0;
 		}
 
 		static bool RaycastClosest(Vector3 origin, Vector3 direction, float distance, int layerMask, out RaycastHit hit)
@@ -164,39 +147,27 @@ namespace UnityEngine
 			}
 			bool found = false;
 			float best = float.MaxValue;
-			foreach (GameObject go in GameObject.sceneObjects)
+			foreach (Collider c in GameObject.SceneComponents<Collider>(layerMask))
 			{
-				if (!QueryObject(go, layerMask))
+				Vector3 min;
+				Vector3 max;
+				c.GetWorldBounds(out min, out max);
+				float t;
+				Vector3 normal;
+				if (!RayBox(origin, dir, min, max, out t, out normal) || t > distance)
 				{
 					continue;
 				}
-				foreach (Component comp in go.components)
+				RaycastHit hit = new RaycastHit(origin + dir * t, normal, t, c);
+				if (all != null)
 				{
-					Collider c = comp as Collider;
-					if (c == null || c.destroyed)
-					{
-						continue;
-					}
-					Vector3 min;
-					Vector3 max;
-					c.GetWorldBounds(out min, out max);
-					float t;
-					Vector3 normal;
-					if (!RayBox(origin, dir, min, max, out t, out normal) || t > distance)
-					{
-						continue;
-					}
-					RaycastHit hit = new RaycastHit(origin + dir * t, normal, t, c);
-					if (all != null)
-					{
-						all.Add(hit);
-					}
-					if (t < best)
-					{
-						best = t;
-						closest = hit;
-						found = true;
-					}
+					all.Add(hit);
+				}
+				if (t < best)
+				{
+					best = t;
+					closest = hit;
+					found = true;
 				}
 			}
 			return found;
@@ -206,31 +177,19 @@ namespace UnityEngine
 		{
 			float r2 = radius * radius;
 			bool any = false;
-			foreach (GameObject go in GameObject.sceneObjects)
+			foreach (Collider c in GameObject.SceneComponents<Collider>(layerMask))
 			{
-				if (!QueryObject(go, layerMask))
+				Vector3 min;
+				Vector3 max;
+				c.GetWorldBounds(out min, out max);
+				if (PointBoxSqrDistance(position, min, max) <= r2)
 				{
-					continue;
-				}
-				foreach (Component comp in go.components)
-				{
-					Collider c = comp as Collider;
-					if (c == null || c.destroyed)
+					if (found == null)
 					{
-						continue;
+						return true;
 					}
-					Vector3 min;
-					Vector3 max;
-					c.GetWorldBounds(out min, out max);
-					if (PointBoxSqrDistance(position, min, max) <= r2)
-					{
-						if (found == null)
-						{
-							return true;
-						}
-						found.Add(c);
-						any = true;
-					}
+					found.Add(c);
+					any = true;
 				}
 			}
 			return any;
@@ -550,37 +509,17 @@ namespace UnityEngine
 		{
 			s_Bodies.Clear();
 			s_EntryCount = 0;
-			foreach (GameObject go in GameObject.sceneObjects)
+			s_Bodies.AddRange(GameObject.SceneComponents<Rigidbody>(~0));
+			foreach (Collider c in GameObject.SceneComponents<Collider>(~0))
 			{
-				if (!go.active || go.destroyed)
+				if (s_EntryCount == s_Entries.Length)
 				{
-					continue;
+					Array.Resize(ref s_Entries, s_EntryCount * 2);
 				}
-				foreach (Component comp in go.components)
-				{
-					if (comp.destroyed)
-					{
-						continue;
-					}
-					Rigidbody rb = comp as Rigidbody;
-					if (rb != null)
-					{
-						s_Bodies.Add(rb);
-						continue;
-					}
-					Collider c = comp as Collider;
-					if (c != null)
-					{
-						if (s_EntryCount == s_Entries.Length)
-						{
-							Array.Resize(ref s_Entries, s_EntryCount * 2);
-						}
-						Entry e = new Entry();
-						e.collider = c;
-						e.go = go;
-						s_Entries[s_EntryCount++] = e;
-					}
-				}
+				Entry e = new Entry();
+				e.collider = c;
+				e.go = c.gameObjectRef;
+				s_Entries[s_EntryCount++] = e;
 			}
 		}
 

@@ -182,28 +182,18 @@ namespace UnityEngine
 		{
 			List<Camera> cameras = new List<Camera>();
 			List<Renderer> renderers = new List<Renderer>();
-			foreach (GameObject go in GameObject.sceneObjects)
+			foreach (Camera cam in GameObject.SceneComponents<Camera>(~0))
 			{
-				if (!go.active || go.destroyed)
+				if (cam.enabled)
 				{
-					continue;
+					cameras.Add(cam);
 				}
-				foreach (Component c in go.components)
+			}
+			foreach (Renderer r in GameObject.SceneComponents<Renderer>(~0))
+			{
+				if (r.enabled)
 				{
-					if (c.destroyed)
-					{
-						continue;
-					}
-					Camera cam = c as Camera;
-					if (cam != null && cam.enabled)
-					{
-						cameras.Add(cam);
-					}
-					Renderer r = c as Renderer;
-					if (r != null && r.enabled)
-					{
-						renderers.Add(r);
-					}
+					renderers.Add(r);
 				}
 			}
 			foreach (Renderer r in renderers)
