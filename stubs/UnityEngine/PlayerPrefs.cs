@@ -140,24 +140,25 @@ namespace UnityEngine
 					b.Append(c);
 					continue;
 				}
-				char e = s[++i];
-				switch (e)
-				{
-					case 't':
-						b.Append('\t');
-						break;
-					case 'n':
-						b.Append('\n');
-						break;
-					case 'r':
-						b.Append('\r');
-						break;
-					default:
-						b.Append(e);
-						break;
-				}
+				b.Append(Unescaped(s[++i]));
 			}
 			return b.ToString();
+		}
+
+		// The character that the escape \e stands for (also in a prefab's quoted strings).
+		internal static char Unescaped(char e)
+		{
+			switch (e)
+			{
+				case 't':
+					return '\t';
+				case 'n':
+					return '\n';
+				case 'r':
+					return '\r';
+				default:
+					return e;
+			}
 		}
 	}
 }

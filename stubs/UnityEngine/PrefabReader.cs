@@ -180,8 +180,9 @@ namespace UnityEngine
 			return lines;
 		}
 
-		// The line without a comment: '#' at the start or after a blank, outside quotes.
-		static string StripComment(string s)
+		// Calls each with the index of every character outside quotes (a quoted string and its
+		// escapes skipped) until it returns false; tells whether a quote is left open.
+		static bool OutsideQuotes(string s, Func<int, bool> each)
 		{
 			bool quoted = false;
 			for (int i = 0; i < s.Length; i++)
@@ -202,46 +203,37 @@ namespace UnityEngine
 				{
 					quoted = true;
 				}
-				else if (c == '#' && (i == 0 || char.IsWhiteSpace(s[i - 1])))
+				else if (!each(i))
 				{
-					return s.Substring(0, i);
+					break;
 				}
 			}
-			return s;
+			return quoted;
+		}
+
+		// The line without a comment: '#' at the start or after a blank, outside quotes.
+		static string StripComment(string s)
+		{
+			int end = s.Length;
+			OutsideQuotes(s, i =>
+			{
+				if (s[i] == '#' && (i == 0 || char.IsWhiteSpace(s[i - 1])))
+				{
+					end = i;
+				}
+				return end == s.Length;
+			});
+			return s.Substring(0, end);
 		}
 
 		static bool Balanced(string s)
 		{
 			int level = 0;
-			bool quoted = false;
-			for (int i = 0; i < s.Length; i++)
+			bool quoted = OutsideQuotes(s, i =>
 			{
-				char c = s[i];
-				if (quoted)
-				{
-					if (c == '\\')
-					{
-						i++;
-					}
-					else if (c == '"')
-					{
-						quoted = false;
-					}
-					continue;
-				}
-				if (c == '"')
-				{
-					quoted = true;
-				}
-				else if (c == '(' || c == '[' || c == '{')
-				{
-					level++;
-				}
-				else if (c == ')' || c == ']' || c == '}')
-				{
-					level--;
-				}
-			}
+				level += "([{".IndexOf(s[i]) >= 0 ? 1 : ")]}".IndexOf(s[i]) >= 0 ? -1 : 0;
+				return true;
+			});
 			return level <= 0 && !quoted;
 		}
 
@@ -610,22 +602,7 @@ namespace UnityEngine
 					b.Append(c);
 					continue;
 				}
-				char e = s[pos++];
-				switch (e)
-				{
-					case 'n':
-						b.Append('\n');
-						break;
-					case 't':
-						b.Append('\t');
-						break;
-					case 'r':
-						b.Append('\r');
-						break;
-					default:
-						b.Append(e);
-						break;
-				}
+				b.Append(PlayerPrefs.Unescaped(s[pos++]));
 			}
 			throw new ReadError("a string is not closed");
 		}
