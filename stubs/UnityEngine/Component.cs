@@ -56,7 +56,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Rigidbody)gameObjectRef.GetComponent(typeof(Rigidbody));
+				return gameObjectRef.rigidbody;
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Renderer)gameObjectRef.GetComponent(typeof(Renderer));
+				return gameObjectRef.renderer;
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Collider)gameObjectRef.GetComponent(typeof(Collider));
+				return gameObjectRef.collider;
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (AudioSource)gameObjectRef.GetComponent(typeof(AudioSource));
+				return gameObjectRef.audio;
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Animation)gameObjectRef.GetComponent(typeof(Animation));
+				return gameObjectRef.animation;
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Camera)gameObjectRef.GetComponent(typeof(Camera));
+				return gameObjectRef.camera;
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (ConstantForce)gameObjectRef.GetComponent(typeof(ConstantForce));
+				return gameObjectRef.constantForce;
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (ParticleEmitter)gameObjectRef.GetComponent(typeof(ParticleEmitter));
+				return gameObjectRef.particleEmitter;
 			}
 		}
 
@@ -138,13 +138,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>()
 		{
-			Component[] all = gameObjectRef.GetComponents(typeof(T));
-			T[] result = new T[all.Length];
-			for (int i = 0; i < all.Length; i++)
-			{
-				result[i] = (T)(object)all[i];
-			}
-			return result;
+			return GameObject.ToArray<T>(gameObjectRef.GetComponents(typeof(T)));
 		}
 
 		public Component[] GetComponentsInChildren(Type type)

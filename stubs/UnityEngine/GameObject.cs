@@ -357,6 +357,12 @@ namespace UnityEngine
 		internal Component[] GetComponents(Type type)
 		{
 			List<Component> list = new List<Component>();
+			AddOwn(type, list);
+			return ToTyped(list, type);
+		}
+
+		void AddOwn(Type type, List<Component> list)
+		{
 			foreach (Component c in components)
 			{
 				if (type.IsInstanceOfType(c))
@@ -364,7 +370,6 @@ namespace UnityEngine
 					list.Add(c);
 				}
 			}
-			return ToTyped(list, type);
 		}
 
 		internal static Component[] ToTyped(List<Component> list, Type type)
@@ -413,12 +418,15 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(typeof(T), list);
-			T[] result = new T[list.Count];
-			for (int i = 0; i < list.Count; i++)
+			return ToArray<T>(GetComponentsInChildren(typeof(T)));
+		}
+
+		internal static T[] ToArray<T>(Component[] all)
+		{
+			T[] result = new T[all.Length];
+			for (int i = 0; i < all.Length; i++)
 			{
-				result[i] = (T)(object)list[i];
+				result[i] = (T)(object)all[i];
 			}
 			return result;
 		}
@@ -427,13 +435,7 @@ namespace UnityEngine
 		{
 			if (activeFlag)
 			{
-				foreach (Component c in components)
-				{
-					if (type.IsInstanceOfType(c))
-					{
-						list.Add(c);
-					}
-				}
+				AddOwn(type, list);
 			}
 			foreach (Transform child in m_transform.children)
 			{
