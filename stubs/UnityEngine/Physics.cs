@@ -560,29 +560,16 @@ namespace UnityEngine
 					w = w.normalized * maxW;
 				}
 				int frozen = rb.constraintBits;
-				if ((frozen & Rigidbody.FreezePosX) != 0)
+				for (int k = 0; k < 3; k++)
 				{
-					v.x = 0f;
-				}
-				if ((frozen & Rigidbody.FreezePosY) != 0)
-				{
-					v.y = 0f;
-				}
-				if ((frozen & Rigidbody.FreezePosZ) != 0)
-				{
-					v.z = 0f;
-				}
-				if ((frozen & Rigidbody.FreezeRotX) != 0)
-				{
-					w.x = 0f;
-				}
-				if ((frozen & Rigidbody.FreezeRotY) != 0)
-				{
-					w.y = 0f;
-				}
-				if ((frozen & Rigidbody.FreezeRotZ) != 0)
-				{
-					w.z = 0f;
+					if ((frozen & (Rigidbody.FreezePosX << k)) != 0)
+					{
+						v = Set(v, k, 0f);
+					}
+					if ((frozen & (Rigidbody.FreezeRotX << k)) != 0)
+					{
+						w = Set(w, k, 0f);
+					}
 				}
 				rb.velocity = v;
 				rb.angularVelocity = w;

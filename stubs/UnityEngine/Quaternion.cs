@@ -265,35 +265,19 @@ namespace UnityEngine
 
 		internal static Vector3 ToEulerRadians(Quaternion q)
 		{
-			q = Normalize(q);
-			float xx = q.x * q.x;
-			float yy = q.y * q.y;
-			float zz = q.z * q.z;
-			float xy = q.x * q.y;
-			float xz = q.x * q.z;
-			float yz = q.y * q.z;
-			float wx = q.w * q.x;
-			float wy = q.w * q.y;
-			float wz = q.w * q.z;
-			float m00 = 1f - 2f * (yy + zz);
-			float m02 = 2f * (xz + wy);
-			float m10 = 2f * (xy + wz);
-			float m11 = 1f - 2f * (xx + zz);
-			float m12 = 2f * (yz - wx);
-			float m20 = 2f * (xz - wy);
-			float m22 = 1f - 2f * (xx + yy);
-			float sx = Mathf.Clamp(-m12, -1f, 1f);
+			Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, q, Vector3.one);
+			float sx = Mathf.Clamp(-m.m12, -1f, 1f);
 			float ex = (float)Math.Asin(sx);
 			float ey;
 			float ez;
 			if (Math.Abs(sx) < 0.99999f)
 			{
-				ey = (float)Math.Atan2(m02, m22);
-				ez = (float)Math.Atan2(m10, m11);
+				ey = (float)Math.Atan2(m.m02, m.m22);
+				ez = (float)Math.Atan2(m.m10, m.m11);
 			}
 			else
 			{
-				ey = (float)Math.Atan2(-m20, m00);
+				ey = (float)Math.Atan2(-m.m20, m.m00);
 				ez = 0f;
 			}
 			return new Vector3(ex, ey, ez);

@@ -6,13 +6,9 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		// RigidbodyConstraints bits (Unity's values).
+		// RigidbodyConstraints bits (Unity's values); the y and z bits follow each x bit.
 		internal const int FreezePosX = 2;
-		internal const int FreezePosY = 4;
-		internal const int FreezePosZ = 8;
 		internal const int FreezeRotX = 16;
-		internal const int FreezeRotY = 32;
-		internal const int FreezeRotZ = 64;
 		internal const int FreezeRotAll = 112;
 
 		Vector3 m_Velocity;
