@@ -84,27 +84,35 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name)
 		{
-			int index = Array.IndexOf(Host.sceneNames, name);
-			if (index < 0)
+			int index = LevelIndex(name);
+			if (index >= 0)
 			{
-				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-				return;
+				Host.pendingLevel = index;
 			}
-			Host.pendingLevel = index;
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
-			int index = Array.IndexOf(Host.sceneNames, levelName);
+			int index = LevelIndex(levelName);
 			if (index < 0)
 			{
-				Debug.LogError("Level '" + levelName + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return new AsyncOperation(true);
 			}
 			AsyncOperation op = new AsyncOperation(false);
 			Host.pendingLevelOperations.Add(op);
 			Host.pendingLevel = index;
 			return op;
+		}
+
+		// The build index of a level name, or -1 with Unity's error.
+		static int LevelIndex(string name)
+		{
+			int index = Array.IndexOf(Host.sceneNames, name);
+			if (index < 0)
+			{
+				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			}
+			return index;
 		}
 
 		public static void OpenURL(string url)
