@@ -8,6 +8,10 @@ namespace UnityEngine
 	{
 		internal GameObject gameObjectRef;
 
+		internal Component()
+		{
+		}
+
 		public GameObject gameObject
 		{
 			get
@@ -52,7 +56,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Rigidbody)gameObjectRef.GetComponent(typeof(Rigidbody));
+				return gameObjectRef.rigidbody;
 			}
 		}
 
@@ -60,7 +64,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Renderer)gameObjectRef.GetComponent(typeof(Renderer));
+				return gameObjectRef.renderer;
 			}
 		}
 
@@ -68,7 +72,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Collider)gameObjectRef.GetComponent(typeof(Collider));
+				return gameObjectRef.collider;
 			}
 		}
 
@@ -76,7 +80,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (AudioSource)gameObjectRef.GetComponent(typeof(AudioSource));
+				return gameObjectRef.audio;
 			}
 		}
 
@@ -84,7 +88,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Animation)gameObjectRef.GetComponent(typeof(Animation));
+				return gameObjectRef.animation;
 			}
 		}
 
@@ -92,7 +96,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (Camera)gameObjectRef.GetComponent(typeof(Camera));
+				return gameObjectRef.camera;
 			}
 		}
 
@@ -100,7 +104,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (ConstantForce)gameObjectRef.GetComponent(typeof(ConstantForce));
+				return gameObjectRef.constantForce;
 			}
 		}
 
@@ -108,7 +112,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return (ParticleEmitter)gameObjectRef.GetComponent(typeof(ParticleEmitter));
+				return gameObjectRef.particleEmitter;
 			}
 		}
 
@@ -134,13 +138,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>()
 		{
-			Component[] all = gameObjectRef.GetComponents(typeof(T));
-			T[] result = new T[all.Length];
-			for (int i = 0; i < all.Length; i++)
-			{
-				result[i] = (T)(object)all[i];
-			}
-			return result;
+			return GameObject.ToArray<T>(gameObjectRef.GetComponents(typeof(T)));
 		}
 
 		public Component[] GetComponentsInChildren(Type type)
