@@ -5,87 +5,6 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Puts level objects into the running blank level as the level's inspector would hold them.
-	/// </summary>
-	static class Level
-	{
-		/// <summary>
-		/// Boots to the menu, starts the first level with the calls the level selection makes,
-		/// waits for its HUD and presses Space to start play. Max stands at x 0 on the floor (top
-		/// at y 0) and runs right with D.
-		/// </summary>
-		public static GameHandler Start(Run run)
-		{
-			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			MenuHandler.instance.HideBackButton();
-			LoadHandler.GetInstance().StartLevel(1);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
-			{
-				run.Do("wait 1");
-			}
-			run.Do("wait 1", "press Space", "wait 60");
-			Assert.Equal(1f, Time.timeScale);
-			return GameHandler.instance;
-		}
-
-		public static GameObject Object(string name, Vector3 at, GameObject parent = null)
-		{
-			GameObject go = new GameObject(name);
-			if (parent != null)
-			{
-				go.transform.parent = parent.transform;
-				go.transform.localPosition = at;
-			}
-			else
-			{
-				go.transform.position = at;
-			}
-			return go;
-		}
-
-		/// <summary>
-		/// An object with a box collider; with a body, kinematic or not.
-		/// </summary>
-		public static GameObject Box(string name, Vector3 at, Vector3 size, bool body, bool kinematic = false, GameObject parent = null)
-		{
-			GameObject go = Object(name, at, parent);
-			go.AddComponent<BoxCollider>().size = size;
-			if (body)
-			{
-				go.AddComponent<Rigidbody>().isKinematic = kinematic;
-			}
-			return go;
-		}
-
-		/// <summary>
-		/// A trigger zone across Max's path at x, as tall as he is, on the Triggers layer as the
-		/// level's zones are (Max's wall and ground checks pass through it).
-		/// </summary>
-		public static GameObject Zone(string name, float x)
-		{
-			GameObject go = Box(name, new Vector3(x, 5, 0), new Vector3(2, 10, 20), false);
-			go.collider.isTrigger = true;
-			go.layer = LayerMask.NameToLayer("Triggers");
-			return go;
-		}
-
-		public static void Walk(Run run, int frames)
-		{
-			run.Do("hold D", "wait " + frames, "release D");
-		}
-
-		public static AudioClip Clip(string name)
-		{
-			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
-		}
-	}
-
-	/// <summary>
 	/// Keeps the button and trigger messages an object receives, as a door would act on them.
 	/// </summary>
 	public class MessageLog : MonoBehaviour
@@ -120,14 +39,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				GameHandler game = Level.Start(run);
+				GameHandler game = Level.Play(run);
 				// The plate slides only up and down in its button; the door lifts by 20 in its frame.
-				GameObject button = Level.Object("Button", new Vector3(-30, 0, 0));
-				GameObject plate = Level.Box("Plate", new Vector3(0, 1, 0), new Vector3(10, 2, 20), true, false, button);
+				GameObject button = Level.Object("Button", -30, 0);
+				GameObject plate = Level.Box("Plate", -30, 1, new Vector3(10, 2, 20), true, false, button);
 				plate.rigidbody.useGravity = false;
 				plate.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-				GameObject frame = Level.Object("DoorFrame", new Vector3(-20, 0, 0));
-				GameObject door = Level.Box("Door", Vector3.zero, new Vector3(2, 20, 20), false, false, frame);
+				GameObject frame = Level.Object("DoorFrame", -20, 0);
+				GameObject door = Level.Box("Door", -20, 0, new Vector3(2, 20, 20), false, false, frame);
 				door.AddComponent<LerpBoDoorScript>().openPosition1 = new Vector3(0, 20, 0);
 				VerticalButtonScript script = button.AddComponent<VerticalButtonScript>();
 				script.targetButton = plate.transform;
@@ -141,7 +60,7 @@ namespace Game.Tests
 
 				run.Do("wait 30");
 				Assert.Equal(0, door.transform.localPosition.y);
-				Level.Box("Weight", new Vector3(-30, 10, 0), new Vector3(4, 4, 4), true).rigidbody.mass = 5;
+				Level.Box("Weight", -30, 10, new Vector3(4, 4, 4), true).rigidbody.mass = 5;
 				run.Do("wait 360");
 				Assert.True(plate.transform.localPosition.y < 0.5f);
 				Assert.True(door.transform.localPosition.y > 19.5f, "door at " + door.transform.localPosition);
@@ -171,11 +90,11 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject button = Level.Object("Button", new Vector3(-30, 0, 0));
-				GameObject plate = Level.Box("Plate", new Vector3(0, 1, 0), new Vector3(10, 2, 20), true, true, button);
-				MessageLog first = Level.Object("Door", new Vector3(-20, 0, 0)).AddComponent<MessageLog>();
-				MessageLog second = Level.Object("Door2", new Vector3(-10, 0, 0)).AddComponent<MessageLog>();
+				Level.Play(run);
+				GameObject button = Level.Object("Button", -30, 0);
+				GameObject plate = Level.Box("Plate", -30, 1, new Vector3(10, 2, 20), true, true, button);
+				MessageLog first = Level.Object("Door", -20, 0).AddComponent<MessageLog>();
+				MessageLog second = Level.Object("Door2", -10, 0).AddComponent<MessageLog>();
 				first.gameObject.active = targetActive;
 				if (kind == "multi")
 				{
@@ -225,9 +144,9 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject frame = Level.Object("DoorFrame", new Vector3(-30, 0, 0));
-				GameObject door = Level.Box("Door", Vector3.zero, new Vector3(2, 10, 20), kind == "lerp" || kind == "lanbenia", kind == "lerp", frame);
+				Level.Play(run);
+				GameObject frame = Level.Object("DoorFrame", -30, 0);
+				GameObject door = Level.Box("Door", -30, 0, new Vector3(2, 10, 20), kind == "lerp" || kind == "lanbenia", kind == "lerp", frame);
 				string open = "OnActivate";
 				string close = "OnActivate";
 				bool horizontal = false;
@@ -293,25 +212,25 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				GameHandler game = Level.Start(run);
-				MessageLog forMax = Level.Object("Door", new Vector3(-30, 0, 0)).AddComponent<MessageLog>();
-				MessageLog forBall = Level.Object("Door2", new Vector3(-40, 0, 0)).AddComponent<MessageLog>();
+				GameHandler game = Level.Play(run);
+				MessageLog forMax = Level.Object("Door", -30, 0).AddComponent<MessageLog>();
+				MessageLog forBall = Level.Object("Door2", -40, 0).AddComponent<MessageLog>();
 				TriggerScript anyone = Level.Zone("Trigger", 4).AddComponent<TriggerScript>();
 				anyone.thingToActivate = forMax.gameObject;
 				TriggerScript onlyBall = Level.Zone("BallTrigger", 4).AddComponent<TriggerScript>();
 				onlyBall.thingToActivate = forBall.gameObject;
-				onlyBall.whatShouldTriggerMe = Level.Box("Ball", new Vector3(-50, 20, 0), Vector3.one, true, true);
+				onlyBall.whatShouldTriggerMe = Level.Box("Ball", -50, 20, Vector3.one, true, true);
 
-				GameObject hanging = Level.Box("Rock", new Vector3(-20, 40, 0), new Vector3(4, 4, 4), true, true);
+				GameObject hanging = Level.Box("Rock", -20, 40, new Vector3(4, 4, 4), true, true);
 				Level.Zone("RockTrigger", 7).AddComponent<KinematicTriggerOneTime>().kinematicGameObject = hanging;
-				GameObject held = Level.Box("Rock2", new Vector3(-10, 40, 0), new Vector3(4, 4, 4), true, false);
+				GameObject held = Level.Box("Rock2", -10, 40, new Vector3(4, 4, 4), true, false);
 				Level.Zone("HoldTrigger", 10).AddComponent<KinematicTriggerNew>().kinematicGameObject = held;
 
-				GameObject sensorZone = Level.Object("Sensor", new Vector3(13, 5, 0));
+				GameObject sensorZone = Level.Object("Sensor", 13, 5);
 				sensorZone.layer = LayerMask.NameToLayer("Triggers");
 				sensorZone.AddComponent<BoxCollider>().size = new Vector3(2, 10, 20);
 				Sensor sensor = sensorZone.AddComponent<Sensor>();
-				GameObject lamp = Level.Object("Lamp", new Vector3(-60, 20, 0));
+				GameObject lamp = Level.Object("Lamp", -60, 20);
 				lamp.AddComponent<ParticleEmitter>();
 				sensor.targetGameObject = lamp;
 				sensor.monoScript = "OnActivateParticleController";
@@ -344,18 +263,18 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject ballA = Level.Box("BallA", new Vector3(-40, 40, 0), new Vector3(2, 2, 2), true, true);
-				GameObject ballB = Level.Box("BallB", new Vector3(-20, 40, 0), new Vector3(2, 2, 2), true, true);
-				TimedTrigger first = Level.Box("HoopA", new Vector3(-40, 20, 0), new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
-				TimedTrigger second = Level.Box("HoopB", new Vector3(-20, 20, 0), new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
+				Level.Play(run);
+				GameObject ballA = Level.Box("BallA", -40, 40, new Vector3(2, 2, 2), true, true);
+				GameObject ballB = Level.Box("BallB", -20, 40, new Vector3(2, 2, 2), true, true);
+				TimedTrigger first = Level.Box("HoopA", -40, 20, new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
+				TimedTrigger second = Level.Box("HoopB", -20, 20, new Vector3(4, 4, 20), false).AddComponent<TimedTrigger>();
 				first.collider.isTrigger = second.collider.isTrigger = true;
 				first.triggerObject = ballA;
 				second.triggerObject = ballB;
 				first.triggerResetTime = second.triggerResetTime = 0.5f;
-				GameObject target = Level.Box("Statue", new Vector3(-30, 5, 0), new Vector3(4, 10, 4), true);
-				GameObject replacer = Level.Box("SecretStatue", new Vector3(-60, 40, 0), new Vector3(4, 10, 4), true);
-				TimedTriggerListener listener = Level.Object("Listener", Vector3.zero).AddComponent<TimedTriggerListener>();
+				GameObject target = Level.Box("Statue", -30, 5, new Vector3(4, 10, 4), true);
+				GameObject replacer = Level.Box("SecretStatue", -60, 40, new Vector3(4, 10, 4), true);
+				TimedTriggerListener listener = Level.Object("Listener", 0, 0).AddComponent<TimedTriggerListener>();
 				listener.trigger1 = first;
 				listener.trigger2 = second;
 				listener.target = target;
@@ -386,22 +305,22 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject zone = Level.Box("Scale", new Vector3(-30, 5, 0), new Vector3(20, 10, 20), false);
+				Level.Play(run);
+				GameObject zone = Level.Box("Scale", -30, 5, new Vector3(20, 10, 20), false);
 				zone.collider.isTrigger = true;
 				StayTriggerScript stay = zone.AddComponent<StayTriggerScript>();
 				stay.triggerThreshold = 2;
 				stay.sendMessageOnTrigger = true;
-				stay.messageReciever = Level.Object("Door", new Vector3(-50, 0, 0)).AddComponent<MessageLog>();
+				stay.messageReciever = Level.Object("Door", -50, 0).AddComponent<MessageLog>();
 				stay.messageString = "OnActivate";
-				Level.Box("Held", new Vector3(-27, 7, 0), new Vector3(2, 2, 2), true, true).AddComponent<ObjectAttributes>();
-				Level.Box("Plain", new Vector3(-31, 15, 0), new Vector3(4, 4, 4), true);
-				Level.Box("Crate", new Vector3(-37, 15, 0), new Vector3(4, 4, 4), true).AddComponent<ObjectAttributes>();
+				Level.Box("Held", -27, 7, new Vector3(2, 2, 2), true, true).AddComponent<ObjectAttributes>();
+				Level.Box("Plain", -31, 15, new Vector3(4, 4, 4), true);
+				Level.Box("Crate", -37, 15, new Vector3(4, 4, 4), true).AddComponent<ObjectAttributes>();
 				run.Do("wait 60");
 				Assert.Equal(1, stay.triggerCount);
 				Assert.False(stay.activated);
 
-				Level.Box("Crate2", new Vector3(-23, 15, 0), new Vector3(2, 2, 2), true).AddComponent<ObjectAttributes>();
+				Level.Box("Crate2", -23, 15, new Vector3(2, 2, 2), true).AddComponent<ObjectAttributes>();
 				run.Do("wait 60");
 				Assert.Equal(2, stay.triggerCount);
 				Assert.True(stay.activated);
@@ -422,14 +341,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject group = Level.Object("Platform", new Vector3(-40, 30, 0));
-				GameObject part = Level.Object("Part", Vector3.zero, group);
-				ActivateGOWhenMaxInCollision shows = Level.Box("ShowPiece", new Vector3(6, -5, 0), new Vector3(4, 10, 20), true, true).AddComponent<ActivateGOWhenMaxInCollision>();
+				Level.Play(run);
+				GameObject group = Level.Object("Platform", -40, 30);
+				GameObject part = Level.Object("Part", -40, 30, group);
+				ActivateGOWhenMaxInCollision shows = Level.Box("ShowPiece", 6, -5, new Vector3(4, 10, 20), true, true).AddComponent<ActivateGOWhenMaxInCollision>();
 				shows.GoToActivate = group;
 				shows.delayDeActivateTime = 0.5f;
-				GameObject drops = Level.Box("DropPiece", new Vector3(12, -5, 0), new Vector3(6, 10, 20), true, true);
-				GameObject neighbour = Level.Box("DropPiece2", new Vector3(-30, -5, 0), new Vector3(6, 10, 20), true, true);
+				GameObject drops = Level.Box("DropPiece", 12, -5, new Vector3(6, 10, 20), true, true);
+				GameObject neighbour = Level.Box("DropPiece2", -30, -5, new Vector3(6, 10, 20), true, true);
 				TurnNonKinematic turn = drops.AddComponent<TurnNonKinematic>();
 				turn.delay = 1.5f;
 				turn.destructDelay = 0.5f;
@@ -444,7 +363,7 @@ namespace Game.Tests
 				byName.targetName1 = "Max";
 				byName.releaseVal = 3;
 				byName.holdVal = 20;
-				byName.kinematicGameObject = Level.Box("Crate", new Vector3(-50, 40, 0), new Vector3(4, 4, 4), true, true);
+				byName.kinematicGameObject = Level.Box("Crate", -50, 40, new Vector3(4, 4, 4), true, true);
 				run.Do("wait 2");
 				Assert.False(group.active || part.active);
 

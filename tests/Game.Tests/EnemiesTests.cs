@@ -11,17 +11,17 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
+				Max max = Level.Play(run).maxScript;
 				Enemy gobo = Gobo(30);
 				run.Do("wait 30");
 				Assert.True(gobo.transform.position.x < 25);
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 
 				string log = run.Do("wait 120");
 				Assert.True(gobo.isKillingMax);
 				Assert.Equal(Enemy.States.KILLING, gobo.state);
 				Assert.Contains("post OnDeath", log);
-				Assert.True(LevelObjects.Dead(max));
+				Assert.True(Level.Dead(max));
 			}
 		}
 
@@ -32,12 +32,12 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
+				Max max = Level.Play(run).maxScript;
 				SettingsHandler.superMax = true;
 				Enemy gobo = Gobo(30);
 				run.Do("wait 150");
 				Assert.True(gobo == null);
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 			}
 		}
 
@@ -51,11 +51,11 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LevelObjects.Play(run);
+				Level.Play(run);
 				Enemy gobo = Gobo(80);
 				gobo.speed = 0;
 				run.Do("wait 10");
-				GameObject crate = LevelObjects.Make("Crate", 80, 8 + 2 + fallHeight);
+				GameObject crate = Level.Object("Crate", 80, 8 + 2 + fallHeight);
 				crate.AddComponent<Rigidbody>().mass = 1;
 				crate.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 				Enemy.States seen = Enemy.States.WALKING;
@@ -85,8 +85,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LevelObjects.Play(run);
-				GameObject wall = LevelObjects.Make("Wall", 55, 10);
+				Level.Play(run);
+				GameObject wall = Level.Object("Wall", 55, 10);
 				wall.AddComponent<BoxCollider>().size = new Vector3(4, 20, 20);
 				Enemy gobo = Gobo(40);
 				gobo.dir = 1;
@@ -104,7 +104,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
+				Max max = Level.Play(run).maxScript;
 				LaserGobo gobo = (LaserGobo)Gobo(60, typeof(LaserGobo));
 				gobo.neverPutOnHat = false;
 				gobo.putOnHatCycleTime = 0.4f;
@@ -122,7 +122,7 @@ namespace Game.Tests
 				Assert.DoesNotContain("post OnDeath", log);
 				log += run.Do("wait 60");
 				Assert.Contains("post OnDeath", log);
-				Assert.True(LevelObjects.Dead(max));
+				Assert.True(Level.Dead(max));
 			}
 		}
 
@@ -132,21 +132,21 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
-				GameObject go = LevelObjects.Make("RollingGobo", 12, 3);
+				Max max = Level.Play(run).maxScript;
+				GameObject go = Level.Object("RollingGobo", 12, 3);
 				go.layer = LayerMask.NameToLayer("Enemies");
 				go.AddComponent<Rigidbody>();
 				go.transform.localScale = new Vector3(6, 6, 6);
 				go.AddComponent<SphereCollider>();
 				RollingGobo gobo = go.AddComponent<RollingGobo>();
-				gobo.gfx = LevelObjects.Make("gfx", 12, 3, go);
+				gobo.gfx = Level.Object("gfx", 12, 3, go);
 				gobo.gfx.AddComponent<MeshRenderer>();
 				gobo.gfx.AddComponent<UVSpriteSheetAnimator>();
 				gobo.framesInSpriteSheet = 16;
 				gobo.maxHorizontalMovement = 20;
 				gobo.dir = RollingGobo.Direction.left;
 				run.Do("wait 10");
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 				string log = run.Do("hold RightArrow", "wait 60", "release RightArrow");
 				Assert.Contains("post OnDeath", log);
 			}
@@ -158,26 +158,20 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
-				GameObject go = LevelObjects.Make("MechaGobo", 60, 4);
+				Max max = Level.Play(run).maxScript;
+				GameObject go = Level.Object("MechaGobo", 60, 4);
 				go.layer = LayerMask.NameToLayer("Enemies");
 				Rigidbody body = go.AddComponent<Rigidbody>();
 				body.freezeRotation = true;
 				go.AddComponent<BoxCollider>().size = new Vector3(6, 8, 10);
 				Drive(go);
 				go.AddComponent<AudioSource>();
-				GameObject model = LevelObjects.Make("model", 60, 4, go);
-				Animation anim = model.AddComponent<Animation>();
-				AnimationClip clip = (AnimationClip)Resources.Load("anim/mechaGobo", typeof(AnimationClip));
-				foreach (string name in new string[] { "idle", "Into walk", "Walk", "Turn", "Shoot", "Dead" })
-				{
-					anim.AddClip(clip, name, 0, 30);
-				}
+				GameObject model = Level.Object("model", 60, 4, go);
 				MechaGobo mecha = go.AddComponent<MechaGobo>();
-				mecha.meshAnim = anim;
+				mecha.meshAnim = Level.Animation(model, "mechaGobo", "idle", "Into walk", "Walk", "Turn", "Shoot", "Dead");
 				mecha.gfx = model;
-				mecha.shield = LevelObjects.Make("shield", 60, 8, go);
-				GameObject dome = LevelObjects.Make("dome", 60, 9, go);
+				mecha.shield = Level.Object("shield", 60, 8, go);
+				GameObject dome = Level.Object("dome", 60, 9, go);
 				dome.layer = go.layer;
 				dome.AddComponent<MeshRenderer>();
 				mecha.domeGfxSpriteSheet = dome.AddComponent<UVSpriteSheetAnimator>();
@@ -198,7 +192,7 @@ namespace Game.Tests
 				mecha.rightLaser = MechaGun(go, ammo, 4, 0);
 				run.Do("wait 30");
 				Assert.True(go.transform.position.x < 57);
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 				string log = run.Do("wait 90");
 				Assert.Contains("post OnDeath", log);
 			}
@@ -214,12 +208,12 @@ namespace Game.Tests
 		static LaserGun Gun(GameObject gobo, float dx, float angle)
 		{
 			Vector3 at = gobo.transform.position;
-			GameObject go = LevelObjects.Make("gun", at.x + dx, at.y + 2, gobo);
+			GameObject go = Level.Object("gun", at.x + dx, at.y + 2, gobo);
 			go.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 			LaserGun gun = go.AddComponent<LaserGun>();
 			GameObject beam = new GameObject("LaserAmmo");
 			gun.ammoPrefab = beam.AddComponent<LaserAmmo>();
-			gun.ammoPrefab.laserGraphic = LevelObjects.Make("graphic", 0, 0, beam).transform;
+			gun.ammoPrefab.laserGraphic = Level.Object("graphic", 0, 0, beam).transform;
 			gun.ammoPrefab.layerObstacles = Obstacles();
 			return gun;
 		}
@@ -227,7 +221,7 @@ namespace Game.Tests
 		static MechaGun MechaGun(GameObject mecha, GameObject ammo, float dx, float angle)
 		{
 			Vector3 at = mecha.transform.position;
-			GameObject go = LevelObjects.Make("gun", at.x + dx, at.y + 2, mecha);
+			GameObject go = Level.Object("gun", at.x + dx, at.y + 2, mecha);
 			go.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 			MechaGun gun = go.AddComponent<MechaGun>();
 			gun.ammoPrefab = ammo.GetComponent<MechaAmmo>();
@@ -247,7 +241,7 @@ namespace Game.Tests
 		// joint, the sprite pane with its animation, and its sounds.
 		internal static Enemy Gobo(float x, System.Type type = null)
 		{
-			GameObject go = LevelObjects.Make("EvilGobo", x, 4);
+			GameObject go = Level.Object("EvilGobo", x, 4);
 			go.layer = LayerMask.NameToLayer("Enemies");
 			Rigidbody body = go.AddComponent<Rigidbody>();
 			body.mass = 2;
@@ -256,26 +250,21 @@ namespace Game.Tests
 			Drive(go);
 			go.AddComponent<AudioSource>();
 			go.AddComponent<Audio>();
-			GameObject pane = LevelObjects.Make("gfx", x, 4, go);
+			GameObject pane = Level.Object("gfx", x, 4, go);
 			pane.transform.localScale = new Vector3(10, 10, 1);
-			pane.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Mat("evilGobo1"), Mat("evilGobo2") };
+			pane.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Level.Mat("evilGobo1"), Level.Mat("evilGobo2") };
 			pane.AddComponent<EvilGoboAnimation>();
-			GameObject frozen = LevelObjects.Make("freeze", x, 4, go);
+			GameObject frozen = Level.Object("freeze", x, 4, go);
 			frozen.AddComponent<MeshRenderer>();
 			frozen.AddComponent<PauseMaterialSwap>();
 			Enemy enemy = (Enemy)go.AddComponent(type ?? typeof(Enemy));
 			enemy.maxHorizontalMovement = 40;
 			enemy.neverPutOnHat = true;
 			enemy.deathDustPrefab = new GameObject("deathDust");
-			enemy.freezeNormalMaterial = Mat("evilGoboFrozen");
-			enemy.freezeKillMaterial = Mat("evilGoboFrozenKill");
-			go.AddComponent<EvilGoboSounds>().goboDie = (AudioClip)Resources.Load("sound/goboDie", typeof(AudioClip));
+			enemy.freezeNormalMaterial = Level.Mat("evilGoboFrozen");
+			enemy.freezeKillMaterial = Level.Mat("evilGoboFrozenKill");
+			go.AddComponent<EvilGoboSounds>().goboDie = Level.Clip("goboDie");
 			return enemy;
-		}
-
-		static Material Mat(string name)
-		{
-			return (Material)Resources.Load("mat/" + name, typeof(Material));
 		}
 	}
 }

@@ -3,71 +3,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// The blank level in play, and level objects added to it as a level's inspector would hold them.
-	/// </summary>
-	static class LevelObjects
-	{
-		// Level 1 from the menu as the level selection starts it, then Space to begin play.
-		public static Max Play(Run run)
-		{
-			run.Do("wait 10", "press Space", "wait 120");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			LoadHandler.GetInstance().StartLevel(1);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && GameHandler.instance == null; i++)
-			{
-				run.Do("wait 1");
-			}
-			run.Do("wait 60", "press Space", "wait 60");
-			Assert.True(GameHandler.instance.inGame);
-			return GameHandler.instance.max.GetComponent<Max>();
-		}
-
-		public static GameObject Make(string name, float x, float y, GameObject parent = null)
-		{
-			GameObject go = new GameObject(name);
-			if (parent != null)
-			{
-				go.transform.parent = parent.transform;
-			}
-			go.transform.position = new Vector3(x, y, 0);
-			return go;
-		}
-
-		public static BoxCollider Trigger(GameObject go, float size)
-		{
-			go.layer = LayerMask.NameToLayer("Triggers");
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.size = new Vector3(size, size, 20);
-			box.isTrigger = true;
-			return box;
-		}
-
-		// A stroke of the pen across the screen points of two world points; the drawing falls.
-		public static Drawing Draw(Run run, Vector3 from, Vector3 to)
-		{
-			Camera cam = Camera.mainCamera;
-			Vector3 a = cam.WorldToScreenPoint(from);
-			Vector3 b = cam.WorldToScreenPoint(to);
-			run.Do("mouse " + (int)a.x + " " + (int)a.y, "mousedown left");
-			for (int i = 1; i <= 10; i++)
-			{
-				run.Do("mouse " + (int)(a.x + (b.x - a.x) * i / 10) + " " + (int)(a.y + (b.y - a.y) * i / 10));
-			}
-			run.Do("mouseup left", "wait 60");
-			return (Drawing)Object.FindObjectOfType(typeof(Drawing));
-		}
-
-		public static bool Dead(Max max)
-		{
-			return max.state.state == MaxStates.States.DEAD;
-		}
-	}
-
 	public class HazardsTests
 	{
 		// A laser behind a floor button: Max walking onto the button turns it on, its beam kills him,
@@ -77,30 +12,29 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
+				Max max = Level.Play(run).maxScript;
 				GameObject laser = Laser(30, 180);
 				laser.GetComponent<OnOffLaser>().shoot = false;
-				GameObject lift = LevelObjects.Make("CauldronLift", -10, -2);
-				GameObject cauldron = LevelObjects.Make("Cauldron", -10, 5, lift);
+				GameObject lift = Level.Object("CauldronLift", -10, -2);
+				GameObject cauldron = Level.Object("Cauldron", -10, 5, lift);
 				cauldron.AddComponent<MeshRenderer>();
 				cauldron.AddComponent<RedHotCauldron>().coldPos = 0;
-				GameObject button = LevelObjects.Make("LaserButton", 6, 5);
-				LevelObjects.Trigger(button, 4);
+				GameObject button = Level.Zone("LaserButton", 6, 5, 4, 4);
 				LaserOnOffTrigger trigger = button.AddComponent<LaserOnOffTrigger>();
 				trigger.activationTrigger = max.gameObject;
 				trigger.activationTarget = laser;
 				run.Do("wait 10");
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 
 				string log = run.Do("hold RightArrow", "wait 30", "release RightArrow");
 				Assert.Contains("post OnDeath", log);
-				Assert.True(LevelObjects.Dead(max));
+				Assert.True(Level.Dead(max));
 				Assert.Contains("Killed in cauldron", log);
 				Assert.True(AchievementHelper.killedByCauldron);
 
 				run.Do("wait 300");
 				Assert.True(laser == null);
-				Assert.False(LevelObjects.Dead(GameHandler.instance.max.GetComponent<Max>()));
+				Assert.False(Level.Dead(GameHandler.instance.max.GetComponent<Max>()));
 			}
 		}
 
@@ -116,12 +50,13 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
-				Drawing drawing = LevelObjects.Draw(run, new Vector3(20, 20, 0), new Vector3(30, 20, 0));
+				Max max = Level.Play(run).maxScript;
+				Drawing drawing = Level.Draw(run, 20, 20, 25, 20, 30, 20);
+				run.Do("wait 60");
 				Assert.NotNull(drawing);
-				GameObject toxic = LevelObjects.Make("ToxicWaste", 25, 30);
+				GameObject toxic = Level.Object("ToxicWaste", 25, 30);
 				ToxicWasteActivator activator = toxic.AddComponent<ToxicWasteActivator>();
-				activator.particleSystem = LevelObjects.Make("ToxicCloud", 25, 30, toxic);
+				activator.particleSystem = Level.Object("ToxicCloud", 25, 30, toxic);
 				activator.particleSystem.AddComponent<ParticleEmitter>().emit = false;
 				ParticleCollisionEffect cloud = activator.particleSystem.AddComponent<ParticleCollisionEffect>();
 				cloud.ignoreRigidBodies = effect == "ignore" ? new Rigidbody[] { max.rigidbody } : new Rigidbody[0];
@@ -136,7 +71,7 @@ namespace Game.Tests
 				GameObject struck = effect == "erase" ? drawing.GetComponentInChildren(typeof(Collider)).gameObject : max.gameObject;
 				cloud.gameObject.SendMessage("OnParticleCollision", struck);
 				Assert.Equal(effect == "push" ? vy + 20 : vy, max.rigidbody.velocity.y, 3);
-				Assert.Equal(effect == "kill", LevelObjects.Dead(max));
+				Assert.Equal(effect == "kill", Level.Dead(max));
 				run.Do("wait 60");
 				// Max's death cleans the drawings away too.
 				Assert.Equal(effect == "erase" || effect == "kill", Object.FindObjectOfType(typeof(Drawing)) == null);
@@ -149,13 +84,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
-				LevelObjects.Draw(run, new Vector3(15, 20, 0), new Vector3(25, 20, 0));
+				Max max = Level.Play(run).maxScript;
+				Level.Draw(run, 15, 20, 20, 20, 25, 20);
+				run.Do("wait 60");
 				GameObject laser = Laser(40, 180);
 				laser.transform.position = new Vector3(40, 1, 0);
 				run.Do("wait 1");
 				Assert.True(Object.FindObjectOfType(typeof(Drawing)) == null);
-				Assert.False(LevelObjects.Dead(max));
+				Assert.False(Level.Dead(max));
 				string log = run.Do("wait 2");
 				Assert.Contains("post OnDeath", log);
 			}
@@ -170,16 +106,16 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Max max = LevelObjects.Play(run);
-				GameObject lift = LevelObjects.Make("CauldronLift", x, liftY);
-				GameObject cauldron = LevelObjects.Make("Cauldron", x, 5, lift);
+				Max max = Level.Play(run).maxScript;
+				GameObject lift = Level.Object("CauldronLift", x, liftY);
+				GameObject cauldron = Level.Object("Cauldron", x, 5, lift);
 				cauldron.AddComponent<MeshRenderer>();
 				RedHotCauldron hot = cauldron.AddComponent<RedHotCauldron>();
 				hot.coldPos = 0;
 				run.Do("wait 2");
 				Assert.Equal(liftY <= 0, hot.hothothot);
 				max.gameObject.SendMessage("OnDeath");
-				Assert.True(LevelObjects.Dead(max));
+				Assert.True(Level.Dead(max));
 				Assert.False(AchievementHelper.killedByCauldron);
 			}
 		}
@@ -193,12 +129,11 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LevelObjects.Play(run);
-				GameObject water = LevelObjects.Make("Water", -30, 10);
-				LevelObjects.Trigger(water, 20);
-				water.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Mat("waterFront"), Mat("waterBack"), Mat("waterThird") };
+				Level.Play(run);
+				GameObject water = Level.Zone("Water", -30, 10, 20, 20);
+				water.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { Level.Mat("waterFront"), Level.Mat("waterBack"), Level.Mat("waterThird") };
 				water.AddComponent<Water>().direction = 10;
-				GameObject crate = LevelObjects.Make("Crate", -30, 30);
+				GameObject crate = Level.Object("Crate", -30, 30);
 				crate.AddComponent<Rigidbody>().mass = 2;
 				crate.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 				if (floats)
@@ -220,8 +155,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LevelObjects.Play(run);
-				GameObject lava = LevelObjects.Make("Lava", -30, 0);
+				Level.Play(run);
+				GameObject lava = Level.Object("Lava", -30, 0);
 				ParticleEmitter emitter = lava.AddComponent<ParticleEmitter>();
 				lava.AddComponent<TimedLava>().intervalLength = 1;
 				run.Do("wait 50");
@@ -233,20 +168,15 @@ namespace Game.Tests
 			}
 		}
 
-		static Material Mat(string name)
-		{
-			return (Material)Resources.Load("mat/" + name, typeof(Material));
-		}
-
 		// An OnOffLaser at (x, 5) whose beam runs along its local x, turned by angle about z.
 		static GameObject Laser(float x, float angle)
 		{
-			GameObject go = LevelObjects.Make("Laser", x, 5);
+			GameObject go = Level.Object("Laser", x, 5);
 			go.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 			OnOffLaser laser = go.AddComponent<OnOffLaser>();
-			laser.laserGraphic = LevelObjects.Make("laserGraphic", x, 5, go).transform;
-			laser.laserTarget = LevelObjects.Make("laserTarget", x, 5, go).transform;
-			laser.laserSparks = LevelObjects.Make("laserSparks", x, 5, go).transform;
+			laser.laserGraphic = Level.Object("laserGraphic", x, 5, go).transform;
+			laser.laserTarget = Level.Object("laserTarget", x, 5, go).transform;
+			laser.laserSparks = Level.Object("laserSparks", x, 5, go).transform;
 			return go;
 		}
 	}

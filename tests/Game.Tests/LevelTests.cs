@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,56 +7,6 @@ namespace Game.Tests
 {
 	public class LevelTests
 	{
-		/// <summary>
-		/// Boots to the main menu and starts a level with the calls the level selection makes on a
-		/// press (LevelSelectionScreen.ExitScreen: the screens leave, LoadHandler.StartLevel, state
-		/// LOADSCREEN), then runs frames until the level shows its HUD. Returns the scenes passed.
-		/// </summary>
-		internal static List<string> StartLevel(Run run, int level)
-		{
-			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			MenuHandler.instance.HideBackButton();
-			LoadHandler.GetInstance().StartLevel(level);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			List<string> scenes = new List<string> { Application.loadedLevelName };
-			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
-			{
-				run.Do("wait 1");
-				if (scenes[scenes.Count - 1] != Application.loadedLevelName)
-				{
-					scenes.Add(Application.loadedLevelName);
-				}
-			}
-			run.Do("wait 1");
-			return scenes;
-		}
-
-		/// <summary>
-		/// The mouse command that puts the pen on a point of the level.
-		/// </summary>
-		static string Mouse(float x, float y)
-		{
-			Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(x, y, 0));
-			return string.Format(CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y);
-		}
-
-		/// <summary>
-		/// A stroke with the left button through level points given as x, y pairs.
-		/// </summary>
-		static void Draw(Run run, params float[] xy)
-		{
-			run.Do(Mouse(xy[0], xy[1]), "mousedown left");
-			for (int i = 2; i < xy.Length; i += 2)
-			{
-				run.Do(Mouse(xy[i], xy[i + 1]));
-			}
-			run.Do("mouseup left");
-		}
-
 		static Max Max
 		{
 			get { return GameHandler.instance.maxScript; }
@@ -68,7 +17,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Assert.Equal(new List<string> { "Menu", "loader", "Level1" }, StartLevel(run, 1));
+				Assert.Equal(new List<string> { "Menu", "loader", "Level1" }, Level.Start(run));
 				Assert.Equal(2, Application.loadedLevel);
 				run.Do("hold D", "wait 30", "release D");
 				Assert.Equal(0f, Time.timeScale);
@@ -97,7 +46,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				run.Do("press Space", "wait 60");
 				Assert.Equal(-150f, Physics.gravity.y);
 				Assert.Equal(5f, Max.transform.position.y, 1);
@@ -121,7 +70,7 @@ namespace Game.Tests
 
 				// A post drawn just right of him falls beside him; E grabs it and a push moves
 				// him, joined to it.
-				Draw(run, x + 5, 25, x + 5, 15, x + 5, 5);
+				Level.Draw(run, x + 5, 25, x + 5, 15, x + 5, 5);
 				run.Do("wait 60", "hold D", "wait 5", "hold E", "wait 5");
 				Assert.True(Max.isGrabbing);
 				Assert.Same(Drawing.drawings[0].rigidbody, Max.grabJoint.connectedBody);
@@ -139,11 +88,11 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				run.Do("press Space", "wait 10");
 				Pen pen = GameHandler.instance.penScript;
 
-				Draw(run, -60, 35, -50, 35, -40, 35, -30, 35);
+				Level.Draw(run, -60, 35, -50, 35, -40, 35, -30, 35);
 				Assert.Single(Drawing.drawings);
 				Drawing drawing = Drawing.drawings[0];
 				Assert.Equal(drawing.inkAmount, pen.inkUsed);
@@ -153,16 +102,16 @@ namespace Game.Tests
 				Assert.Equal(-34f, drawing.transform.position.y, 0);
 
 				// Right mouse on it deletes it; its ink flies back into the pen.
-				run.Do(Mouse(-45, 1), "click right");
+				run.Do(Level.Mouse(-45, 1), "click right");
 				Assert.Empty(Drawing.drawings);
 				run.Do("wait 70");
 				Assert.Equal(0f, pen.inkUsed, 2);
 
 				// A stroke across another joins it: one drawing of two parts. Q deletes the part
 				// under the pen for its own ink, LeftCtrl the rest.
-				Draw(run, -60, 35, -50, 35, -40, 35);
+				Level.Draw(run, -60, 35, -50, 35, -40, 35);
 				float first = pen.inkUsed;
-				Draw(run, -50, 45, -50, 35, -50, 25);
+				Level.Draw(run, -50, 45, -50, 35, -50, 25);
 				run.Do("wait 2");
 				Assert.Single(Drawing.drawings);
 				drawing = Drawing.drawings[0];
@@ -171,22 +120,22 @@ namespace Game.Tests
 				Assert.Equal(total, drawing.inkAmount, 2);
 				run.Do("wait 60");
 				Bounds across = drawing.GetComponentsInChildren<CapsuleCollider>().First(c => c.bounds.size.x > 20).bounds;
-				run.Do(Mouse(across.min.x + 3, across.center.y), "press Q", "wait 70");
+				run.Do(Level.Mouse(across.min.x + 3, across.center.y), "press Q", "wait 70");
 				Assert.Single(Drawing.drawings);
 				Assert.Single(Drawing.drawings[0].GetComponentsInChildren<DrawingPart>());
 				Assert.Equal(total - first, pen.inkUsed, 2);
 				Assert.Equal(total - first, Drawing.drawings[0].inkAmount, 2);
-				run.Do(Mouse(-50, 10), "press LeftControl", "wait 70");
+				run.Do(Level.Mouse(-50, 10), "press LeftControl", "wait 70");
 				Assert.Empty(Drawing.drawings);
 				Assert.Equal(0f, pen.inkUsed, 2);
 
-				Draw(run, -60, 35, -50, 35, -40, 35);
-				Draw(run, -60, 45, -50, 45, -40, 45);
+				Level.Draw(run, -60, 35, -50, 35, -40, 35);
+				Level.Draw(run, -60, 45, -50, 45, -40, 45);
 				Assert.Equal(2, Drawing.drawings.Count);
 				run.Do("press X", "wait 70");
 				Assert.Empty(Drawing.drawings);
 				Assert.Equal(0f, pen.inkUsed, 2);
-				Draw(run, -60, 35, -50, 35, -40, 35);
+				Level.Draw(run, -60, 35, -50, 35, -40, 35);
 				run.Do("press Backspace", "wait 70");
 				Assert.Empty(Drawing.drawings);
 			}
@@ -197,18 +146,18 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				run.Do("press Space", "wait 10");
 				Pen pen = GameHandler.instance.penScript;
-				Draw(run, -90, 40, -70, 40, -50, 40, -30, 40, -10, 40, 10, 40, 30, 40, 50, 40, 70, 40);
+				Level.Draw(run, -90, 40, -70, 40, -50, 40, -30, 40, -10, 40, 10, 40, 30, 40, 50, 40, 70, 40);
 				Assert.Equal(pen.inkCapacity, pen.inkUsed, 2);
-				Draw(run, -90, 50, -70, 50, -50, 50, -30, 50);
+				Level.Draw(run, -90, 50, -70, 50, -50, 50, -30, 50);
 				Assert.Single(Drawing.drawings);
 
 				run.Do("hold D", "wait 60", "release D", "wait 30");
 				Assert.Null(GameObject.Find("InkPowerUp"));
 				Assert.Equal(pen.inkCapacity - 100, pen.inkUsed, 2);
-				Draw(run, 0, 50, 20, 50, 40, 50);
+				Level.Draw(run, 0, 50, 20, 50, 40, 50);
 				Assert.Equal(2, Drawing.drawings.Count);
 			}
 		}
@@ -218,7 +167,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				Assert.Contains("text \"FIRST STEPS: 1\"", run.Screen());
 				run.Do("press Space", "hold D", "wait 210", "release D", "wait 30");
 				Score score = GameHandler.instance.score;
@@ -240,7 +189,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				run.Do("press Space", "hold D", "wait 30", "release D", "press Escape", "wait 90");
 				Assert.Equal(MenuHandler.MenuStates.PAUSEMENU, MenuHandler.instance.state);
 				Assert.Equal(0f, Time.timeScale);
@@ -274,7 +223,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				run.Do("press Space", "hold D", "wait 150", "release D");
 				Assert.Equal(1, GameHandler.instance.score.score);
 				string log = run.Do("press K", "wait 10");
@@ -291,25 +240,14 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>
-		/// Runs Max from the start through the pickup, the secret and into the end zone, then
-		/// waits for the end screen to count up and show its buttons.
-		/// </summary>
-		internal static string FinishLevel(Run run)
-		{
-			string log = run.Do("press Space", "hold D", "wait 330", "release D");
-			Assert.IsType<EndlevelScreen>(MenuHandler.instance.GetComponent<EndlevelScreen>());
-			return log + run.Do("wait 400");
-		}
-
 		[Fact]
 		public void TheEndZoneEndsTheLevelWithItsStarsSavedAndContinueLoadsTheNext()
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				SettingsHandler.isTrial = false;
-				string log = FinishLevel(run);
+				string log = Level.Finish(run);
 				Assert.Equal(MenuHandler.MenuStates.LEVELCOMPLETE, MenuHandler.instance.state);
 				string screen = run.Screen();
 				Assert.Contains("text \"LEVEL COMPLETE!\"", screen);
@@ -340,8 +278,8 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				folder = run.folder;
-				StartLevel(run, 1);
-				FinishLevel(run);
+				Level.Start(run);
+				Level.Finish(run);
 				run.Do("mouse 1440 108", "wait 5", "click left", "wait 300");
 				Assert.Equal(1, Application.loadedLevel);
 				Assert.Equal(MenuHandler.MenuStates.LEVELSELECTION, MenuHandler.instance.state);
@@ -363,9 +301,9 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 8);
+				Level.Start(run, 8);
 				Assert.Equal(9, Application.loadedLevel);
-				FinishLevel(run);
+				Level.Finish(run);
 				run.Do("mouse 960 108", "wait 5", "click left", "wait 300");
 				Assert.Equal(1, Application.loadedLevel);
 				Assert.Equal(MenuHandler.MenuStates.UPSELL, MenuHandler.instance.state);
@@ -384,7 +322,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, level);
+				Level.Start(run, level);
 				string line = "  text \"" + title + "\" at 960 120";
 				Assert.Contains(line, run.Screen());
 				run.Do("press Space", "wait 10", "press Escape", "wait 90");

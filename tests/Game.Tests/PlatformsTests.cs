@@ -15,29 +15,29 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				GameHandler game = Level.Start(run);
+				GameHandler game = Level.Play(run);
 				// A bridge piece set in the floor, under a holder whose buffer goes when a piece
 				// falls; a lift going right and back; a crate that only its rock breaks.
-				GameObject bridge = Level.Object("Bridge", new Vector3(10, 0, 0));
-				GameObject buffer = Level.Box("BridgeBuffer", new Vector3(10, -20, 0), new Vector3(10, 2, 20), false);
+				GameObject bridge = Level.Object("Bridge", 10, 0);
+				GameObject buffer = Level.Box("BridgeBuffer", 10, -20, new Vector3(10, 2, 20), false);
 				bridge.AddComponent<BreakingBridgeHolderScript>().bottomBuffer = buffer;
-				GameObject piece = Level.Box("BridgePiece", new Vector3(0, -5, 0), new Vector3(6, 10, 20), true, true, bridge);
+				GameObject piece = Level.Box("BridgePiece", 10, -5, new Vector3(6, 10, 20), true, true, bridge);
 				piece.AddComponent<CollapsingBridge>().sendMessageToParent = true;
 				CollapsingBridgeEfx efx = piece.AddComponent<CollapsingBridgeEfx>();
 				efx.sound = Level.Clip("collapse");
 				efx.particleSystem = (GameObject)Resources.Load("Particles_StarSplash");
 
-				GameObject lift = Level.Box("Lift", new Vector3(-30, 20, 0), new Vector3(10, 2, 20), true, true);
+				GameObject lift = Level.Box("Lift", -30, 20, new Vector3(10, 2, 20), true, true);
 				KinematicMover mover = lift.AddComponent<KinematicMover>();
 				mover.objectMovementX = 0.1f;
 				mover.reverseMovement = true;
 				mover.reverseMovementInterval = 50;
 
-				GameObject crate = Level.Box("Crate", new Vector3(-50, 2, 0), new Vector3(4, 4, 20), false);
-				GameObject barrier = Level.Box("Barrier", new Vector3(-55, 10, 0), new Vector3(2, 20, 20), false);
+				GameObject crate = Level.Box("Crate", -50, 2, new Vector3(4, 4, 20), false);
+				GameObject barrier = Level.Box("Barrier", -55, 10, new Vector3(2, 20, 20), false);
 				Breakable breakable = crate.AddComponent<Breakable>();
 				breakable.destroyList = new GameObject[] { barrier };
-				breakable.destroyTrigger = Level.Box("Rock", new Vector3(-50, 12, 0), new Vector3(2, 2, 2), true);
+				breakable.destroyTrigger = Level.Box("Rock", -50, 12, new Vector3(2, 2, 2), true);
 
 				Level.Walk(run, 28);
 				Assert.InRange(lift.transform.position.x, -25.6f, -24.4f);
@@ -68,9 +68,9 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
+				Level.Play(run);
 				Vector3 start = new Vector3(-30, 20, 0);
-				GameObject body = Level.Box("Platform", start, new Vector3(10, 2, 20), true, kind == "kinematic" || kind == "lerp");
+				GameObject body = Level.Box("Platform", start.x, start.y, new Vector3(10, 2, 20), true, kind == "kinematic" || kind == "lerp");
 				body.rigidbody.useGravity = false;
 				if (kind == "kinematic")
 				{
@@ -131,8 +131,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				GameHandler game = Level.Start(run);
-				GameObject body = Level.Box("Cloud", new Vector3(-30, 20, 0), new Vector3(10, 2, 20), true);
+				GameHandler game = Level.Play(run);
+				GameObject body = Level.Box("Cloud", -30, 20, new Vector3(10, 2, 20), true);
 				body.rigidbody.useGravity = false;
 				PhysicsTweaker tweaker = body.AddComponent<PhysicsTweaker>();
 				tweaker.constantLinearVelocity = new Vector2(10, 0);
@@ -180,8 +180,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				GameHandler game = Level.Start(run);
-				GameObject body = Level.Box("Ghost", new Vector3(x, 20, 0), new Vector3(4, 4, 4), true);
+				GameHandler game = Level.Play(run);
+				GameObject body = Level.Box("Ghost", x, 20, new Vector3(4, 4, 4), true);
 				body.rigidbody.useGravity = false;
 				body.rigidbody.mass = 1;
 				PhysicsTweaker tweaker = body.AddComponent<PhysicsTweaker>();
@@ -191,7 +191,7 @@ namespace Game.Tests
 				clever.approachTargetOnX = true;
 				clever.constantLinear1ForceX = 50;
 				clever.duration = 60;
-				Level.Object("Proximity", game.max.transform.position).AddComponent<ProximityTrigger>().triggerRange = 60;
+				Level.Object("Proximity", game.max.transform.position.x, game.max.transform.position.y).AddComponent<ProximityTrigger>().triggerRange = 60;
 				run.Do("wait 30");
 				Assert.True(clever.run);
 				Assert.True(Mathf.Abs(body.transform.position.x) < Mathf.Abs(x) - 2, "at " + body.transform.position);
@@ -214,10 +214,10 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject crate = Level.Box("Crate", new Vector3(-30, 2, 0), new Vector3(4, 4, 20), false);
-				GameObject rock = Level.Box("Rock", new Vector3(-30, 5 + height, 0), new Vector3(2, 2, 2), true);
-				GameObject barrier = Level.Box("Barrier", new Vector3(-40, 10, 0), new Vector3(2, 20, 20), false);
+				Level.Play(run);
+				GameObject crate = Level.Box("Crate", -30, 2, new Vector3(4, 4, 20), false);
+				GameObject rock = Level.Box("Rock", -30, 5 + height, new Vector3(2, 2, 2), true);
+				GameObject barrier = Level.Box("Barrier", -40, 10, new Vector3(2, 20, 20), false);
 				if (kind == "hard")
 				{
 					BreakOnHardCollision hard = crate.AddComponent<BreakOnHardCollision>();
@@ -248,15 +248,15 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				Level.Start(run);
-				GameObject tumbler = Level.Box("Tumbler", new Vector3(-30, 30, 0), new Vector3(4, 4, 4), true);
+				Level.Play(run);
+				GameObject tumbler = Level.Box("Tumbler", -30, 30, new Vector3(4, 4, 4), true);
 				tumbler.rigidbody.useGravity = false;
 				tumbler.rigidbody.velocity = new Vector3(0, 0, 5);
 				tumbler.rigidbody.angularVelocity = new Vector3(1, 1, 1);
 				tumbler.AddComponent<Fix2D>();
-				GameObject plank = Level.Box("Plank", new Vector3(-40, 30, 0), new Vector3(10, 1, 20), false);
+				GameObject plank = Level.Box("Plank", -40, 30, new Vector3(10, 1, 20), false);
 				plank.AddComponent<OnlyActiveWhenHorizontal>();
-				GameObject hinge = Level.Box("Hinge", new Vector3(-50, 30, 0), new Vector3(2, 2, 2), true, true);
+				GameObject hinge = Level.Box("Hinge", -50, 30, new Vector3(2, 2, 2), true, true);
 				hinge.AddComponent<ConfigurableJoint>();
 				RemoveRigidbody stripper = hinge.AddComponent<RemoveRigidbody>();
 				run.Do("wait 3");

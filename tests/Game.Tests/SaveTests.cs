@@ -218,7 +218,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
 			{
-				LevelTests.StartLevel(run, 1);
+				Level.Start(run);
 				SettingsHandler.isTrial = false;
 				DateTime before = DateTime.Now;
 				run.Do("press Space", "hold D", "wait 210", "release D");
@@ -249,9 +249,9 @@ namespace Game.Tests
 			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
 			{
 				folder = run.folder;
-				LevelTests.StartLevel(run, 1);
+				Level.Start(run);
 				SettingsHandler.isTrial = false;
-				string log = LevelTests.FinishLevel(run);
+				string log = Level.Finish(run);
 				Assert.Contains("Achievement complete To the Max", log);
 				Assert.True(AchievementHelper.achievements[6].IsUnlocked);
 				Assert.False(AchievementHelper.achievements[7].IsUnlocked);
@@ -279,8 +279,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run(Seed(Text(FreshSave(threeHoursAndASecond)))))
 			{
-				LevelTests.StartLevel(run, 1);
-				string log = LevelTests.FinishLevel(run);
+				Level.Start(run);
+				string log = Level.Finish(run);
 				Assert.Equal(1, GameHandler.instance.score.secrets);
 				Assert.Equal(1, SaveHandler.Instance.GetHighestCompletedLevel());
 				Assert.DoesNotContain("Achievement complete", log);
