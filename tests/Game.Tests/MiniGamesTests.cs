@@ -3,139 +3,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// The blank level with a gimmick put in by hand, as a level holds it.
-	/// </summary>
-	public static class MiniGameLevel
-	{
-		/// <summary>
-		/// Boots to the menu, starts the first level with the calls the menu makes, and presses Space
-		/// to start play.
-		/// </summary>
-		public static void Start(Run run)
-		{
-			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			LoadHandler.instance.StartLevel(1);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && GameHandler.instance == null; i++)
-			{
-				run.Do("wait 1");
-			}
-			run.Do("wait 120", "press Space", "wait 30");
-			Assert.True(GameHandler.instance.inGame);
-		}
-
-		/// <summary>
-		/// An inactive object, so that its scripts wake only when Wake is called, after their fields
-		/// are set, as when a level loads.
-		/// </summary>
-		public static GameObject Asleep(string name, float x, float y, GameObject parent = null)
-		{
-			GameObject go = new GameObject(name);
-			go.active = false;
-			if (parent != null)
-			{
-				go.transform.parent = parent.transform;
-			}
-			go.transform.position = new Vector3(x, y, 0);
-			return go;
-		}
-
-		/// <summary>
-		/// A stroke with the left mouse button through level points given as x, y pairs, as the
-		/// player draws it; returns the drawing it makes.
-		/// </summary>
-		public static Drawing Draw(Run run, params float[] xy)
-		{
-			run.Do(Mouse(xy[0], xy[1]), "mousedown left");
-			for (int i = 2; i < xy.Length; i += 2)
-			{
-				run.Do(Mouse(xy[i], xy[i + 1]));
-			}
-			run.Do("mouseup left");
-			return Drawing.lastDrawn;
-		}
-
-		static string Mouse(float x, float y)
-		{
-			Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(x, y, 0));
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y);
-		}
-
-		/// <summary>
-		/// Runs frames until the condition holds, at most the given number.
-		/// </summary>
-		public static void Until(Run run, System.Func<bool> condition, int frames)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-			{
-				run.Do("wait 1");
-			}
-			Assert.True(condition());
-		}
-
-		public static void Wake(params GameObject[] objects)
-		{
-			foreach (GameObject go in objects)
-			{
-				go.active = true;
-			}
-		}
-
-		public static BoxCollider Box(GameObject go, float w, float h)
-		{
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.size = new Vector3(w, h, 20);
-			return box;
-		}
-
-		/// <summary>
-		/// A drawing as the pen leaves it: the body on the Drawings layer with its Drawing script, the
-		/// stroke a lying capsule on the DrawingColliders layer.
-		/// </summary>
-		public static Drawing Drawn(float x, float y, float mass, float length = 6)
-		{
-			GameObject go = new GameObject("Drawing");
-			go.layer = LayerMask.NameToLayer("Drawings");
-			go.tag = "Drawings";
-			go.transform.position = new Vector3(x, y, 0);
-			Rigidbody body = go.AddComponent<Rigidbody>();
-			body.mass = mass;
-			body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
-			GameObject stroke = new GameObject("stroke");
-			stroke.layer = LayerMask.NameToLayer("DrawingColliders");
-			stroke.transform.parent = go.transform;
-			stroke.transform.localPosition = Vector3.zero;
-			CapsuleCollider capsule = stroke.AddComponent<CapsuleCollider>();
-			capsule.direction = 0;
-			capsule.height = length;
-			capsule.radius = 1;
-			Drawing drawing = go.AddComponent<Drawing>();
-			drawing.inkAmount = length;
-			drawing.deleteEffect = GameHandler.instance.penScript.drawingAttributes.particleOnDeleteEffect;
-			return drawing;
-		}
-
-		public static AudioClip Clip(string name)
-		{
-			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
-		}
-
-		public static AudioClip[] Clips(int count)
-		{
-			AudioClip[] clips = new AudioClip[count];
-			for (int i = 0; i < count; i++)
-			{
-				clips[i] = Clip("clip" + i);
-			}
-			return clips;
-		}
-	}
-
 	public class MiniGamesTests
 	{
 		// The strongman game: a drawing dropped on the plate knocks the counter up its pole to the
@@ -145,19 +12,19 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject plate = MiniGameLevel.Asleep("HammerPlate", -40, 1);
-				MiniGameLevel.Box(plate, 16, 2);
+				Level.Play(run);
+				GameObject plate = Level.Asleep("HammerPlate", -40, 1);
+				Level.Box(plate, 16, 2);
 				HammerGimickActivation activation = plate.AddComponent<HammerGimickActivation>();
 				activation.force = 60;
-				GameObject counter = MiniGameLevel.Asleep("PushCounter", -20, 5);
+				GameObject counter = Level.Asleep("PushCounter", -20, 5);
 				counter.AddComponent<Rigidbody>();
 				HammerGimickFloat floater = counter.AddComponent<HammerGimickFloat>();
-				GameObject bell = MiniGameLevel.Asleep("Bell", -20, 70);
-				bell.AddComponent<AudioSource>().clip = MiniGameLevel.Clip("bell");
+				GameObject bell = Level.Asleep("Bell", -20, 70);
+				bell.AddComponent<AudioSource>().clip = Level.Clip("bell");
 				HammerGimickBell ringer = bell.AddComponent<HammerGimickBell>();
-				GameObject reward = MiniGameLevel.Asleep("RewardPickup", -20, 75);
-				MiniGameLevel.Box(reward, 4, 4);
+				GameObject reward = Level.Asleep("RewardPickup", -20, 75);
+				Level.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				activation.pushCounter = counter;
@@ -165,20 +32,20 @@ namespace Game.Tests
 				ringer.pushCounter = counter;
 				ringer.rewardPickup = reward;
 				ringer.spawnVelocity = new Vector3(40, 60, 0);
-				MiniGameLevel.Wake(plate, counter, bell, reward);
+				Level.Wake(plate, counter, bell, reward);
 
 				run.Do("wait 30");
 				Assert.False(reward.active);
 				Assert.Equal(5, counter.transform.position.y, 2);
 
 				// A stroke drawn just above the plate only taps it: the counter stays put.
-				Assert.NotNull(MiniGameLevel.Draw(run, -46, 6, -40, 6, -34, 6));
+				Assert.NotNull(Level.Draw(run, -46, 6, -40, 6, -34, 6));
 				run.Do("wait 60");
 				Assert.Equal(5, counter.transform.position.y, 2);
 				Assert.False(ringer.spawned);
 				run.Do("press X", "wait 70");
 
-				Assert.NotNull(MiniGameLevel.Draw(run, -46, 40, -40, 40, -34, 40));
+				Assert.NotNull(Level.Draw(run, -46, 40, -40, 40, -34, 40));
 				string log = run.Do("wait 90");
 				Assert.True(ringer.spawned);
 				Assert.Contains("NAME: Bell", log);
@@ -199,33 +66,33 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject game = MiniGameLevel.Asleep("WackAMole", 220, 0);
+				Level.Play(run);
+				GameObject game = Level.Asleep("WackAMole", 220, 0);
 				game.AddComponent<AudioSource>();
 				WackAMoleGimick wack = game.AddComponent<WackAMoleGimick>();
-				GameObject reward = MiniGameLevel.Asleep("RewardPickup", 0, 0);
-				MiniGameLevel.Box(reward, 4, 4);
+				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
+				Level.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				wack.rewardPickup = reward;
 				wack.pickUpPos = new Vector3(0, 20, 0);
 				wack.spawnVelocity = new Vector3(0, 50, 0);
-				wack.sndClips = MiniGameLevel.Clips(4);
+				wack.sndClips = Level.Clips(4);
 				wack.moles = new GameObject[4];
-				MiniGameLevel.Wake(game);
+				Level.Wake(game);
 				Mole[] moles = new Mole[4];
 				for (int i = 0; i < 4; i++)
 				{
-					GameObject go = MiniGameLevel.Asleep("Mole" + i, 205 + 10 * i, 6);
-					MiniGameLevel.Box(go, 4, 4).isTrigger = true;
+					GameObject go = Level.Asleep("Mole" + i, 205 + 10 * i, 6);
+					Level.Box(go, 4, 4).isTrigger = true;
 					moles[i] = go.AddComponent<Mole>();
 					moles[i].myParent = game;
 					moles[i].force = 300;
 					moles[i].deathParticles = new GameObject("MoleDeath");
 					wack.moles[i] = go;
 				}
-				MiniGameLevel.Wake(wack.moles);
-				MiniGameLevel.Wake(reward);
+				Level.Wake(wack.moles);
+				Level.Wake(reward);
 
 				// Awake sends every mole 4 units down; the timer pops them up again.
 				run.Do("wait 10");
@@ -240,19 +107,19 @@ namespace Game.Tests
 				Assert.True(rose);
 
 				// A light drawing only knocks its mole down.
-				MiniGameLevel.Drawn(205, 30, 1);
+				Level.Drawn(205, 30, 1);
 				run.Do("wait 60");
 				Assert.True(moles[0] != null);
 				Assert.False(moles[0].imActive);
 				for (int i = 0; i < 3; i++)
 				{
-					MiniGameLevel.Drawn(205 + 10 * i, 30, 10);
+					Level.Drawn(205 + 10 * i, 30, 10);
 					run.Do("wait 60");
 					Assert.True(moles[i] == null);
 					Assert.False(reward.active);
 				}
-				MiniGameLevel.Drawn(235, 30, 10);
-				MiniGameLevel.Until(run, () => reward.active, 60);
+				Level.Drawn(235, 30, 10);
+				Level.Until(run, () => reward.active, 60);
 				Assert.True(moles[3] == null);
 				Assert.Equal(220, reward.transform.position.x, 1);
 				Assert.InRange(reward.transform.position.y, 20, 21);
@@ -267,45 +134,43 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject game = MiniGameLevel.Asleep("SpaceInvaders", 220, 0);
+				Level.Play(run);
+				GameObject game = Level.Asleep("SpaceInvaders", 220, 0);
 				SpaceInvadersGimmick invaders = game.AddComponent<SpaceInvadersGimmick>();
 				// Max stands in the camera trigger, which turns the camera to the game.
-				GameObject low = MiniGameLevel.Asleep("Space Camera Trigger", 0, 10);
-				MiniGameLevel.Box(low, 40, 20).isTrigger = true;
+				GameObject low = Level.Asleep("Space Camera Trigger", 0, 10);
+				Level.Box(low, 40, 20).isTrigger = true;
 				low.AddComponent<CameraTargetAttributes>();
 				low.AddComponent<CameraChangeTrigger>();
-				GameObject reward = MiniGameLevel.Asleep("RewardPickup", 0, 0);
-				MiniGameLevel.Box(reward, 4, 4);
+				GameObject reward = Level.Asleep("RewardPickup", 0, 0);
+				Level.Box(reward, 4, 4);
 				reward.AddComponent<Rigidbody>();
 				reward.AddComponent<Pickup>();
 				invaders.rewardPickup = reward;
 				invaders.cameraTriggerLow = low;
 				invaders.pickUpPos = new Vector3(0, 30, 0);
-				invaders.goboHitSounds = MiniGameLevel.Clips(3);
-				GameObject row = MiniGameLevel.Asleep("Invaders", 220, 60, game);
+				invaders.goboHitSounds = Level.Clips(3);
+				GameObject row = Level.Asleep("Invaders", 220, 60, game);
 				GameObject[] gobos = new GameObject[3];
 				for (int i = 0; i < 3; i++)
 				{
-					gobos[i] = MiniGameLevel.Asleep("Invader" + i, 220, 60 + 20 * i, row);
-					MiniGameLevel.Box(gobos[i], 6, 4).isTrigger = true;
+					gobos[i] = Level.Asleep("Invader" + i, 220, 60 + 20 * i, row);
+					Level.Box(gobos[i], 6, 4).isTrigger = true;
 					gobos[i].AddComponent<SpaceInvaderTrigger>().explosion = new GameObject("Explosion");
 				}
-				GameObject cannon = MiniGameLevel.Asleep("SpaceInvaderCannon", 220, 4);
-				MiniGameLevel.Box(cannon, 10, 8).isTrigger = true;
-				cannon.AddComponent<AudioSource>();
-				cannon.AddComponent<Audio>();
-				SpaceInvaderCannon gun = cannon.AddComponent<SpaceInvaderCannon>();
-				gun.cannonBoom = MiniGameLevel.Clip("boom");
-				gun.cannonFuse = MiniGameLevel.Clip("fuse");
-				MiniGameLevel.Wake(game, low, reward, row, cannon);
-				MiniGameLevel.Wake(gobos);
+				GameObject cannon = Level.Asleep("SpaceInvaderCannon", 220, 4);
+				Level.Box(cannon, 10, 8).isTrigger = true;
+				SpaceInvaderCannon gun = Level.Sounding<SpaceInvaderCannon>(cannon);
+				gun.cannonBoom = Level.Clip("boom");
+				gun.cannonFuse = Level.Clip("fuse");
+				Level.Wake(game, low, reward, row, cannon);
+				Level.Wake(gobos);
 				run.Do("wait 10");
 				Assert.False(reward.active);
 				Assert.True(GameHandler.instance.camScroller.target == low.transform);
 
 				// The first falls down through the invaders into the cannon without harm.
-				Drawing first = MiniGameLevel.Drawn(220, 110, 10);
+				Drawing first = Level.Drawn(220, 110, 10);
 				run.Do("wait 90");
 				Assert.Equal(0, invaders.hits);
 				Assert.Single(gun.shootObjects);
@@ -314,12 +179,12 @@ namespace Game.Tests
 				Assert.Equal(1, invaders.hits);
 				Assert.True(gobos[0] == null);
 				Assert.True(first == null);
-				MiniGameLevel.Drawn(220, 20, 10);
+				Level.Drawn(220, 20, 10);
 				run.Do("wait 180");
 				Assert.Equal(2, invaders.hits);
 				Assert.False(reward.active);
-				MiniGameLevel.Drawn(220, 20, 10);
-				MiniGameLevel.Until(run, () => reward.active, 180);
+				Level.Drawn(220, 20, 10);
+				Level.Until(run, () => reward.active, 180);
 				Assert.True(gobos[2] == null);
 				Assert.Equal(new Vector3(220, 30, 0), reward.transform.position);
 			}
@@ -336,33 +201,33 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject organ = MiniGameLevel.Asleep("Organ", 220, 10);
+				Level.Play(run);
+				GameObject organ = Level.Asleep("Organ", 220, 10);
 				MusicGimmickScript music = organ.AddComponent<MusicGimmickScript>();
 				music.keyNotes = new int[] { 2 };
-				music.sounds = MiniGameLevel.Asleep("OrganSounds", 220, 10, organ);
+				music.sounds = Level.Asleep("OrganSounds", 220, 10, organ);
 				music.sounds.AddComponent<AudioSource>();
-				music.soundFiles = MiniGameLevel.Clips(5);
-				music.goboWhistle = MiniGameLevel.Asleep("GoboWhistle", 220, 10, organ);
-				music.goboWhistle.AddComponent<AudioSource>().clip = MiniGameLevel.Clip("whistle");
-				music.reward = MiniGameLevel.Asleep("RewardPickup", 220, 10, organ);
-				MiniGameLevel.Box(music.reward, 4, 4);
+				music.soundFiles = Level.Clips(5);
+				music.goboWhistle = Level.Asleep("GoboWhistle", 220, 10, organ);
+				music.goboWhistle.AddComponent<AudioSource>().clip = Level.Clip("whistle");
+				music.reward = Level.Asleep("RewardPickup", 220, 10, organ);
+				Level.Box(music.reward, 4, 4);
 				music.reward.AddComponent<Rigidbody>();
 				music.reward.AddComponent<Pickup>();
-				GameObject key = MiniGameLevel.Asleep("Key", 210, 10, organ);
-				MiniGameLevel.Box(key, 4, 2);
+				GameObject key = Level.Asleep("Key", 210, 10, organ);
+				Level.Box(key, 4, 2);
 				key.AddComponent<Rigidbody>().useGravity = false;
 				MusicPipeCollider pipe = key.AddComponent<MusicPipeCollider>();
 				pipe.organ = organ;
 				music.keys = new GameObject[] { key };
-				MiniGameLevel.Box(new GameObject("Ledge"), 4, 2).transform.position = new Vector3(210, 12 + stop, 0);
-				MiniGameLevel.Wake(organ, music.sounds, music.goboWhistle, music.reward, key);
+				Level.Box(new GameObject("Ledge"), 4, 2).transform.position = new Vector3(210, 12 + stop, 0);
+				Level.Wake(organ, music.sounds, music.goboWhistle, music.reward, key);
 				Metronom metronome = Metronom.getInstance();
-				MiniGameLevel.Until(run, () => metronome.measure == 2, 300);
+				Level.Until(run, () => metronome.measure == 2, 300);
 				Assert.False(music.reward.active);
-				MiniGameLevel.Until(run, () => metronome.beatSub8Counter == 3, 60);
+				Level.Until(run, () => metronome.beatSub8Counter == 3, 60);
 				Assert.Equal(stop, key.transform.localPosition.y, 1);
-				MiniGameLevel.Until(run, () => metronome.beatSub8Counter == 4, 30);
+				Level.Until(run, () => metronome.beatSub8Counter == 4, 30);
 				run.Do("wait 2");
 				Assert.Equal(wins, run.log.ToString().Contains("You Win!"));
 				Assert.Equal(wins, music.reward.active);
@@ -379,26 +244,26 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject head = MiniGameLevel.Asleep("PirateHead", 220, 5);
-				MiniGameLevel.Box(head, 30, 10).isTrigger = true;
+				Level.Play(run);
+				GameObject head = Level.Asleep("PirateHead", 220, 5);
+				Level.Box(head, 30, 10).isTrigger = true;
 				head.AddComponent<AudioSource>();
 				PirateHeadGimick pirate = head.AddComponent<PirateHeadGimick>();
-				pirate.hitSounds = MiniGameLevel.Clips(4);
-				pirate.eyePatch = MiniGameLevel.Asleep("EyePatch", 220, 30, head).transform;
-				GameObject secret = MiniGameLevel.Asleep("Secret", 220, 40);
-				GameObject shine = MiniGameLevel.Asleep("Shine", 220, 40, secret);
+				pirate.hitSounds = Level.Clips(4);
+				pirate.eyePatch = Level.Asleep("EyePatch", 220, 30, head).transform;
+				GameObject secret = Level.Asleep("Secret", 220, 40);
+				GameObject shine = Level.Asleep("Shine", 220, 40, secret);
 				pirate.secretPickup = secret.transform;
-				MiniGameLevel.Wake(head, pirate.eyePatch.gameObject, secret, shine);
+				Level.Wake(head, pirate.eyePatch.gameObject, secret, shine);
 				GameObject[] chests = new GameObject[4];
 				for (int i = 0; i < 4; i++)
 				{
-					chests[i] = MiniGameLevel.Asleep("Chest" + i, 180, 3);
-					MiniGameLevel.Box(chests[i], 4, 4);
+					chests[i] = Level.Asleep("Chest" + i, 180, 3);
+					Level.Box(chests[i], 4, 4);
 					chests[i].AddComponent<Rigidbody>();
 					chests[i].AddComponent<ChestScript>().id = i % 3;
 				}
-				MiniGameLevel.Wake(chests);
+				Level.Wake(chests);
 				run.Do("wait 5");
 				Assert.False(secret.active);
 				Assert.False(shine.active);
@@ -437,35 +302,32 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject monster = MiniGameLevel.Asleep("MonsterDummy", 60, 5);
-				MiniGameLevel.Box(monster, 6, 10);
+				Level.Play(run);
+				GameObject monster = Level.Asleep("MonsterDummy", 60, 5);
+				Level.Box(monster, 6, 10);
 				monster.AddComponent<ConfigurableJoint>();
-				monster.AddComponent<AudioSource>();
-				monster.AddComponent<Audio>();
-				MonsterDummyScript dummy = monster.AddComponent<MonsterDummyScript>();
+				MonsterDummyScript dummy = Level.Sounding<MonsterDummyScript>(monster);
 				// It laughs on the spot for as long as the test needs.
 				dummy.state = MonsterDummyScript.States.DEAD;
 				dummy.actionState = MonsterDummyScript.States.KICK;
 				dummy.beforeActionIdleTime = 1000;
-				dummy.monsterLaughSounds = MiniGameLevel.Clips(4);
-				dummy.meshAnimHolder = MiniGameLevel.Asleep("MeshHolder", 60, 5, monster).transform;
-				dummy.meshAnim = dummy.meshAnimHolder.gameObject.AddComponent<Animation>();
-				dummy.meshAnim.AddClip((AnimationClip)Resources.Load("anim/monster", typeof(AnimationClip)), "Laugh", 0, 30);
-				GameObject sinker = MiniGameLevel.Asleep("ShipSinker", 0, 5);
-				MiniGameLevel.Box(sinker, 10, 10).isTrigger = true;
+				dummy.monsterLaughSounds = Level.Clips(4);
+				dummy.meshAnimHolder = Level.Asleep("MeshHolder", 60, 5, monster).transform;
+				dummy.meshAnim = Level.Animation(dummy.meshAnimHolder.gameObject, "monster", "Laugh");
+				GameObject sinker = Level.Asleep("ShipSinker", 0, 5);
+				Level.Box(sinker, 10, 10).isTrigger = true;
 				sinker.AddComponent<CameraTargetAttributes>();
 				ShipSinker ship = sinker.AddComponent<ShipSinker>();
 				ship.monster = monster;
-				ship.sinkingShip = MiniGameLevel.Asleep("Ship", 80, 5);
-				ship.cannonBall = MiniGameLevel.Asleep("CannonBall", 40, 20);
-				ship.watchSinkingShip = MiniGameLevel.Asleep("WatchShip", 80, 20);
+				ship.sinkingShip = Level.Asleep("Ship", 80, 5);
+				ship.cannonBall = Level.Asleep("CannonBall", 40, 20);
+				ship.watchSinkingShip = Level.Asleep("WatchShip", 80, 20);
 				ship.watchSinkingShip.AddComponent<CameraTargetAttributes>();
-				ship.pickupHolder = MiniGameLevel.Asleep("Pickups", 100, 5);
-				GameObject coin = MiniGameLevel.Asleep("Coin", 100, 5, ship.pickupHolder);
+				ship.pickupHolder = Level.Asleep("Pickups", 100, 5);
+				GameObject coin = Level.Asleep("Coin", 100, 5, ship.pickupHolder);
 				ship.sinkRotation = 30;
 				ship.rotationTime = 1;
-				MiniGameLevel.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
+				Level.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
 				CameraScroller camera = GameHandler.instance.camScroller;
 
 				string log = run.Do("wait 5");
@@ -502,15 +364,15 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject ship = MiniGameLevel.Asleep("PirateShip", 220, 20);
+				Level.Play(run);
+				GameObject ship = Level.Asleep("PirateShip", 220, 20);
 				PirateShip rocking = ship.AddComponent<PirateShip>();
-				GameObject route = MiniGameLevel.Asleep("SaucerRoute", 220, 60);
-				GameObject saucer = MiniGameLevel.Asleep("FlyingSaucer", 220, 60, route);
+				GameObject route = Level.Asleep("SaucerRoute", 220, 60);
+				GameObject saucer = Level.Asleep("FlyingSaucer", 220, 60, route);
 				FlyingSaucerScript flying = saucer.AddComponent<FlyingSaucerScript>();
 				flying.endPositionX = 40;
 				flying.movementSpeed = 0.5f;
-				MiniGameLevel.Wake(ship, route, saucer);
+				Level.Wake(ship, route, saucer);
 
 				float most = 0;
 				for (int i = 0; i < 120; i++)

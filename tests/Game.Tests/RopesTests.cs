@@ -12,21 +12,21 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
+				Level.Play(run);
 				PulleyTrigger left = Platform("PlatformL", -50);
 				PulleyTrigger right = Platform("PlatformR", -25);
-				GameObject wheel = MiniGameLevel.Asleep("Pulley", -37, 40);
+				GameObject wheel = Level.Asleep("Pulley", -37, 40);
 				Pulley pulley = wheel.AddComponent<Pulley>();
 				pulley.platformL = left;
 				pulley.platformR = right;
 				pulley.stopper = new GameObject("Stopper");
 				pulley.stopper.transform.position = new Vector3(-50, 10, 0);
-				MiniGameLevel.Wake(left.gameObject, right.gameObject, wheel);
+				Level.Wake(left.gameObject, right.gameObject, wheel);
 				run.Do("wait 30");
 				Assert.Equal(20, left.transform.position.y);
 				Assert.Equal(20, right.transform.position.y);
 
-				Drawing drawing = MiniGameLevel.Draw(run, -54, 30, -50, 30, -46, 30);
+				Drawing drawing = Level.Draw(run, -54, 30, -50, 30, -46, 30);
 				run.Do("wait 180");
 				// The weight steps by 5 toward the platform's mass and the drawing's.
 				Assert.InRange(left.weight, 10 + drawing.rigidbody.mass - 5, 10 + drawing.rigidbody.mass + 5);
@@ -42,20 +42,20 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
+				Level.Play(run);
 				PulleyTrigger left = Platform("PlatformL", 200);
 				PulleyTrigger right = Platform("PlatformR", 240);
-				GameObject wheel = MiniGameLevel.Asleep("Pulley", 220, 40);
+				GameObject wheel = Level.Asleep("Pulley", 220, 40);
 				Pulley pulley = wheel.AddComponent<Pulley>();
 				pulley.platformL = left;
 				pulley.platformR = right;
 				pulley.stopper = new GameObject("Stopper");
 				pulley.stopper.transform.position = new Vector3(200, 10, 0);
-				GameObject rock = MiniGameLevel.Box(new GameObject("Rock"), 4, 2).gameObject;
+				GameObject rock = Level.Box(new GameObject("Rock"), 4, 2).gameObject;
 				rock.transform.position = new Vector3(200, 17.5f, 0);
-				MiniGameLevel.Wake(left.gameObject, right.gameObject, wheel);
+				Level.Wake(left.gameObject, right.gameObject, wheel);
 
-				MiniGameLevel.Drawn(200, 30, 30);
+				Level.Drawn(200, 30, 30);
 				run.Do("wait 90");
 				Assert.Equal(40, left.weight);
 				Assert.Equal(20, left.transform.position.y);
@@ -75,15 +75,15 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject holder = MiniGameLevel.Asleep("Crane", 220, 40);
+				Level.Play(run);
+				GameObject holder = Level.Asleep("Crane", 220, 40);
 				holder.AddComponent<Rigidbody>().isKinematic = true;
-				GameObject hook = MiniGameLevel.Asleep("Hook", 220, 37, holder);
-				MiniGameLevel.Box(hook, 4, 4).isTrigger = true;
+				GameObject hook = Level.Asleep("Hook", 220, 37, holder);
+				Level.Box(hook, 4, 4).isTrigger = true;
 				hook.AddComponent<HookTrigger>();
-				MiniGameLevel.Wake(holder, hook);
+				Level.Wake(holder, hook);
 
-				Drawing first = MiniGameLevel.Drawn(220, 50, 5);
+				Drawing first = Level.Drawn(220, 50, 5);
 				string log = run.Do("wait 30");
 				Assert.Contains("we have got a drawing!!", log);
 				HingeJoint hinge = holder.GetComponent<HingeJoint>();
@@ -94,13 +94,13 @@ namespace Game.Tests
 				Assert.Equal(-45, hinge.limits.min);
 				Assert.Equal(45, hinge.limits.max);
 
-				MiniGameLevel.Drawn(220, 50, 5);
+				Level.Drawn(220, 50, 5);
 				run.Do("wait 30");
 				Assert.Single(holder.transform.GetComponents(typeof(HingeJoint)));
 				Assert.True(holder.GetComponent<HingeJoint>().connectedBody == first.rigidbody);
 
 				first.Delete(false);
-				Drawing third = MiniGameLevel.Drawn(220, 50, 5);
+				Drawing third = Level.Drawn(220, 50, 5);
 				run.Do("wait 30");
 				Assert.Single(holder.transform.GetComponents(typeof(HingeJoint)));
 				Assert.True(holder.GetComponent<HingeJoint>().connectedBody == third.rigidbody);
@@ -114,19 +114,19 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject arms = MiniGameLevel.Asleep("Scale", 220, 20);
-				GameObject ls = MiniGameLevel.Asleep("LeftPan", 200, 20, arms);
-				GameObject rs = MiniGameLevel.Asleep("RightPan", 240, 20, arms);
-				WeightHandler leftWeight = MiniGameLevel.Asleep("LeftSpring", 200, 22, ls).AddComponent<WeightHandler>();
-				WeightHandler rightWeight = MiniGameLevel.Asleep("RightSpring", 240, 22, rs).AddComponent<WeightHandler>();
+				Level.Play(run);
+				GameObject arms = Level.Asleep("Scale", 220, 20);
+				GameObject ls = Level.Asleep("LeftPan", 200, 20, arms);
+				GameObject rs = Level.Asleep("RightPan", 240, 20, arms);
+				WeightHandler leftWeight = Level.Asleep("LeftSpring", 200, 22, ls).AddComponent<WeightHandler>();
+				WeightHandler rightWeight = Level.Asleep("RightSpring", 240, 22, rs).AddComponent<WeightHandler>();
 				ScaleHandler scale = arms.AddComponent<ScaleHandler>();
 				scale.leftScale = leftWeight;
 				scale.rightScale = rightWeight;
 				scale.LS = ls.transform;
 				scale.RS = rs.transform;
 				scale.returnToCenter = true;
-				MiniGameLevel.Wake(arms, ls, rs, leftWeight.gameObject, rightWeight.gameObject);
+				Level.Wake(arms, ls, rs, leftWeight.gameObject, rightWeight.gameObject);
 				run.Do("wait 30");
 				Assert.Equal(20, ls.transform.position.y);
 
@@ -155,8 +155,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject trolley = MiniGameLevel.Asleep("Trolley", 220, 40);
+				Level.Play(run);
+				GameObject trolley = Level.Asleep("Trolley", 220, 40);
 				trolley.transform.rotation = Quaternion.Euler(0, turned, 0);
 				HookAnimateRopeAndWheels animate = trolley.AddComponent<HookAnimateRopeAndWheels>();
 				animate.rope = new GameObject("Rope");
@@ -167,7 +167,7 @@ namespace Game.Tests
 				Rigidbody hook = animate.hook.AddComponent<Rigidbody>();
 				hook.useGravity = false;
 				hook.velocity = new Vector3(10, 0, 0);
-				MiniGameLevel.Wake(trolley);
+				Level.Wake(trolley);
 				run.Do("wait 60");
 				Assert.Equal(Quaternion.Euler(0, 0, wheelDegrees).eulerAngles.z, animate.wheel1.transform.eulerAngles.z, 0);
 				Assert.Equal(animate.wheel1.transform.rotation, animate.wheel2.transform.rotation);
@@ -188,14 +188,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
-				GameObject go = MiniGameLevel.Asleep("Rope", 220, 60);
+				Level.Play(run);
+				GameObject go = Level.Asleep("Rope", 220, 60);
 				Rope rope = go.AddComponent<Rope>();
 				rope.detectCollisions = false;
 				Rigidbody[] parts = new Rigidbody[4];
 				for (int i = 0; i < 4; i++)
 				{
-					GameObject part = MiniGameLevel.Asleep(i < 3 ? "Section" + i : "Controller", 220, 60 - 4 * i, go);
+					GameObject part = Level.Asleep(i < 3 ? "Section" + i : "Controller", 220, 60 - 4 * i, go);
 					parts[i] = part.AddComponent<Rigidbody>();
 					parts[i].useGravity = false;
 					if (i < 3)
@@ -203,8 +203,8 @@ namespace Game.Tests
 						part.AddComponent<CapsuleCollider>().height = 4;
 					}
 				}
-				MiniGameLevel.Wake(go);
-				MiniGameLevel.Wake(parts[0].gameObject, parts[1].gameObject, parts[2].gameObject, parts[3].gameObject);
+				Level.Wake(go);
+				Level.Wake(parts[0].gameObject, parts[1].gameObject, parts[2].gameObject, parts[3].gameObject);
 				run.Do("wait 5");
 				Assert.All(parts, p => Assert.False(p.detectCollisions));
 				Assert.All(parts, p => Assert.False(p.isKinematic));
@@ -227,14 +227,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				MiniGameLevel.Start(run);
+				Level.Play(run);
 				Vector3 max = GameHandler.instance.max.transform.position;
-				GameObject wheel = MiniGameLevel.Asleep("Wheel", max.x, max.y + distance);
+				GameObject wheel = Level.Asleep("Wheel", max.x, max.y + distance);
 				Rigidbody body = wheel.AddComponent<Rigidbody>();
 				body.useGravity = false;
 				RollingWheelElastic elastic = wheel.AddComponent<RollingWheelElastic>();
 				elastic.maxPushForce = 10;
-				MiniGameLevel.Wake(wheel);
+				Level.Wake(wheel);
 				run.Do("wait 1");
 				Assert.Equal(drag, body.angularDrag, 2);
 				Assert.Equal(spin, body.angularVelocity.z, 1);
@@ -244,8 +244,8 @@ namespace Game.Tests
 		// A kinematic platform 12 wide that weighs itself (mass 10).
 		static PulleyTrigger Platform(string name, float x)
 		{
-			GameObject go = MiniGameLevel.Asleep(name, x, 20);
-			MiniGameLevel.Box(go, 12, 2);
+			GameObject go = Level.Asleep(name, x, 20);
+			Level.Box(go, 12, 2);
 			Rigidbody body = go.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			body.mass = 10;
