@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -6,60 +5,6 @@ namespace Game.Tests
 {
 	public class LaunchersTests
 	{
-		// Boots to the menu, starts level 1 with the calls the level selection makes, runs frames
-		// until the level shows its HUD and presses Space to start play.
-		static Run Level()
-		{
-			Run run = new Run();
-			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			MenuHandler.instance.HideBackButton();
-			LoadHandler.GetInstance().StartLevel(1);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame && MenuHandler.instance.GetComponent<HudScreen>() != null); i++)
-			{
-				run.Do("wait 1");
-			}
-			run.Do("press Space", "wait 30");
-			return run;
-		}
-
-		// A prefab asset as the level's inspector refers to it: it runs nothing until instantiated.
-		static GameObject Prefab(string name)
-		{
-			MethodInfo create = typeof(GameObject).GetMethod("CreateAsset", BindingFlags.NonPublic | BindingFlags.Static);
-			return (GameObject)create.Invoke(null, new object[] { name });
-		}
-
-		static GameObject Box(string name, float x, float y, Vector3 size, bool trigger)
-		{
-			GameObject go = new GameObject(name);
-			if (trigger)
-			{
-				go.layer = LayerMask.NameToLayer("Triggers");
-			}
-			go.transform.position = new Vector3(x, y, 0);
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.size = size;
-			box.isTrigger = trigger;
-			return go;
-		}
-
-		static T Sounding<T>(GameObject go) where T : Component
-		{
-			go.AddComponent<AudioSource>();
-			go.AddComponent<Audio>();
-			return go.AddComponent<T>();
-		}
-
-		static AudioClip Clip(string name)
-		{
-			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
-		}
-
 		static int Count(string name)
 		{
 			int n = 0;
@@ -73,25 +18,6 @@ namespace Game.Tests
 			return n;
 		}
 
-		// Walks Max right (holding the arrow key) until he passes x, then lets go.
-		static void WalkTo(Run run, float x)
-		{
-			run.Do("hold RightArrow");
-			for (int i = 0; i < 300 && GameHandler.instance.max.transform.position.x < x; i++)
-			{
-				run.Do("wait 1");
-			}
-			run.Do("release RightArrow");
-		}
-
-		static GameObject Child(string name, GameObject parent)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = Vector3.zero;
-			return go;
-		}
-
 		static GameObject Crate(float x, float y)
 		{
 			GameObject crate = Body(new GameObject("crate"), 1);
@@ -99,21 +25,14 @@ namespace Game.Tests
 			return crate;
 		}
 
-		static GameObject Emitter(string name, GameObject parent)
-		{
-			GameObject go = Child(name, parent);
-			go.AddComponent<ParticleEmitter>();
-			return go;
-		}
-
 		// A cannon as the level holds it: the trigger barrel under the pivot that it turns.
 		static Cannon CannonAt(float x, float y)
 		{
 			GameObject pivot = new GameObject("CannonPivot");
 			pivot.transform.position = new Vector3(x, y, 0);
-			GameObject barrel = Box("Cannon", x, y, new Vector3(6, 10, 20), true);
+			GameObject barrel = Level.Zone("Cannon", x, y, 6, 10);
 			barrel.transform.parent = pivot.transform;
-			return Sounding<Cannon>(barrel);
+			return Level.Sounding<Cannon>(barrel);
 		}
 
 		static GameObject Body(GameObject go, float half)
@@ -129,37 +48,37 @@ namespace Game.Tests
 		[Fact]
 		public void MaxSetsOffASpawnerAVolcanoAndACannon()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
-				GameObject max = GameHandler.instance.max;
+				GameObject max = Level.Play(run).max;
 				CameraScroller scroller = GameObject.Find("CameraPlatform").GetComponent<CameraScroller>();
 
 				ObjectSpawner spawner = new GameObject("BallSpawner").AddComponent<ObjectSpawner>();
 				spawner.transform.position = new Vector3(-30, 30, 0);
-				spawner.spawnObject = Body(Prefab("obj_ball"), 2);
-				Box("SpawnTrigger", 6, 5, new Vector3(2, 10, 20), true).AddComponent<SpawnTrigger>().linkedSpawner = spawner;
+				spawner.spawnObject = Body(Level.Asset("obj_ball"), 2);
+				Level.Zone("SpawnTrigger", 6).AddComponent<SpawnTrigger>().linkedSpawner = spawner;
 
 				GameObject volcanoObject = new GameObject("Volcano");
 				volcanoObject.transform.position = new Vector3(200, 5, 0);
-				Volcano volcano = Sounding<Volcano>(volcanoObject);
-				volcano.particleBeam = Emitter("beam", volcanoObject);
-				volcano.particleBeamSmall = Emitter("beamSmall", volcanoObject);
-				volcano.particleDebris = Emitter("debris", volcanoObject);
-				volcano.rock = Body(Prefab("VolcanoRock"), 2);
+				Volcano volcano = Level.Sounding<Volcano>(volcanoObject);
+				volcano.particleBeam = Level.Emitter(Level.Child("beam", volcanoObject));
+				volcano.particleBeamSmall = Level.Emitter(Level.Child("beamSmall", volcanoObject));
+				volcano.particleDebris = Level.Emitter(Level.Child("debris", volcanoObject));
+				volcano.rock = Body(Level.Asset("VolcanoRock"), 2);
 				volcano.rock.AddComponent<AudioSource>();
-				volcano.rock.AddComponent<VolcanoStone>().explosion = Prefab("RockExplosion");
+				volcano.rock.AddComponent<VolcanoStone>().explosion = Level.Asset("RockExplosion");
 				volcano.eruptInterval = 8;
 				volcano.numberOfRocks = 3;
 				volcano.spawnVelocity = new Vector3(0, 50, 0);
 				volcano.RockLife = 1;
-				Box("VolcanoTrigger", 12, 5, new Vector3(2, 10, 20), true).AddComponent<VolcanoTrigger>().parentGO = volcanoObject;
+				Level.Zone("VolcanoTrigger", 12).AddComponent<VolcanoTrigger>().parentGO = volcanoObject;
 
 				Cannon cannon = CannonAt(22, 5);
-				cannon.fuse = Clip("fuse");
-				cannon.bang = Clip("bang");
+				cannon.fuse = Level.Clip("fuse");
+				cannon.bang = Level.Clip("bang");
 				cannon.power = 200;
 
-				WalkTo(run, 12);
+				Level.WalkTo(run, 12);
 				Assert.Equal(1, Count("obj_ball(Clone)"));
 				Assert.Same(volcanoObject.transform, scroller.target);
 				run.Do("wait 150");
@@ -171,7 +90,7 @@ namespace Game.Tests
 				Assert.Same(max.transform, scroller.target);
 				Assert.True(scroller.transform.position.x < 20);
 
-				WalkTo(run, 21);
+				Level.WalkTo(run, 21);
 				run.Do("wait 90");
 				Assert.True(max.transform.position.y > 60);
 				Assert.True(scroller.transform.position.y > 30);
@@ -183,8 +102,9 @@ namespace Game.Tests
 		[Fact]
 		public void CannonShootsOnlyItsObjectAlongTheAimThenSwingsBack()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
+				Level.Play(run);
 				Cannon cannon = CannonAt(45, 5);
 				cannon.rotation = 45;
 				cannon.rotateBeforeShot = true;
@@ -212,24 +132,25 @@ namespace Game.Tests
 		[Fact]
 		public void TennisBallReturnedIntoTheGoalMovesTheDoor()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
+				Level.Play(run);
 				TennisBallLauncher launcher = new GameObject("TennisLauncher").AddComponent<TennisBallLauncher>();
 				launcher.transform.position = new Vector3(-40, 10, 0);
 				launcher.autoSpawn = true;
 				launcher.spawnInterval = 20;
-				launcher.spawnObject = Body(Prefab("obj_tennisBall"), 1);
+				launcher.spawnObject = Body(Level.Asset("obj_tennisBall"), 1);
 				launcher.spawnVelocity = new Vector3(50, 0, 0);
-				Box("Racket", -10, 5, new Vector3(2, 10, 20), true).AddComponent<TennisScript>();
-				GameObject door = Box("Door", -58, 30, new Vector3(2, 20, 20), false);
+				Level.Zone("Racket", -10).AddComponent<TennisScript>();
+				GameObject door = Level.Box("Door", -58, 30, new Vector3(2, 20, 20), false);
 				door.AddComponent<Rigidbody>().useGravity = false;
 				LanbeniaDoorMover mover = door.AddComponent<LanbeniaDoorMover>();
 				mover.horizontalMovement = true;
 				mover.upSpeed = 0;
 				mover.downSpeed = 20;
-				TennisGoalScript goal = Box("Goal", -55, 5, new Vector3(2, 10, 20), true).AddComponent<TennisGoalScript>();
+				TennisGoalScript goal = Level.Zone("Goal", -55).AddComponent<TennisGoalScript>();
 				goal.targetToActivate = door;
-				goal.sound = Clip("goal");
+				goal.sound = Level.Clip("goal");
 
 				string log = run.Do("wait 120");
 				Assert.Contains("SHOOT", log);
@@ -259,7 +180,7 @@ namespace Game.Tests
 		{
 			ObjectSpawner spawner = new GameObject("Spawner").AddComponent<ObjectSpawner>();
 			spawner.transform.position = new Vector3(-40, 30, 0);
-			spawner.spawnObject = Prefab(spawns);
+			spawner.spawnObject = Level.Asset(spawns);
 			spawner.spawnObject.AddComponent<Recorder>();
 			spawner.spawnInterval = interval;
 			return spawner;
@@ -285,8 +206,9 @@ namespace Game.Tests
 		[Fact]
 		public void SpawnersKeepToTheirLimitsAndTheTriggerClearsItsSpawns()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
+				Level.Play(run);
 				ObjectSpawner limited = Spawner("limited", 10);
 				limited.autoSpawn = true;
 				limited.numberOfSpawns = 3;
@@ -299,13 +221,13 @@ namespace Game.Tests
 				capped.maxActiveSpawnsRunning = 2;
 				ObjectSpawner triggered = Spawner("triggered", 10);
 				triggered.numberOfSpawns = 0;
-				SpawnTrigger trigger = Box("SpawnTrigger", 8, 5, new Vector3(4, 10, 20), true).AddComponent<SpawnTrigger>();
+				SpawnTrigger trigger = Level.Zone("SpawnTrigger", 8, 5, 4, 10).AddComponent<SpawnTrigger>();
 				trigger.linkedSpawner = triggered;
 				trigger.singleSpawn = false;
 				trigger.enableAutospawn = true;
 				trigger.killSpawns = true;
 
-				WalkTo(run, 16);
+				Level.WalkTo(run, 16);
 				Assert.False(triggered.autoSpawn);
 				int[] walked = LiveAndDead("triggered(Clone)");
 				Assert.True(walked[0] >= 1);
@@ -326,12 +248,13 @@ namespace Game.Tests
 		[Fact]
 		public void PushersMoveBodiesTheWayTheirCodeSays()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
-				Box("ShootupZone", -50, 15, new Vector3(6, 10, 20), true).AddComponent<ShootupTrigger>().power = 80;
+				Level.Play(run);
+				Level.Zone("ShootupZone", -50, 15, 6, 10).AddComponent<ShootupTrigger>().power = 80;
 				GameObject held = Crate(-50, 40);
 				held.rigidbody.velocity = new Vector3(1, 0, 0);
-				GameObject speedup = Box("Speedup", -30, 5, new Vector3(10, 10, 20), true);
+				GameObject speedup = Level.Zone("Speedup", -30, 5, 10, 10);
 				speedup.transform.rotation = Quaternion.Euler(0, 0, 180);
 				speedup.AddComponent<Speedup>().power = 500;
 				GameObject pushed = Crate(-30, 1);
@@ -340,9 +263,9 @@ namespace Game.Tests
 				GameObject fountainObject = new GameObject("Fountain");
 				fountainObject.transform.position = new Vector3(170, 1, 0);
 				CartoonFountain fountain = fountainObject.AddComponent<CartoonFountain>();
-				fountain.emitStart = Child("emitStart", fountainObject);
-				fountain.topGfx = Child("top", fountainObject);
-				fountain.baseGfx = Child("base", fountainObject);
+				fountain.emitStart = Level.Child("emitStart", fountainObject);
+				fountain.topGfx = Level.Child("top", fountainObject);
+				fountain.baseGfx = Level.Child("base", fountainObject);
 				GameObject floated = Crate(170, 20);
 
 				run.Do("wait 20");
@@ -364,33 +287,33 @@ namespace Game.Tests
 		[Fact]
 		public void MaxSetsOffTheGimmicksHeTouches()
 		{
-			using (Run run = Level())
+			using (Run run = new Run())
 			{
-				GameObject max = GameHandler.instance.max;
-				Box("Copier", 6, 5, new Vector3(2, 10, 20), true).AddComponent<InstantiateOnCollision>().gameObj = Prefab("Confetti");
+				GameObject max = Level.Play(run).max;
+				Level.Zone("Copier", 6).AddComponent<InstantiateOnCollision>().gameObj = Level.Asset("Confetti");
 				GameObject ball = Crate(-20, 1);
 				ball.AddComponent<AudioSource>();
 				CannonBall cannonBall = ball.AddComponent<CannonBall>();
 				cannonBall.fuseTime = 0.3f;
-				cannonBall.explosion = Prefab("Blast");
-				GameObject wall = Box("Wall", -40, 5, new Vector3(2, 10, 20), false);
-				TriggerdObjectLauncher launcher = Box("LaunchTrigger", 10, 5, new Vector3(2, 10, 20), true).AddComponent<TriggerdObjectLauncher>();
+				cannonBall.explosion = Level.Asset("Blast");
+				GameObject wall = Level.Box("Wall", -40, 5, new Vector3(2, 10, 20), false);
+				TriggerdObjectLauncher launcher = Level.Zone("LaunchTrigger", 10).AddComponent<TriggerdObjectLauncher>();
 				launcher.projectile = ball;
 				launcher.launchVelocity = new Vector3(-100, 0, 0);
-				GameObject particle = Prefab("wind");
+				GameObject particle = Level.Asset("wind");
 				particle.AddComponent<WindEffectParticle>();
-				Box("Wind", 17, 5, new Vector3(6, 10, 20), true).AddComponent<WindEffect>().particle = particle;
+				Level.Zone("Wind", 17, 5, 6, 10).AddComponent<WindEffect>().particle = particle;
 				GameObject basketball = Crate(27, 1);
 				basketball.AddComponent<BBall>().target = new GameObject("Hoop");
 				basketball.GetComponent<BBall>().target.transform.position = new Vector3(67, 11, 0);
-				ProtectBBall court = Box("Court", 30, 20, new Vector3(40, 40, 20), true).AddComponent<ProtectBBall>();
+				ProtectBBall court = Level.Zone("Court", 30, 20, 40, 40).AddComponent<ProtectBBall>();
 				court.ball = basketball;
-				court.spawnParticles = Prefab("BallSpawn");
-				SpeedBump bump = Box("SpeedBump", -8, 5, new Vector3(2, 10, 20), true).AddComponent<SpeedBump>();
+				court.spawnParticles = Level.Asset("BallSpawn");
+				SpeedBump bump = Level.Zone("SpeedBump", -8).AddComponent<SpeedBump>();
 				bump.changeToNewVector = true;
 				bump.newVector = new Vector3(0, 120, 0);
 
-				WalkTo(run, 17);
+				Level.WalkTo(run, 17);
 				Assert.Equal(1, Count("Confetti(Clone)"));
 				Assert.True(launcher == null);
 				Assert.True(ball == null);
@@ -411,7 +334,7 @@ namespace Game.Tests
 				Assert.False(wind);
 				Assert.Equal(new[] { 0f, -2f, -2f }, new[] { blown[1] - blown[0], blown[2] - blown[1], blown[3] - blown[2] });
 
-				WalkTo(run, 24.5f);
+				Level.WalkTo(run, 24.5f);
 				run.Do("wait 5");
 				Assert.Equal(37.5f, basketball.rigidbody.velocity.x);
 				Assert.True(basketball.rigidbody.velocity.y > 50);
