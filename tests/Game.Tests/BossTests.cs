@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -10,101 +9,6 @@ namespace Game.Tests
 	/// </summary>
 	public class BossTests
 	{
-		/// <summary>
-		/// Boots to the menu and starts a level with the calls the level selection makes, then runs
-		/// frames until the level is in play (still frozen).
-		/// </summary>
-		internal static void StartLevel(Run run, int level)
-		{
-			run.Do("wait 10", "press Space", "wait 120", "press Space", "wait 60");
-			foreach (MenuScreen screen in MenuHandler.instance.GetComponents<MenuScreen>())
-			{
-				screen.Exit();
-			}
-			MenuHandler.instance.HideBackButton();
-			LoadHandler.GetInstance().StartLevel(level);
-			MenuHandler.instance.state = MenuHandler.MenuStates.LOADSCREEN;
-			for (int i = 0; i < 600 && !(GameHandler.instance != null && GameHandler.instance.inGame); i++)
-			{
-				run.Do("wait 1");
-			}
-		}
-
-		/// <summary>
-		/// A stroke with the left button through level points given as x, y pairs.
-		/// </summary>
-		internal static void Draw(Run run, params float[] xy)
-		{
-			for (int i = 0; i < xy.Length; i += 2)
-			{
-				Vector3 p = GameHandler.instance.cam.WorldToScreenPoint(new Vector3(xy[i], xy[i + 1], 0));
-				run.Do(string.Format(CultureInfo.InvariantCulture, "mouse {0:0} {1:0}", p.x, p.y));
-				if (i == 0)
-				{
-					run.Do("mousedown left");
-				}
-			}
-			run.Do("mouseup left");
-		}
-
-		internal static GameObject Child(string name, GameObject parent)
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = Vector3.zero;
-			return go;
-		}
-
-		internal static MeshRenderer Renders(GameObject go, int materials)
-		{
-			MeshRenderer r = go.AddComponent<MeshRenderer>();
-			Material[] list = new Material[materials];
-			for (int i = 0; i < materials; i++)
-			{
-				list[i] = (Material)Resources.Load("mat/" + go.name + i, typeof(Material));
-			}
-			r.sharedMaterials = list;
-			return r;
-		}
-
-		internal static AudioClip Sound(string name)
-		{
-			return (AudioClip)Resources.Load("sound/" + name, typeof(AudioClip));
-		}
-
-		/// <summary>
-		/// A mesh holder whose Animation holds the named clips (one second each).
-		/// </summary>
-		internal static Animation Clips(GameObject holder, params string[] names)
-		{
-			Animation animation = holder.AddComponent<Animation>();
-			AnimationClip clip = (AnimationClip)Resources.Load("anim/" + holder.name, typeof(AnimationClip));
-			foreach (string name in names)
-			{
-				animation.AddClip(clip, name, 0, 30);
-			}
-			return animation;
-		}
-
-		/// <summary>
-		/// A prefab asset the level refers to: it runs nothing until instantiated (made as the
-		/// player's level scene makes its assets).
-		/// </summary>
-		internal static GameObject Asset(string name)
-		{
-			return (GameObject)typeof(GameObject).GetMethod("CreateAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { name });
-		}
-
-		/// <summary>
-		/// A prefab asset holding a particle emitter, as burbParticles and the explosion parts are.
-		/// </summary>
-		static GameObject Emitter(string name)
-		{
-			GameObject go = Asset(name);
-			go.AddComponent<ParticleEmitter>();
-			return go;
-		}
-
 		/// <summary>
 		/// The monster standing on the floor at x, 20 high, with its mesh, sprite sheet, sounds and the
 		/// health bar under the camera.
@@ -125,47 +29,47 @@ namespace Game.Tests
 			go.AddComponent<BoxCollider>().size = new Vector3(10, 20, 10);
 			go.AddComponent<ConfigurableJoint>();
 
-			GameObject mesh = Child("monsterMesh", go);
-			Animation anim = Clips(mesh, "Laugh", "run", "turn", "hit", "hit to dizzy", "Dizzy", "Dizzy to Call of Doom", "Call of Doom", "Go to suck", "Suck/Shoot cycle", "Die", "Flying", "Fall and fly away", "Fly away loop");
-			GameObject sheet = Child("monsterSheet", go);
-			Renders(sheet, 3);
-			GameObject pause = Child("monsterPause", go);
-			Renders(pause, 1);
+			GameObject mesh = Level.Child("monsterMesh", go);
+			Animation anim = Level.Animation(mesh, mesh.name, "Laugh", "run", "turn", "hit", "hit to dizzy", "Dizzy", "Dizzy to Call of Doom", "Call of Doom", "Go to suck", "Suck/Shoot cycle", "Die", "Flying", "Fall and fly away", "Fly away loop");
+			GameObject sheet = Level.Child("monsterSheet", go);
+			Level.Renders(sheet, 3);
+			GameObject pause = Level.Child("monsterPause", go);
+			Level.Renders(pause, 1);
 			pause.AddComponent<ChangePauseDirMonster>();
 
 			GameObject bar = new GameObject("MonsterHealthBar");
 			bar.transform.position = new Vector3(0, 40, 50);
-			Renders(bar, 1);
-			Renders(Child("fill", bar), 1);
-			Renders(Child("frame", bar), 1);
-			Renders(Child("skull", bar), 1);
+			Level.Renders(bar, 1);
+			Level.Renders(Level.Child("fill", bar), 1);
+			Level.Renders(Level.Child("frame", bar), 1);
+			Level.Renders(Level.Child("skull", bar), 1);
 			bar.AddComponent<MonsterHealthBarScript>();
 
-			GameObject explosion = Asset("MonsterDeathExplosion");
+			GameObject explosion = Level.Asset("MonsterDeathExplosion");
 			MonsterDeathExplosion parts = explosion.AddComponent<MonsterDeathExplosion>();
-			parts.exp1 = ExplosionPart("exp1", explosion);
-			parts.exp2 = ExplosionPart("exp2", explosion);
-			parts.exp3 = ExplosionPart("exp3", explosion);
+			parts.exp1 = Level.Emitter(Level.Child("exp1", explosion));
+			parts.exp2 = Level.Emitter(Level.Child("exp2", explosion));
+			parts.exp3 = Level.Emitter(Level.Child("exp3", explosion));
 			parts.waitTime2 = 0.3f;
 			parts.waitTime3 = 0.6f;
 
 			MonsterSounds sounds = go.AddComponent<MonsterSounds>();
-			sounds.walkingSound = Sound("monsterWalk");
-			sounds.dieSound = Sound("monsterDie");
-			sounds.deathExplodeSound = Sound("monsterExplode");
-			sounds.deathExplodeBoomSound = Sound("monsterBoom");
-			sounds.stressMusicLoop = Sound("stressLoop");
-			sounds.normalMusic = Sound("bossLoop");
+			sounds.walkingSound = Level.Clip("monsterWalk");
+			sounds.dieSound = Level.Clip("monsterDie");
+			sounds.deathExplodeSound = Level.Clip("monsterExplode");
+			sounds.deathExplodeBoomSound = Level.Clip("monsterBoom");
+			sounds.stressMusicLoop = Level.Clip("stressLoop");
+			sounds.normalMusic = Level.Clip("bossLoop");
 			for (int i = 0; i < 4; i++)
 			{
-				sounds.monsterHitSounds[i] = Sound("monsterHit" + i);
-				sounds.monsterSoftHit[i] = Sound("monsterSoftHit" + i);
+				sounds.monsterHitSounds[i] = Level.Clip("monsterHit" + i);
+				sounds.monsterSoftHit[i] = Level.Clip("monsterSoftHit" + i);
 			}
 
 			T monster = go.AddComponent<T>();
 			monster.meshAnimHolder = mesh.transform;
 			monster.meshAnim = anim;
-			monster.burbParticles = Emitter("burbParticles");
+			monster.burbParticles = Level.Emitter(Level.Asset("burbParticles"));
 			monster.deathExplosionPrefab = explosion;
 			monster.healthBar = bar;
 			monster.linkedEndZone = GameObject.Find("EndTrigger");
@@ -185,13 +89,6 @@ namespace Game.Tests
 			return monster;
 		}
 
-		static GameObject ExplosionPart(string name, GameObject parent)
-		{
-			GameObject go = Child(name, parent);
-			go.AddComponent<ParticleEmitter>();
-			return go;
-		}
-
 		/// <summary>
 		/// The gobo spawner the monster summons from when it comes to after a stun.
 		/// </summary>
@@ -200,7 +97,7 @@ namespace Game.Tests
 			GameObject go = new GameObject("GoboSpawner");
 			go.transform.position = new Vector3(x, 10, 0);
 			ObjectSpawner spawner = go.AddComponent<ObjectSpawner>();
-			spawner.spawnObject = Asset("Gobo");
+			spawner.spawnObject = Level.Asset("Gobo");
 			return spawner;
 		}
 
@@ -209,7 +106,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 58);
+				Level.Start(run, 58);
 				Assert.Equal(59, Application.loadedLevel);
 				TheMonster monster = Boss(60, 15000);
 				monster.spawnAttackTime = 0.5f;
@@ -224,7 +121,7 @@ namespace Game.Tests
 
 				// A bar dropped from 20 above it: the hit takes mass times speed off its health and
 				// stuns it, the pen is emptied and the bar falls to what is left.
-				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				Level.Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
 				string log = run.Do("wait 45");
 				Assert.Contains("HIT BY INK", log);
 				Assert.Equal(TheMonster.States.STUNNED, monster.state);
@@ -244,7 +141,7 @@ namespace Game.Tests
 				// Max takes the ink pickup; the next drop kills it: it dies, explodes and the end
 				// zone appears above it.
 				run.Do("hold D", "wait 80", "release D", "wait 20");
-				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				Level.Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
 				run.Do("wait 45");
 				Assert.Equal(TheMonster.States.DYING, monster.state);
 				Assert.Equal(0f, monster.health);
@@ -266,7 +163,7 @@ namespace Game.Tests
 
 		static void DropBar(Run run)
 		{
-			Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+			Level.Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
 			run.Do("wait 45");
 		}
 
@@ -275,11 +172,11 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 58);
+				Level.Start(run, 58);
 				TheMonster monster = Boss(60, 15000);
 				monster.hurtImpulseMin = 20000;
 				run.Do("press Space", "wait 30");
-				Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
+				Level.Draw(run, 50, 40, 55, 40, 60, 40, 65, 40, 70, 40);
 				Drawing drawing = Drawing.drawings[0];
 				// Landed on it, the drawing has stopped: too slow to hurt, it is sucked in.
 				string log = run.Do("wait 45");
@@ -297,14 +194,14 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 58);
+				Level.Start(run, 58);
 				FlyingMonster monster = Boss<FlyingMonster>(60, 1000);
 				GameObject cage = new GameObject("cage");
 				GameObject wings = new GameObject("wings");
 				monster.disableOnDeathObjects = new GameObject[] { cage };
 				monster.enableOnDeathObjects = new GameObject[] { wings };
 				monster.popInOnDeathObjects = new GameObject[0];
-				monster.flyAwaySound = Sound("flyAway");
+				monster.flyAwaySound = Level.Clip("flyAway");
 				monster.flyForce = new Vector3(0, 200, 0);
 				run.Do("press Space", "wait 30");
 				Assert.False(wings.active);
@@ -333,7 +230,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				StartLevel(run, 1);
+				Level.Start(run);
 				GameObject reward = new GameObject("reward");
 				reward.AddComponent<Rigidbody>().isKinematic = true;
 				GameObject ball = new GameObject("football");
@@ -354,8 +251,8 @@ namespace Game.Tests
 				go.AddComponent<ConfigurableJoint>();
 				go.AddComponent<AudioSource>();
 				go.AddComponent<Audio>();
-				GameObject mesh = Child("dummyMesh", go);
-				GameObject trigger = Child("dummyTrigger", go);
+				GameObject mesh = Level.Child("dummyMesh", go);
+				GameObject trigger = Level.Child("dummyTrigger", go);
 				trigger.layer = LayerMask.NameToLayer("Triggers");
 				trigger.transform.localPosition = new Vector3(-25, -5, 0);
 				BoxCollider area = trigger.AddComponent<BoxCollider>();
@@ -364,8 +261,8 @@ namespace Game.Tests
 				trigger.AddComponent<MonsterTrigger>();
 				MonsterDummyScript dummy = go.AddComponent<MonsterDummyScript>();
 				dummy.meshAnimHolder = mesh.transform;
-				dummy.meshAnim = Clips(mesh, "Laugh", "run", "Kick", "Load Cannon");
-				dummy.puffParticlesPrefab = Asset("puff");
+				dummy.meshAnim = Level.Animation(mesh, mesh.name, "Laugh", "run", "Kick", "Load Cannon");
+				dummy.puffParticlesPrefab = Level.Asset("puff");
 				dummy.football = ball;
 				dummy.actionState = MonsterDummyScript.States.KICK;
 				dummy.actionDir = -1;
@@ -377,13 +274,13 @@ namespace Game.Tests
 				dummy.fleeTime = 1;
 				for (int i = 0; i < 4; i++)
 				{
-					dummy.monsterLaughSounds[i] = Sound("monsterLaugh" + i);
+					dummy.monsterLaughSounds[i] = Level.Clip("monsterLaugh" + i);
 				}
-				GameObject sheet = Child("dummySheet", go);
-				Renders(sheet, 3);
+				GameObject sheet = Level.Child("dummySheet", go);
+				Level.Renders(sheet, 3);
 				sheet.AddComponent<MonsterDummyAnimation>();
-				GameObject pause = Child("dummyPause", go);
-				Renders(pause, 1);
+				GameObject pause = Level.Child("dummyPause", go);
+				Level.Renders(pause, 1);
 				pause.AddComponent<ChangePauseDirMonsterDummy>();
 
 				run.Do("press Space", "wait 30");

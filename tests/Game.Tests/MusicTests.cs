@@ -9,32 +9,18 @@ namespace Game.Tests
 	/// </summary>
 	public class MusicTests
 	{
-		/// <summary>
-		/// A trigger box on the Triggers layer at Max's height, as the level's music triggers are.
-		/// </summary>
-		static GameObject Trigger(string name, float x)
-		{
-			GameObject go = new GameObject(name);
-			go.layer = LayerMask.NameToLayer("Triggers");
-			go.transform.position = new Vector3(x, 5, 0);
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.size = new Vector3(4, 20, 20);
-			box.isTrigger = true;
-			return go;
-		}
-
 		[Fact]
 		public void TheMusicKeepsTheBeatChangesLoopAndTempoOnItsTriggersAndTheOptionsMuteIt()
 		{
 			using (Run run = new Run())
 			{
-				BossTests.StartLevel(run, 1);
+				Level.Start(run);
 				// The level's tempo, where Max stands: a measure of 240 bpm lasts the one second
 				// of the loop clips.
-				Trigger("TempoTrigger", 0).AddComponent<ChangeMusicTempo>().newTempo = 240;
-				MusicTriggerWii change = Trigger("MusicTrigger", 20).AddComponent<MusicTriggerWii>();
-				change.changeToLoop = BossTests.Sound("caveLoop");
-				change.secondaryLoop = BossTests.Sound("caveLoop2");
+				Level.Zone("TempoTrigger", 0, 5, 4, 20).AddComponent<ChangeMusicTempo>().newTempo = 240;
+				MusicTriggerWii change = Level.Zone("MusicTrigger", 20, 5, 4, 20).AddComponent<MusicTriggerWii>();
+				change.changeToLoop = Level.Clip("caveLoop");
+				change.secondaryLoop = Level.Clip("caveLoop2");
 				GameObject waterfall = new GameObject("waterfall");
 				waterfall.AddComponent<AudioSource>();
 				waterfall.AddComponent<SoundOnOffHandler>().audioSources = new AudioSource[0];

@@ -16,7 +16,7 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject(name);
 			go.transform.position = new Vector3(x, y, 0);
-			MeshRenderer r = BossTests.Renders(go, 2);
+			MeshRenderer r = Level.Renders(go, 2);
 			foreach (Material m in r.sharedMaterials)
 			{
 				m.mainTexture = (Texture2D)Resources.Load("tex/" + name, typeof(Texture2D));
@@ -34,7 +34,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				BossTests.StartLevel(run, 1);
+				Level.Start(run);
 				Add<BackgroundMover>("planet", -20, 30);
 				Add<BackgroundMoverUpdate>("cloud", -10, 30);
 				Add<Layer>("layered", 0, 30).layers = new int[] { 3000 };
@@ -52,7 +52,7 @@ namespace Game.Tests
 				OutlinedParticles outlined = Add<OutlinedParticles>("outlined", -20, 20);
 				outlined.gameObject.AddComponent<ParticleEmitter>().Emit(3);
 				outlined.particleFill = fill;
-				GameObject sparks = BossTests.Asset("sparks");
+				GameObject sparks = Level.Asset("sparks");
 				sparks.AddComponent<ParticleEmitter>();
 				ColissionParticleScript crate = Add<ColissionParticleScript>("crate", -10, 20);
 				crate.gameObject.AddComponent<BoxCollider>();
@@ -82,8 +82,8 @@ namespace Game.Tests
 				scale.targetScale = new Vector3(2, 2, 2);
 
 				GameObject bar = Shown("progress", -20, 10);
-				BossTests.Renders(BossTests.Child("bar", bar), 1);
-				BossTests.Renders(BossTests.Child("frame", bar), 1);
+				Level.Renders(Level.Child("bar", bar), 1);
+				Level.Renders(Level.Child("frame", bar), 1);
 				Progressbar progress = bar.AddComponent<Progressbar>();
 				PoolableObject pooled = Add<PoolableObject>("pooled", -10, 10);
 				GameObject trail = new GameObject("trail");
