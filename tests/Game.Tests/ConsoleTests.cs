@@ -280,42 +280,16 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>
-		/// What the in-level scripts look up, until the blank level scene is in: the level's
-		/// GameHandler (its score, Max) and Max, whose own Awake/Start/Update need the whole level, so
-		/// GameHandler stays inactive (its instance set as its Awake would) and Max is disabled.
-		/// </summary>
-		private static Max ArrangeLevel()
-		{
-			GameObject handler = new GameObject("GameHandler");
-			handler.active = false;
-			GameHandler gameHandler = handler.AddComponent<GameHandler>();
-			gameHandler.score = handler.AddComponent<Score>();
-			GameObject maxObject = new GameObject("Max");
-			maxObject.active = false;
-			Max max = maxObject.AddComponent<Max>();
-			max.enabled = false;
-			max.max2ndRender = new GameObject("max2ndRenderPrefab");
-			max.maxCamera = new GameObject("maxCameraPrefab");
-			maxObject.active = true;
-			gameHandler.max = maxObject;
-			gameHandler.maxScript = max;
-			GameHandler.instance = gameHandler;
-			MenuHandler.instance.state = MenuHandler.MenuStates.LEVEL;
-			return max;
-		}
-
 		[Fact]
 		public void InALevelTheMoveStartButtonOpensCalibration()
 		{
 			using (Run run = new Run())
 			{
-				LeaveMainMenu(run);
+				Level.Play(run);
 				// A Move player: the Move and the camera are in.
 				Notify(2, 8, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
 				Notify(3, 0, (uint)PS3SystemNotificationHandler.PS3SysNote_ControllerNotification.Connected, 0);
 				SettingsHandler.controlScheme = SettingsHandler.ControlScheme.MOVE;
-				ArrangeLevel();
 				run.Do("press joystick 8 button 6", "wait 90");
 				Assert.NotNull(MenuHandler.instance.GetComponent<CalibrateScreen>());
 				Assert.Contains("\"CALIBRATE\"", run.Screen());
@@ -330,10 +304,7 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LeaveMainMenu(run);
-				Max max = ArrangeLevel();
-				HudScreen.Create();
-				run.Do("wait 10");
+				Max max = Level.Play(run).maxScript;
 				// The label is made in capitals; later texts are set as they are.
 				run.Do("press M");
 				Assert.True(max.immortal);
@@ -349,19 +320,10 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				LeaveMainMenu(run);
-				ArrangeLevel();
-				// The level's "soundController": the metronome is awake and playing but disabled (its
-				// Start and Update need the level's Microphone and Wii looper).
-				GameObject sound = new GameObject("soundController");
-				sound.active = false;
-				Metronom metronom = sound.AddComponent<Metronom>();
-				metronom.bpm = 120;
-				metronom.enabled = false;
-				sound.AddComponent<MusicLooper>();
-				sound.active = true;
-				metronom.musicPlay = true;
-				run.Do("wait 10");
+				Level.Play(run);
+				// The loops' looper (the blank level has the Wii one) beside the level's metronome.
+				GameObject.Find("soundController").AddComponent<MusicLooper>();
+				run.Do("wait 150");
 				AudioSource bas = GameObject.Find("bas1").audio;
 				Assert.Equal(1f, bas.volume);
 				// "m" is read on its key-up frame; AudioMixer.Update sets the level back the next frame.
