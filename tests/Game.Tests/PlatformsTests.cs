@@ -56,10 +56,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Each mover goes 5 right in half a second and comes back in the next half.
+		/// Each mover goes 5 right in half a second and comes back in the next half (the kinematic
+		/// one is the lift of the bridge test).
 		/// </summary>
 		[Theory]
-		[InlineData("kinematic")]
 		[InlineData("dynamic")]
 		[InlineData("piston")]
 		[InlineData("lerp")]
@@ -70,16 +70,9 @@ namespace Game.Tests
 			{
 				Level.Play(run);
 				Vector3 start = new Vector3(-30, 20, 0);
-				GameObject body = Level.Box("Platform", start.x, start.y, new Vector3(10, 2, 20), true, kind == "kinematic" || kind == "lerp");
+				GameObject body = Level.Box("Platform", start.x, start.y, new Vector3(10, 2, 20), true, kind == "lerp");
 				body.rigidbody.useGravity = false;
-				if (kind == "kinematic")
-				{
-					KinematicMover mover = body.AddComponent<KinematicMover>();
-					mover.objectMovementX = 0.1f;
-					mover.reverseMovement = true;
-					mover.reverseMovementInterval = 50;
-				}
-				else if (kind == "dynamic")
+				if (kind == "dynamic")
 				{
 					DynamicMover mover = body.AddComponent<DynamicMover>();
 					mover.objectMovementX = 10;
@@ -203,14 +196,14 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A rock dropped on a crate: the hard-hit crate breaks only on a fast hit (and leaves its
-		/// particles); the breakable one only for its own rock, taking its list along.
+		/// particles); the breakable one not for a rock other than its own (its own breaks it in the
+		/// bridge test).
 		/// </summary>
 		[Theory]
-		[InlineData("hard", 2, true, false)]
-		[InlineData("hard", 20, true, true)]
-		[InlineData("breakable", 20, false, false)]
-		[InlineData("breakable", 2, true, true)]
-		public void CrateBreaksOnItsHit(string kind, float height, bool ownRock, bool broken)
+		[InlineData("hard", 2, false)]
+		[InlineData("hard", 20, true)]
+		[InlineData("breakable", 20, false)]
+		public void CrateBreaksOnItsHit(string kind, float height, bool broken)
 		{
 			using (Run run = new Run())
 			{
@@ -228,13 +221,13 @@ namespace Game.Tests
 				else
 				{
 					Breakable breakable = crate.AddComponent<Breakable>();
-					breakable.destroyTrigger = ownRock ? rock : barrier;
+					breakable.destroyTrigger = barrier;
 					breakable.destroyList = new GameObject[] { barrier };
 				}
 				run.Do("wait 150");
 				Assert.True(rock.transform.position.y < 6);
 				Assert.Equal(broken, crate == null);
-				Assert.Equal(broken && kind == "breakable", barrier == null);
+				Assert.False(barrier == null);
 				Assert.Equal(broken && kind == "hard", GameObject.Find("Particles_StarSplash(Clone)") != null);
 			}
 		}
