@@ -34,6 +34,8 @@ namespace PlayerApp
 			Host.sceneNames = Scenes.names;
 			Host.sceneBuilder = Scenes.Build;
 			Host.Boot(0);
+			// The first frames start the boot scene and the game's singletons, whatever the input.
+			Frames(2);
 		}
 
 		public void Quit()

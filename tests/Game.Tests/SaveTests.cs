@@ -159,7 +159,8 @@ namespace Game.Tests
 			File.Delete(Path.Combine(folder, "playerprefs.txt"));
 			using (Run run = new Run(folder))
 			{
-				string log = run.Do("wait 10");
+				run.Do("wait 10");
+				string log = run.log.ToString();
 				Assert.Contains("Old Savdata exists!", log);
 				Assert.DoesNotContain("Exception when loading", log);
 				Assert.Contains("timePlayed= 4321", log);
@@ -173,7 +174,8 @@ namespace Game.Tests
 		{
 			using (Run run = new Run())
 			{
-				string log = run.Do("wait 10", "press Space", "wait 120");
+				run.Do("wait 10", "press Space", "wait 120");
+				string log = run.log.ToString();
 				Assert.Contains("Exception when loading: ", log);
 				Assert.Equal(1, Application.loadedLevel);
 				SaveHandler save = SaveHandler.Instance;
@@ -266,7 +268,7 @@ namespace Game.Tests
 			}
 			using (Run run = new Run(folder))
 			{
-				Assert.Contains("timePlayed= " + timePlayed, run.Do("wait 10"));
+				Assert.Contains("timePlayed= " + timePlayed, run.log.ToString());
 				Assert.Equal(timePlayed, SaveHandler.Instance.timePlayed);
 				Assert.Equal(discovered, AchievementHelper.achievements[0].UnlockDate);
 				Assert.Equal(maxed, AchievementHelper.achievements[6].UnlockDate);
