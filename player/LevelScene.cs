@@ -1,3 +1,4 @@
+// Stand-in for the game's level scenes: every level index gets the same blank level.
 using UnityEngine;
 
 namespace PlayerApp

@@ -1,3 +1,4 @@
+// Stand-in for the game's scenes (menu, loader, intro, outro), which are not written as data.
 using System;
 using UnityEngine;
 
