@@ -336,19 +336,27 @@ namespace UnityEngine
 
 		// ---- Bodies (used by Rigidbody) ----
 
-		// Bounds of the solid colliders attached to the body (on active objects).
+		// The solid colliders attached to the body, on active objects.
+		static IEnumerable<Collider> BodyColliders(Rigidbody rb)
+		{
+			foreach (Component comp in rb.GetComponentsInChildren(typeof(Collider)))
+			{
+				Collider c = (Collider)comp;
+				if (!c.destroyed && !c.isTrigger && c.gameObject.active && ReferenceEquals(c.attachedRigidbody, rb))
+				{
+					yield return c;
+				}
+			}
+		}
+
+		// Bounds of the solid colliders attached to the body.
 		internal static bool BodyBounds(Rigidbody rb, out Vector3 min, out Vector3 max)
 		{
 			min = Vector3.zero;
 			max = Vector3.zero;
 			bool any = false;
-			foreach (Component comp in rb.GetComponentsInChildren(typeof(Collider)))
+			foreach (Collider c in BodyColliders(rb))
 			{
-				Collider c = (Collider)comp;
-				if (c.destroyed || c.isTrigger || !c.gameObject.active || !ReferenceEquals(c.attachedRigidbody, rb))
-				{
-					continue;
-				}
 				Vector3 cmin;
 				Vector3 cmax;
 				c.GetWorldBounds(out cmin, out cmax);
@@ -375,13 +383,8 @@ namespace UnityEngine
 			Vector3 sum = Vector3.zero;
 			Vector3 plainSum = Vector3.zero;
 			int count = 0;
-			foreach (Component comp in rb.GetComponentsInChildren(typeof(Collider)))
+			foreach (Collider c in BodyColliders(rb))
 			{
-				Collider c = (Collider)comp;
-				if (c.destroyed || c.isTrigger || !c.gameObject.active || !ReferenceEquals(c.attachedRigidbody, rb))
-				{
-					continue;
-				}
 				Vector3 cmin;
 				Vector3 cmax;
 				c.GetWorldBounds(out cmin, out cmax);
