@@ -150,7 +150,7 @@ namespace UnityEngine
 			max = c + e;
 		}
 
-		float WorldRadius()
+		internal float WorldRadius()
 		{
 			Vector3 s = transform.lossyScale;
 			return Math.Abs(m_Radius) * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: PhysicMaterial, an asset that colliders hold (friction is not simulated).
+// Stand-in for the Unity engine: PhysicMaterial, an asset that colliders hold (its friction and bounce are not simulated).
 using System;
 using System.Collections.Generic;
 

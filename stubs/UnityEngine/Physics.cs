@@ -733,10 +733,19 @@ namespace UnityEngine
 				return;
 			}
 			// Of two moving bodies under gravity, the upper one yields: the lower is not pushed down
-			// (into its own support), so a body can rest on another. One without gravity gives way.
+			// (into its own support), so a body can rest on another. One without gravity gives way,
+			// but no further than a collider without a body, or a kinematic one, lets it.
 			if (bestAxis == 1 && bestSign < 0f && other != null && !other.isKinematic && rb.useGravity)
 			{
 				return;
+			}
+			if (other != null)
+			{
+				bestDepth = Math.Min(bestDepth, Room(rb, j, bestAxis, bestSign));
+				if (bestDepth <= 0f)
+				{
+					return;
+				}
 			}
 			Vector3 delta = Set(Vector3.zero, bestAxis, bestSign * bestDepth);
 			Transform t = rb.transform;
@@ -758,6 +767,64 @@ namespace UnityEngine
 			{
 				rb.velocity = Set(v, bestAxis, 0f);
 			}
+			SphereCollider sphere = s_Entries[i].collider as SphereCollider;
+			if (sphere != null && bestAxis == 1 && bestSign > 0f && (rb.constraintBits & Rigidbody.FreezeRotAll) == 0)
+			{
+				Roll(rb, other, sphere.WorldRadius(), Vector3.up);
+			}
+		}
+
+		// How far the body may be pushed along the axis before one of its colliders enters a
+		// collider without a body or a kinematic one (other than the pusher) that lies ahead.
+		static float Room(Rigidbody rb, int pusher, int axis, float sign)
+		{
+			float room = float.MaxValue;
+			for (int m = 0; m < s_EntryCount; m++)
+			{
+				if (!ReferenceEquals(s_Entries[m].body, rb) || s_Entries[m].trigger)
+				{
+					continue;
+				}
+				for (int n = 0; n < s_EntryCount; n++)
+				{
+					if (n == pusher || s_Entries[n].dynamic || s_Entries[n].trigger || ReferenceEquals(s_Entries[n].body, rb) || !Participates(ref s_Entries[n]))
+					{
+						continue;
+					}
+					bool across = true;
+					for (int k = 0; k < 3; k++)
+					{
+						if (k != axis && Math.Min(Get(s_Entries[m].max, k), Get(s_Entries[n].max, k)) - Math.Max(Get(s_Entries[m].min, k), Get(s_Entries[n].min, k)) <= EntryTolerance)
+						{
+							across = false;
+						}
+					}
+					float near = sign < 0f ? -Get(s_Entries[n].max, axis) : Get(s_Entries[n].min, axis);
+					float far = sign < 0f ? -Get(s_Entries[n].min, axis) : Get(s_Entries[n].max, axis);
+					float front = sign < 0f ? -Get(s_Entries[m].min, axis) : Get(s_Entries[m].max, axis);
+					if (!across || far <= front || (s_Ignored.Count > 0 && s_Ignored.Contains(new PairKey(s_Entries[m].collider, s_Entries[n].collider))))
+					{
+						continue;
+					}
+					room = Math.Min(room, Math.Max(0f, near - front));
+				}
+			}
+			return room;
+		}
+
+		// A sphere resting on a surface (normal n) rolls as on a rough one: the speed of its contact
+		// point along the surface is taken away, shared between its speed and its spin as for a
+		// solid sphere, so that afterwards the point moves with the surface.
+		static void Roll(Rigidbody rb, Rigidbody surface, float radius, Vector3 n)
+		{
+			Vector3 u = rb.velocity + Vector3.Cross(rb.angularVelocity, n * -radius);
+			if (surface != null)
+			{
+				u = u - surface.velocity;
+			}
+			Vector3 slip = u - n * Vector3.Dot(u, n);
+			rb.velocity = rb.velocity - slip * (2f / 7f);
+			rb.angularVelocity = rb.angularVelocity + Vector3.Cross(n, slip) * (5f / (7f * radius));
 		}
 
 		// Trigger pairs: a trigger's bounds overlap another collider's, with a Rigidbody on one side.

@@ -290,15 +290,14 @@ namespace Game.Tests
 				Assert.Equal(MonsterDummyScript.States.IDLE, dummy.state);
 				run.Do("wait 60");
 				Assert.Equal(MonsterDummyScript.States.KICK, dummy.state);
-				// Half way through its kick the ball flies at Max; touching him it turns into the
-				// reward half a second later.
+				// Half way through its kick the ball flies at Max (rolling on the floor as fast as
+				// its spin allows); touching him it turns into the reward half a second later.
 				run.Do("wait 60");
-				Assert.Equal(new Vector3(-40, 0, 0), ball.rigidbody.velocity);
+				Assert.True(ball.rigidbody.velocity.x < -10, "ball at " + ball.rigidbody.velocity);
 				Assert.False(reward.active);
-				run.Do("wait 60");
+				run.Do("wait 150");
 				Assert.True(ball == null);
 				Assert.True(reward.active);
-				run.Do("wait 90");
 				Assert.Equal(MonsterDummyScript.States.RUN_RIGHT, dummy.state);
 				Assert.Equal(new Vector3(30, 0, 0), go.GetComponent<ConfigurableJoint>().targetVelocity);
 				run.Do("wait 60");

@@ -40,9 +40,10 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				GameHandler game = Level.Play(run);
-				// The plate slides only up and down in its button; the door lifts by 20 in its frame.
-				GameObject button = Level.Object("Button", -30, 0);
-				GameObject plate = Level.Box("Plate", -30, 1, new Vector3(10, 2, 20), true, false, button);
+				// The plate slides only up and down in its button, 3 above the floor that stops it;
+				// the door lifts by 20 in its frame.
+				GameObject button = Level.Object("Button", -30, 3);
+				GameObject plate = Level.Box("Plate", -30, 4, new Vector3(10, 2, 20), true, false, button);
 				plate.rigidbody.useGravity = false;
 				plate.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 				GameObject frame = Level.Object("DoorFrame", -20, 0);
@@ -62,7 +63,7 @@ namespace Game.Tests
 				Assert.Equal(0, door.transform.localPosition.y);
 				Level.Box("Weight", -30, 10, new Vector3(4, 4, 4), true).rigidbody.mass = 5;
 				run.Do("wait 360");
-				Assert.True(plate.transform.localPosition.y < 0.5f);
+				Assert.Equal(1f, plate.transform.position.y, 2);
 				Assert.True(door.transform.localPosition.y > 19.5f, "door at " + door.transform.localPosition);
 
 				Assert.False(timedTrigger.hasBeenTriggered);

@@ -133,23 +133,57 @@ namespace Game.Tests
 			using (Run run = new Run())
 			{
 				Max max = Level.Play(run).maxScript;
-				GameObject go = Level.Object("RollingGobo", 12, 3);
-				go.layer = LayerMask.NameToLayer("Enemies");
-				go.AddComponent<Rigidbody>();
-				go.transform.localScale = new Vector3(6, 6, 6);
-				go.AddComponent<SphereCollider>();
-				RollingGobo gobo = go.AddComponent<RollingGobo>();
-				gobo.gfx = Level.Object("gfx", 12, 3, go);
-				gobo.gfx.AddComponent<MeshRenderer>();
-				gobo.gfx.AddComponent<UVSpriteSheetAnimator>();
-				gobo.framesInSpriteSheet = 16;
-				gobo.maxHorizontalMovement = 20;
+				RollingGobo gobo = Roller(12);
 				gobo.dir = RollingGobo.Direction.left;
 				run.Do("wait 10");
 				Assert.False(Level.Dead(max));
 				string log = run.Do("hold RightArrow", "wait 60", "release RightArrow");
 				Assert.Contains("post OnDeath", log);
 			}
+		}
+
+		// The rolling gobo spins itself and rolls on the floor: it turns at a wall, and at the end
+		// of its patrol range.
+		[Fact]
+		public void RollingGoboRollsItsPatrolTurningAtTheWallAndTheRangeEnd()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				Level.Box("Wall", 72, 10, new Vector3(4, 20, 20), false);
+				RollingGobo gobo = Roller(55);
+				gobo.moveSpeed = 12;
+				gobo.maxObstacleHeight = 1;
+				gobo.maxDropHeight = 4;
+				gobo.frontSearchDist = 4;
+				// Its first touch of the floor counts the floor as an obstacle (the checks take the
+				// collider's unscaled radius) and turns it right.
+				gobo.dir = RollingGobo.Direction.left;
+				run.Do("wait 1");
+				Assert.Equal(RollingGobo.Direction.right, gobo.dir);
+				Level.Until(run, () => gobo.dir == RollingGobo.Direction.left, 120);
+				Assert.True(gobo.transform.position.x > 65, "turned at " + gobo.transform.position.x);
+				Level.Until(run, () => gobo.dir == RollingGobo.Direction.right, 300);
+				Assert.InRange(gobo.transform.position.x, 33, 37);
+				Level.Until(run, () => gobo.transform.position.x > 45, 120);
+			}
+		}
+
+		// A rolling gobo (a ball 6 across) on the floor at x.
+		static RollingGobo Roller(float x)
+		{
+			GameObject go = Level.Object("RollingGobo", x, 3);
+			go.layer = LayerMask.NameToLayer("Enemies");
+			go.AddComponent<Rigidbody>();
+			go.transform.localScale = new Vector3(6, 6, 6);
+			go.AddComponent<SphereCollider>();
+			RollingGobo gobo = go.AddComponent<RollingGobo>();
+			gobo.gfx = Level.Object("gfx", x, 3, go);
+			gobo.gfx.AddComponent<MeshRenderer>();
+			gobo.gfx.AddComponent<UVSpriteSheetAnimator>();
+			gobo.framesInSpriteSheet = 16;
+			gobo.maxHorizontalMovement = 20;
+			return gobo;
 		}
 
 		// The mecha gobo walks, then stops, faces Max and shoots: its bolt kills him.
