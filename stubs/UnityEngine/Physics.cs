@@ -334,6 +334,12 @@ namespace UnityEngine
 				&& amax.z + skin > bmin.z && bmax.z + skin > amin.z;
 		}
 
+		// How far two boxes overlap along axis k (zero or less: apart or only touching).
+		static float Span(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax, int k)
+		{
+			return Math.Min(Get(amax, k), Get(bmax, k)) - Math.Max(Get(amin, k), Get(bmin, k));
+		}
+
 		// ---- Bodies (used by Rigidbody) ----
 
 		// The solid colliders attached to the body, on active objects.
@@ -679,7 +685,7 @@ namespace UnityEngine
 			Vector3 bmax = s_Entries[j].max;
 			for (int k = 0; k < 3; k++)
 			{
-				if (Math.Min(Get(amax, k), Get(bmax, k)) - Math.Max(Get(amin, k), Get(bmin, k)) <= 0f)
+				if (Span(amin, amax, bmin, bmax, k) <= 0f)
 				{
 					// Only touching: nothing to push.
 					return;
@@ -794,7 +800,7 @@ namespace UnityEngine
 					bool across = true;
 					for (int k = 0; k < 3; k++)
 					{
-						if (k != axis && Math.Min(Get(s_Entries[m].max, k), Get(s_Entries[n].max, k)) - Math.Max(Get(s_Entries[m].min, k), Get(s_Entries[n].min, k)) <= EntryTolerance)
+						if (k != axis && Span(s_Entries[m].min, s_Entries[m].max, s_Entries[n].min, s_Entries[n].max, k) <= EntryTolerance)
 						{
 							across = false;
 						}
