@@ -186,7 +186,7 @@ public class Pen : MonoBehaviour
 
     public void CheckPointReached()
     {
-        inkSinceLastCheckPoint = 0;
+        inkSinceLastCheckPoint = inkCapacity - inkUsed;
     }
 
     void HandleBeginGame()
@@ -197,12 +197,13 @@ public class Pen : MonoBehaviour
         ink.ShowInk();
         hidePen = false;
         transform.FindChild("tank").renderer.enabled = true;
+        CheckPointReached();
     }
 
     void HandleResumeGame()
     {
-        // On resume, ink is set to what remained at the last checkpoint plus everything regained
-        // since then.
+        // On resume, ink is set to what remained at the last checkpoint (or the level's start)
+        // plus what pickups gave since then.
         inkUsed = inkCapacity - inkSinceLastCheckPoint;
         renderer.enabled = true;
 		transform.FindChild("tank").renderer.enabled = true;
@@ -216,10 +217,10 @@ public class Pen : MonoBehaviour
     {
         renderer.enabled = false;
         transform.FindChild("tank").renderer.enabled = false;
-        if (workingDrawing != null)
+        if (drawState == DrawStates.Drawing)
         {
             ReplenishInk(workingInk, true);
-            Destroy(workingDrawing);
+            Destroy(workingGo);
         }
 
         drawState = DrawStates.Idle;
@@ -889,6 +890,7 @@ public class Pen : MonoBehaviour
     {
         RaycastHit rh;
         ArrayList combineArr = new ArrayList();
+        List<GameObject> bodiless = new List<GameObject>();
         for (int i = 1; i < workingMouseTrail.Count; i++)
         {
             Vector3 p1 = workingMouseTrail[i - 1];
@@ -945,12 +947,15 @@ public class Pen : MonoBehaviour
             }
 
             // The loop ends only because every hit object gets its colliders moved off the
-            // DrawingColliders layer. A hit with no rigidbody leaves its colliders on that layer.
+            // DrawingColliders layer. A hit with no rigidbody is moved off only until the search
+            // ends.
             while (Physics.Linecast(p1, p2, out rh, layerDrawingColliders))
             {
 
                 if (rh.rigidbody == null)
                 {
+                    bodiless.Add(rh.collider.gameObject);
+                    rh.collider.gameObject.layer = layerDefault;
                     continue;
                 }
                 if (rh.rigidbody.gameObject != workingGo && !combineArr.Contains(rh.rigidbody.gameObject))
@@ -986,6 +991,11 @@ public class Pen : MonoBehaviour
                     }
                 }
             }
+        }
+
+        for (int i = 0; i < bodiless.Count; i++)
+        {
+            bodiless[i].layer = drawingCollidersLayerId;
         }
 
         if (combineArr.Count > 0)
@@ -1240,6 +1250,7 @@ public class Pen : MonoBehaviour
     public void ReplenishInkFromPickup(float amount, bool movePen)
     {
         inkUsed -= amount;
+        inkSinceLastCheckPoint += amount;
     }
 
     private void CancelDrawing()
@@ -1377,10 +1388,11 @@ public class Pen : MonoBehaviour
         else
         {
             // Several neighbours may now be unconnected from one another. A breadth-first walk
-            // over FindConnections, starting from each unvisited neighbour, collects every
-            // connected group into its own drawing.
+            // over FindConnections, starting from each unvisited neighbour and then from each
+            // part none of them reached, collects every connected group into its own drawing.
             List<List<DrawingPart>> evenMoreSeperateRest = new List<List<DrawingPart>>();
             List<DrawingPart> visited = new List<DrawingPart>();
+            directConnectionToDeletedDrawingPart.AddRange(origAlsoRest);
             for (int i = 0; i < directConnectionToDeletedDrawingPart.Count; i++)
             {
                 DrawingPart currSeperateDp = directConnectionToDeletedDrawingPart[i];
