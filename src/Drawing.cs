@@ -36,12 +36,12 @@ public class Drawing : MonoBehaviour
         ObjectAttributes oa = gameObject.AddComponent(typeof(ObjectAttributes)) as ObjectAttributes;
         oa.walkSound = pen.walkSound;
 
-        // add self to list
+        // add self to list, unless OnEnable already did
         if (!drawings.Contains(this))
         {
             drawings.Add(this);
-            lastDrawn = this;
         }
+        lastDrawn = this;
     }
     
     /// <summary>
@@ -187,14 +187,13 @@ public class Drawing : MonoBehaviour
     }
 
     /// <summary>
-    /// The body only runs when this is absent from the list, so the Remove never finds anything; an
-    /// enabled drawing is only added back in Start.
+    /// Puts a drawing enabled again back in the list that OnDisable took it out of.
     /// </summary>
     private void OnEnable()
     {
         if (!drawings.Contains(this))
         {
-            drawings.Remove(this);
+            drawings.Add(this);
 
             if (lastDrawn == this && drawings.Count > 0)
             {
@@ -255,15 +254,15 @@ public class Drawing : MonoBehaviour
         for (int i = 0; i < drawings.Count; i++)
         {
             drawingLoop = drawings[i];
-            if (drawingLoop.rigidbody != null && !Tools.PointInsideBounds(drawingLoop.rigidbody.centerOfMass,GameHandler.instance.activityArea.collider.bounds))
+            if (drawingLoop.rigidbody != null && !Tools.PointInsideBounds(drawingLoop.rigidbody.worldCenterOfMass,GameHandler.instance.activityArea.collider.bounds))
             {
-                if (drawingLoop.rigidbody.centerOfMass.x < bounds.max.x)
+                if (drawingLoop.rigidbody.worldCenterOfMass.x < bounds.max.x)
                 {
-                    if (drawingLoop.rigidbody.centerOfMass.y < bounds.max.y)
+                    if (drawingLoop.rigidbody.worldCenterOfMass.y < bounds.max.y)
                     {
-                        if (drawingLoop.rigidbody.centerOfMass.y > bounds.min.y)
+                        if (drawingLoop.rigidbody.worldCenterOfMass.y > bounds.min.y)
                         {
-                            if (drawingLoop.rigidbody.centerOfMass.x > bounds.min.x)
+                            if (drawingLoop.rigidbody.worldCenterOfMass.x > bounds.min.x)
                             {
                                 Debug.Break();
                                 drawingLoop.Delete(replenishPen);

@@ -30,8 +30,11 @@ public class DrawingPart : MonoBehaviour
     {
         pen = (Pen)FindObjectOfType(typeof(Pen));
 
-        // add self to list
-        drawingParts.Add(this);
+        // add self to list, unless OnEnable already did
+        if (!drawingParts.Contains(this))
+        {
+            drawingParts.Add(this);
+        }
         lastDrawnPart = this;
     }
     void OnDrawGizmos()
@@ -121,7 +124,7 @@ public class DrawingPart : MonoBehaviour
     {
         if (!drawingParts.Contains(this))
         {
-            drawingParts.Remove(this);
+            drawingParts.Add(this);
 
             if (lastDrawnPart == this && drawingParts.Count > 0)
             {
