@@ -111,8 +111,9 @@ public class LineDrawerPs3 : MonoBehaviour
         {
             AddPoint(this.points[pointCnt - 1]);
         }
-        // Arrays, uvs and triangle indices depend only on the point count, so they are rebuilt
-        // only when it changes; vertices are recomputed every time.
+        // Arrays and uvs depend only on the point count, and triangle indices on it and on the
+        // side each joint turns to, so they are rebuilt only when these change; vertices are
+        // recomputed every time.
         bool flag = !(oldPointCnt == pointCnt);
         oldPointCnt = pointCnt;
 
@@ -163,6 +164,7 @@ public class LineDrawerPs3 : MonoBehaviour
                 num3 += 6.28318548f;
             }
             num3 *= 57.29578f;
+            flag |= flipped[i] != (num3 >= 180f);
             if (num3 >= 180f)
             {
                 flipped[i] = true;
@@ -235,7 +237,7 @@ public class LineDrawerPs3 : MonoBehaviour
                 }
                 // Slots 6–8 form the joint triangle to the next segment; the last segment has only
                 // six slots, so they are skipped for it.
-                if (k < triangles.Length - 9)
+                if (k < triangles.Length - 6)
                 {
                     if (flipped[num5 / 5])
                     {
