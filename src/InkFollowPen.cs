@@ -43,8 +43,8 @@ public class InkFollowPen : MonoBehaviour {
 		dVector = targetPos - startPos;
 		curTime = 0;
 		circleSize = Random.RandomRange(10.0f,50.0f);
-		// Random.RandomRange with integer arguments returns -1 or 0, so rotDir is never 1 here.
-		rotDir = Random.RandomRange(-1,1);
+		// Random.RandomRange with integer arguments excludes the maximum, so this gives -1 or 1.
+		rotDir = Random.RandomRange(0,2) * 2 - 1;
 		lastTime = Time.realtimeSinceStartup;
 		lastPos = transform.position;
 	}

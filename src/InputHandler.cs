@@ -103,7 +103,7 @@ public class InputHandler : MonoBehaviour
 		{
 			finalMovementVectorT.x = _vecAbsT.x * _vecSignT.x;
 		}
-		lastMovementAxisMagnitude = _vecAbsT;
+		lastMovementAxisMagnitude = new Vector2(Mathf.Abs(finalMovementVectorT.x), _vecAbsT.y);
 		
 		// Finally set the pointer position
 		movementVector = finalMovementVectorT;

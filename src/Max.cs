@@ -1918,7 +1918,7 @@ public class Max :  MonoBehaviour
 		Drawing.Clean(true);
 		
 		isReSpawning = true;
-		// Collisions and gravity stay off until Spawn restores gravity.
+		// Collisions and gravity stay off until Spawn restores them.
 		rigidbody.detectCollisions = false;
 		rigidbody.useGravity = false;
 		
@@ -1963,6 +1963,7 @@ public class Max :  MonoBehaviour
 		maxAnimator.UpdateAnimation();
 		
 		isReSpawning = false;
+		rigidbody.detectCollisions = true;
 		rigidbody.useGravity = true;
 	}
 	
