@@ -44,11 +44,14 @@ public class CannonBall : MonoBehaviour
     public void OnCollisionEnter(Collision col)
     {
         // Contacts within fuseTime are ignored and the ball survives. After that, any contact
-        // explodes it at the other object's position.
+        // explodes it where it is.
         if (Time.realtimeSinceStartup - startTime > fuseTime)
         {
             Tools.PlaySoundEffectAt(explosionSound, transform.position);
-            GameObject newExplosion = (GameObject) Instantiate(explosion, col.transform.position, Quaternion.identity);
+            if (explosion != null)
+            {
+                GameObject newExplosion = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
+            }
             Destroy(gameObject);
         }
     }

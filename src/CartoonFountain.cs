@@ -51,15 +51,15 @@ public class CartoonFountain : MonoBehaviour
 		
 		if(Physics.Raycast(raycastStart, Vector3.up, out hitInfo, height, layerObstacles))
 		{
+			SetHeight(hitInfo.distance);
 			Rigidbody hit = hitInfo.rigidbody;
 			
 			if (hit == null)
 			{
-				// A hit without a rigidbody leaves the column graphics at their previous height.
+				// A hit without a rigidbody stops the column but is not pushed.
 				return;
 			}
 			
-			SetHeight(hitInfo.distance);
 						
 			float rad = (transform.rotation.eulerAngles.z + 90) * Mathf.Deg2Rad;
 		

@@ -114,8 +114,8 @@ public class ObjectSpawner : MonoBehaviour {
 				spawnedObject.rigidbody.velocity = spawnVelocity;
 			}
 
-			// Once the active count reaches the cap, the oldest object is removed before this one
-			// is counted.
+			// Once the count reaches the cap, the oldest object is removed before this one is
+			// counted; removed objects still count towards numberOfSpawns.
 			if(numSpawned >= maxActiveSpawnsRunning) {
 				KillFirstSpawned();
 			}
@@ -184,7 +184,5 @@ public class ObjectSpawner : MonoBehaviour {
 		else {
 			spawnedObjects.RemoveAt(0);
 		}
-		
-		numSpawned--;
 	}
 }

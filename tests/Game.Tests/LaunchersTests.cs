@@ -200,7 +200,8 @@ namespace Game.Tests
 		}
 
 		// Auto spawning stops at numberOfSpawns, with OnSpawn sent offsetMessage steps ahead of
-		// each; with no limit, the active cap removes the oldest through OnDeath. A spawn trigger
+		// each; the active cap removes the oldest through OnDeath, and what it removes still counts
+		// towards the limit. A spawn trigger
 		// set to auto spawn runs its spawner only while Max is inside, and kills its spawns 2 s
 		// after he leaves.
 		[Fact]
@@ -219,6 +220,10 @@ namespace Game.Tests
 				capped.autoSpawn = true;
 				capped.numberOfSpawns = 0;
 				capped.maxActiveSpawnsRunning = 2;
+				ObjectSpawner both = Spawner("both", 10);
+				both.autoSpawn = true;
+				both.numberOfSpawns = 4;
+				both.maxActiveSpawnsRunning = 2;
 				ObjectSpawner triggered = Spawner("triggered", 10);
 				triggered.numberOfSpawns = 0;
 				SpawnTrigger trigger = Level.Zone("SpawnTrigger", 8, 5, 4, 10).AddComponent<SpawnTrigger>();
@@ -239,6 +244,26 @@ namespace Game.Tests
 				int[] capping = LiveAndDead("capped(Clone)");
 				Assert.Equal(2, capping[0]);
 				Assert.True(capping[1] >= 3);
+				Assert.Equal(new[] { 2, 2 }, LiveAndDead("both(Clone)"));
+			}
+		}
+
+		// Cannon balls dropped on the floor burst where they land, the one without an explosion
+		// too.
+		[Fact]
+		public void CannonBallsBurstWhereTheyLand()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				GameObject ball = Crate(-30, 20);
+				ball.AddComponent<CannonBall>().explosion = Level.Asset("Blast");
+				GameObject dud = Crate(-50, 20);
+				dud.AddComponent<CannonBall>();
+				Assert.DoesNotContain("Error", run.Do("wait 90"));
+				Assert.True(ball == null && dud == null);
+				Assert.Equal(1, Count("Blast(Clone)"));
+				Assert.True(Vector3.Distance(new Vector3(-30, 1, 0), GameObject.Find("Blast(Clone)").transform.position) < 0.5f);
 			}
 		}
 
@@ -280,7 +305,7 @@ namespace Game.Tests
 		}
 
 		// Max walking right: touching the copier makes a copy; the launch trigger fires the cannon
-		// ball, which blows up on the wall it hits (its fuse over) and takes the trigger away; he
+		// ball, which blows up where it hits the wall (its fuse over) and takes the trigger away; he
 		// stands in the wind, which blows a particle left; he heads the basketball toward the hoop
 		// and, once it leaves the court, it is put back; walking back left he takes the copier again
 		// and the speed bump throws him up.
@@ -317,7 +342,7 @@ namespace Game.Tests
 				Assert.Equal(1, Count("Confetti(Clone)"));
 				Assert.True(launcher == null);
 				Assert.True(ball == null);
-				Assert.Equal(wall.transform.position, GameObject.Find("Blast(Clone)").transform.position);
+				Assert.True(Vector3.Distance(new Vector3(-38, 1, 0), GameObject.Find("Blast(Clone)").transform.position) < 0.5f);
 				// The first particle keeps its spawn point for a frame, then drifts 2 left a frame
 				// until it is gone.
 				GameObject wind = null;
