@@ -15,12 +15,13 @@ public class DynamicMover : MonoBehaviour {
 	public float reverseRotationInterval;
 	public float reverseMovementInterval;
     public float counter;
+	float rotationCounter;
 
    
 		
 	public void LateUpdate(){
 
-        // Movement and rotation share one counter, so resetting it for one also delays the other.
+        // Movement and rotation each count their own frames, so each reverses on its own interval.
         if (reverseMovement == true && counter >= reverseMovementInterval)
         {
                 objectMovementX = objectMovementX * -1;
@@ -29,10 +30,10 @@ public class DynamicMover : MonoBehaviour {
             counter = 0;
         }
 
-        if (reverseRotation == true && counter >= reverseRotationInterval)
+        if (reverseRotation == true && rotationCounter >= reverseRotationInterval)
         {
             objectRotation = objectRotation * - 1;
-            counter = 0;
+            rotationCounter = 0;
         }
 
         // Counts frames; with reverseRotation on and reverseMovementInterval of 0, movement
@@ -40,6 +41,7 @@ public class DynamicMover : MonoBehaviour {
         if(reverseRotation == true || (reverseMovement == true && reverseMovementInterval != 0))
         {
             counter++;
+            rotationCounter++;
         }
             // Velocity is set every frame, so outside forces cannot change the motion.
             rigidbody.velocity = new Vector3(objectMovementX, objectMovementY, 0);

@@ -42,21 +42,19 @@ public class FollowTarget2D : MonoBehaviour {
             if (target == null)
                 return;
 
-            // followOnZ takes priority over followOnY; when neither is set only x follows and y
-            // stays put apart from the offset.
+            // followOnZ takes priority over followOnY; an axis not followed keeps the object's own
+            // value, without its offset.
             if (followOnZ)
             {
                 transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, target.position.z + zOffset);
             }
             else if (followOnY)
             {
-                // Adds zOffset to the object's own z, so a non-zero offset makes it drift further
-                // every frame.
-                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z);
             }
             else
             {
-                transform.position = new Vector3(target.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(target.position.x + xOffset, transform.position.y, transform.position.z);
             }
         }
         else
@@ -115,11 +113,11 @@ public class FollowTarget2D : MonoBehaviour {
             }
             else if (followOnY)
             {
-                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(target.position.x + xOffset, target.position.y + yOffset, transform.position.z);
             }
             else
             {
-                transform.position = new Vector3(target.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(target.position.x + xOffset, transform.position.y, transform.position.z);
             }
         }
         else

@@ -4,12 +4,12 @@ using UnityEngine;
 public class KinematicMover : MonoBehaviour {
     
     /// <summary>
-    /// Toggles are based on a shared frame counter, so when both reversals are on, whichever fires
-    /// resets the counter for the other.
+    /// Movement and rotation each count their own frames, so each reverses on its own interval.
     /// </summary>
     public bool reverseRotation; // REVERSES THE ROTATION VECTOR AFTER THE COUNTER HAS EXCEEDED THE REVERSEROTATIONINTERVAL
     
     public float counter; // CURRNT COUNT, SINCE THE LAST UPDATE FRAME
+    float rotationCounter;
     public float reverseRotationInterval = 100; // HOW MANY FRAMES BEFORE THE ROTATION VECTOR GETS REVERSED
     public float objectRotation; // THE DEGREES ROTATION PER FRAME FOR THIS OBJECT
     
@@ -33,16 +33,17 @@ public class KinematicMover : MonoBehaviour {
             counter = 0;
         }
         // If both intervals are equal and both flags are set, both reversals happen in the same
-        // step, because the counter is only cleared after the first check.
-        if(reverseRotation && counter >= reverseRotationInterval){
+        // step, because rotation has its own counter.
+        if(reverseRotation && rotationCounter >= reverseRotationInterval){
             
             objectRotation = objectRotation  * -1; // REVERSES ROTATION VECTOR
             
-            counter = 0;
+            rotationCounter = 0;
         }
         if(reverseRotation || reverseMovement){             // THIS CHECKS FOR THE COUNTER, WHICH COUNTS THE FRAMES SINCE LAST UPDATE
             
             counter++;
+            rotationCounter++;
         }
         
         // Translate and Rotate are in local space, so a rotating object's movement path curves

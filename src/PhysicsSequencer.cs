@@ -83,18 +83,18 @@ public class PhysicsSequencer : MonoBehaviour {
             {
                 // In the first quarter, easeOut counts down to 0. For example, duration 100 and
                 // counter 10 give ceil(25 - 10) = 15. The velocity is then reduced by 15 units
-                // along its own sign, since x/x is 1.
+                // towards zero, whichever its sign.
                 if(counter < (duration * .25f))
                 {
                     int easeOut = Mathf.CeilToInt((duration * .25f) - counter);
                     
                     if(constantLinearVelocity.x != 0f)
                     {
-                        pt.constantLinearVelocity.x = constantLinearVelocity.x - (easeOut * (constantLinearVelocity.x / constantLinearVelocity.x));
+                        pt.constantLinearVelocity.x = constantLinearVelocity.x - (easeOut * Mathf.Sign(constantLinearVelocity.x));
                     }
                     if(constantLinearVelocity.y != 0f)
                     {
-                        pt.constantLinearVelocity.y = constantLinearVelocity.y - (easeOut * (constantLinearVelocity.y / constantLinearVelocity.y));
+                        pt.constantLinearVelocity.y = constantLinearVelocity.y - (easeOut * Mathf.Sign(constantLinearVelocity.y));
                     }
                 }
                 else if(counter > (duration * .75f))
@@ -105,11 +105,11 @@ public class PhysicsSequencer : MonoBehaviour {
                     
                     if(constantLinearVelocity.x != 0f)
                     {
-                        pt.constantLinearVelocity.x = constantLinearVelocity.x - (easeIn*(constantLinearVelocity.x/constantLinearVelocity.x));
+                        pt.constantLinearVelocity.x = constantLinearVelocity.x - (easeIn*Mathf.Sign(constantLinearVelocity.x));
                     }
                     if(constantLinearVelocity.y != 0f)
                     {
-                        pt.constantLinearVelocity.y = constantLinearVelocity.y - (easeIn*(constantLinearVelocity.y/constantLinearVelocity.y));
+                        pt.constantLinearVelocity.y = constantLinearVelocity.y - (easeIn*Mathf.Sign(constantLinearVelocity.y));
                     }
                 }
             }            

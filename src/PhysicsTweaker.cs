@@ -42,12 +42,12 @@ public class PhysicsTweaker : MonoBehaviour
     
     public void Start()
     {
-        // && binds tighter than ||, so the mass < 100 test applies only to freezeMotionY. Any
-        // freeze flag still records origPos, which the FixedUpdate locks rely on.
-        if(freezePosition || freezeMotionX || freezeMotionY  && rigidbody.mass < 100)
+        // Any freeze flag records origPos, which the FixedUpdate locks rely on, and makes the
+        // body weigh at least 100.
+        if(freezePosition || freezeMotionX || freezeMotionY)
         {
             origPos = transform.position;
-            rigidbody.mass = 100.0f;
+            rigidbody.mass = Mathf.Max(rigidbody.mass, 100.0f);
         }
         
         if(denisty != 0f)
@@ -112,8 +112,9 @@ public class PhysicsTweaker : MonoBehaviour
                 rigidbody.AddTorque(Vector3.forward * constantTorque);
             }
             
-            // bounds is never assigned from motionLimits here, so its width stays 0 and this block
-            // does not run as written.
+            // bounds is taken from motionLimits each step, so limits a trigger changes hold too; an
+            // empty rectangle sets no limits.
+            bounds = motionLimits;
             if(useMotionLimits &&  bounds.width != 0 &&  bounds.height != 0)
             {
                 if(transform.position.y < bounds.yMin || transform.position.y > bounds.yMax && constantLinearForce.y != 0)

@@ -113,6 +113,103 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Each reversal keeps to its own interval: the dynamic mover's spin turns at 50 frames
+		/// although its movement turns at 30, the kinematic mover's spin turns with its movement.
+		/// </summary>
+		[Fact]
+		public void MoversReverseSpinOnItsOwnInterval()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				GameObject wheel = Level.Box("Wheel", -30, 30, new Vector3(4, 4, 4), true);
+				wheel.rigidbody.useGravity = false;
+				DynamicMover dynamic = wheel.AddComponent<DynamicMover>();
+				dynamic.objectMovementX = 1;
+				dynamic.reverseMovement = dynamic.reverseRotation = true;
+				dynamic.reverseMovementInterval = 30;
+				dynamic.reverseRotationInterval = 50;
+				KinematicMover kinematic = Level.Box("Lift", -50, 30, new Vector3(4, 4, 4), true, true).AddComponent<KinematicMover>();
+				kinematic.objectMovementX = 0.1f;
+				kinematic.objectRotation = 1;
+				kinematic.reverseMovement = kinematic.reverseRotation = true;
+				kinematic.reverseMovementInterval = kinematic.reverseRotationInterval = 50;
+				run.Do("wait 55");
+				Assert.True(dynamic.objectRotation < 0);
+				Assert.True(kinematic.objectMovementX < 0 && kinematic.objectRotation < 0);
+			}
+		}
+
+		/// <summary>
+		/// A heavy body frozen on y stays at its height and keeps its mass; a body pushed up stops
+		/// at the top of its motion limits; the sequencer's eased velocity is never faster than
+		/// its own, either way.
+		/// </summary>
+		[Fact]
+		public void TweakerKeepsLocksAndLimitsAndSequencerEasesBothWays()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				GameObject heavy = Level.Box("Heavy", -30, 20, new Vector3(4, 4, 4), true);
+				heavy.rigidbody.mass = 500;
+				heavy.rigidbody.useGravity = false;
+				heavy.rigidbody.velocity = new Vector3(0, -10, 0);
+				heavy.AddComponent<PhysicsTweaker>().freezeMotionY = true;
+				GameObject balloon = Level.Box("Balloon", -50, 15, new Vector3(2, 2, 2), true);
+				balloon.rigidbody.useGravity = false;
+				PhysicsTweaker limited = balloon.AddComponent<PhysicsTweaker>();
+				limited.constantLinearForce = new Vector2(0, 50);
+				limited.useMotionLimits = true;
+				limited.motionLimits = new Rect(-60, 10, 20, 20);
+				GameObject shuttle = Level.Asleep("Shuttle", -70, 40);
+				shuttle.AddComponent<BoxCollider>();
+				shuttle.AddComponent<Rigidbody>().useGravity = false;
+				PhysicsTweaker eased = shuttle.AddComponent<PhysicsTweaker>();
+				PhysicsSequencer sequencer = shuttle.AddComponent<PhysicsSequencer>();
+				sequencer.run = sequencer.pingPong = sequencer.useVelocityEasing = true;
+				sequencer.duration = 40;
+				sequencer.constantLinearVelocity = new Vector2(40, 0);
+				Level.Wake(shuttle);
+				float fastest = 0;
+				for (int i = 0; i < 120; i++)
+				{
+					run.Do("wait 1");
+					fastest = Mathf.Max(fastest, Mathf.Abs(eased.constantLinearVelocity.x));
+				}
+				Assert.Equal(20f, heavy.transform.position.y, 1);
+				Assert.Equal(500f, heavy.rigidbody.mass);
+				Assert.InRange(balloon.transform.position.y, 29f, 31f);
+				Assert.Equal(Vector2.zero, limited.constantLinearForce);
+				Assert.InRange(fastest, 30f, 40f);
+			}
+		}
+
+		/// <summary>
+		/// A follower takes the target's x (and y with followOnY) plus its offsets, and keeps its
+		/// own place on the axes it does not follow.
+		/// </summary>
+		[Fact]
+		public void FollowerKeepsItsPlaceOnAxesItDoesNotFollow()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				Transform target = Level.Object("Target", -30, 20).transform;
+				FollowTarget2D onY = Level.Object("OnY", 0, 0).AddComponent<FollowTarget2D>();
+				onY.target = target;
+				onY.xOffset = onY.yOffset = onY.zOffset = 2;
+				FollowTarget2D onX = Level.Object("OnX", 0, 0).AddComponent<FollowTarget2D>();
+				onX.target = target;
+				onX.followOnY = false;
+				onX.yOffset = onX.zOffset = 2;
+				run.Do("wait 10");
+				Assert.Equal(new Vector3(-28, 22, 0), onY.transform.position);
+				Assert.Equal(new Vector3(-30, 0, 0), onX.transform.position);
+			}
+		}
+
+		/// <summary>
 		/// A tweaked body waits until Max enters the zone: the run trigger starts it, the toggle
 		/// flips it on, the change trigger gives it its velocity.
 		/// </summary>
