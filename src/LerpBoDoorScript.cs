@@ -124,9 +124,8 @@ public class LerpBoDoorScript : MonoBehaviour {
 		startPos = transform.localPosition;
 		
 		openMag = openPosition1.sqrMagnitude;
-		// The 1 added keeps startMag nonzero; openPosition1 must not be zero or speedMod divides
-		// by zero.
-		startMag = startPos.sqrMagnitude + 1;
+		// openPosition1 must not be zero or speedMod divides by zero.
+		startMag = startPos.sqrMagnitude;
 		
 		// Here open was just set to true, so speedMod becomes 1 plus the ratio of squared
 		// distances; a door already near open moves faster.
@@ -152,7 +151,7 @@ public class LerpBoDoorScript : MonoBehaviour {
 		startPos = transform.localPosition;
 		
 		openMag = openPosition1.sqrMagnitude;
-		startMag = startPos.sqrMagnitude + 1;
+		startMag = startPos.sqrMagnitude;
 		
 		// With open false this branch gives speedMod 2 minus startMag/openMag, so a door near
 		// closed returns faster.
@@ -180,7 +179,7 @@ public class LerpBoDoorScript : MonoBehaviour {
 		startPos = transform.localPosition;
 		
 		openMag = openPosition1.sqrMagnitude;
-		startMag = startPos.sqrMagnitude + 1;
+		startMag = startPos.sqrMagnitude;
 		
 		if(!open)
 			speedMod = 1 + (openMag - startMag)/openMag;

@@ -55,10 +55,16 @@ public class Sensor : MonoBehaviour
 			int index =  curTriggers.IndexOf(tmpGO);
 			
 			// Only the first entry of an object acts; repeated enters while it is listed are
-			// ignored.
+			// ignored. With onlyTriggerOnce nothing acts after the first time, and with
+			// removeOnExit only the first object in the zone acts, for all that are inside.
 			if(index == -1)
 			{
 				curTriggers.Add(tmpGO);
+				
+				if((onlyTriggerOnce && hasBeenTriggered) || (removeOnExit && curTriggers.Count > 1))
+				{
+					return;
+				}
 			
 				if(monoScript != null && monoScript != string.Empty)
 				{
@@ -88,10 +94,11 @@ public class Sensor : MonoBehaviour
 		{
 
 			// Removal happens before the removeOnExit check, so the same object can trigger again
-			// after leaving.
+			// after leaving (unless onlyTriggerOnce); what was added is undone when the last object
+			// leaves.
 			curTriggers.Remove(tmpGO);
 			
-		     	if (!removeOnExit) return;
+		     	if (!removeOnExit || curTriggers.Count > 0) return;
 
 		     
 		     

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Counts qualifying bodies inside; once the count reaches triggerThreshold while something stays,
@@ -17,12 +18,13 @@ public class StayTriggerScript : MonoBehaviour {
 	
 	public int triggerCount = 0;
 	public int triggerThreshold = 1;
+	
+	List<Collider> counted = new List<Collider>();
 
 	// Use this for initialization
 	void Start () {
-		// target is always cleared here, so the following check never runs.
-		target = null;
-		if(target)
+		// Without a target there is nothing to match, so all qualifying bodies count.
+		if(!target)
 		{
 			useTarget = false;
 		}
@@ -45,6 +47,7 @@ public class StayTriggerScript : MonoBehaviour {
 		{
 			if(other.transform == target)
 			{
+				counted.Add(other);
 				triggerCount += 1;
 			}
 		}
@@ -63,6 +66,7 @@ public class StayTriggerScript : MonoBehaviour {
 			Component atScript = (Component) other.attachedRigidbody.gameObject.GetComponent(typeof(ObjectAttributes));
 			if( drawingScript != null || atScript != null)
 			{
+			counted.Add(other);
 			triggerCount += 1;
 			}
 		}
@@ -78,8 +82,11 @@ public class StayTriggerScript : MonoBehaviour {
 	
 	void OnTriggerExit(Collider other)
 	{
-		// Every exit decrements, counted or not, so the count can drop below zero.
-		triggerCount -= 1;
+		// Only a collider that was counted on entry is taken off.
+		if(counted.Remove(other))
+		{
+			triggerCount -= 1;
+		}
 	}
 	
 	public void OnDrawGizmos(){

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Multi-target plate; the first inactive target stops the loop, so later targets miss that edge
-/// while the latch stays unchanged.
+/// Multi-target plate; an inactive target misses the edge, the others get it and the latch
+/// follows the plate.
 /// </summary>
 public class VerticalButtonScript_Multi : MonoBehaviour {
 	
@@ -50,7 +50,7 @@ public class VerticalButtonScript_Multi : MonoBehaviour {
 			for(int i=0;i<activationTargets.Length;i++){
 				Debug.Log("DOWN!");
 				if(activationTargets[i].active == false){
-					return;
+					continue;
 				}
 				activationTargets[i].SendMessage("OnBtnDown",SendMessageOptions.DontRequireReceiver);
 			}
@@ -67,7 +67,7 @@ public class VerticalButtonScript_Multi : MonoBehaviour {
 			Debug.Log("UP!");
 			for(int i=0;i<activationTargets.Length;i++){
 				if(activationTargets[i].active == false){
-					return;
+					continue;
 				}
 				activationTargets[i].SendMessage("OnBtnUp",SendMessageOptions.DontRequireReceiver);
 			}

@@ -78,7 +78,8 @@ namespace Game.Tests
 		/// <summary>
 		/// A plate held down and let go: one message per edge, swapped by reverseOnOff, a toggle
 		/// on both edges with useOnActivate; an inactive target silences the plain plate (and
-		/// stays off), while the one-time plate switches it on and sends.
+		/// stays off), while the one-time plate switches it on and sends; the multi plate still
+		/// sends once per edge to its other target.
 		/// </summary>
 		[Theory]
 		[InlineData("plain", false, false, true, "down up")]
@@ -87,6 +88,7 @@ namespace Game.Tests
 		[InlineData("plain", false, false, false, "")]
 		[InlineData("otmb", false, false, false, "down up")]
 		[InlineData("multi", false, false, true, "down up")]
+		[InlineData("multi", false, false, false, "")]
 		public void PlateSendsOneMessagePerEdge(string kind, bool reverse, bool onActivate, bool targetActive, string expected)
 		{
 			using (Run run = new Run())
@@ -101,7 +103,7 @@ namespace Game.Tests
 				{
 					VerticalButtonScript_Multi multi = button.AddComponent<VerticalButtonScript_Multi>();
 					multi.targetButton = plate.transform;
-					multi.activationTargets = new GameObject[] { first.gameObject, second.gameObject };
+					multi.activationTargets = new GameObject[] { second.gameObject, first.gameObject };
 					multi.activateSound = Level.Clip("button");
 				}
 				else if (kind == "otmb")
@@ -126,7 +128,7 @@ namespace Game.Tests
 				plate.transform.localPosition = new Vector3(0, 1, 0);
 				run.Do("wait 10");
 				Assert.Equal(expected, first.Text);
-				Assert.Equal(kind == "multi" ? expected : "", second.Text);
+				Assert.Equal(kind == "multi" ? "down up" : "", second.Text);
 				Assert.Equal(expected != "", first.gameObject.active);
 			}
 		}
@@ -140,6 +142,7 @@ namespace Game.Tests
 		[InlineData("horizontal")]
 		[InlineData("lerp")]
 		[InlineData("lerpBo2")]
+		[InlineData("lerpBoShort")]
 		[InlineData("lanbenia")]
 		public void DoorOpensOnItsMessageAndCloses(string kind)
 		{
@@ -169,6 +172,11 @@ namespace Game.Tests
 				else if (kind == "lerp")
 				{
 					door.AddComponent<LerpDoorScript>().openPos = 20;
+				}
+				else if (kind == "lerpBoShort")
+				{
+					door.AddComponent<LerpBoDoorScript>().openPosition1 = new Vector3(0, 0.8f, 0);
+					openAt = 0.8f;
 				}
 				else if (kind == "lerpBo2")
 				{
@@ -254,6 +262,47 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A sensor set to act once adds its script on the first entry only; one that anything
+		/// sets off and that undoes on exit keeps its script and prefab while something is inside,
+		/// and takes them away when the last one leaves.
+		/// </summary>
+		[Fact]
+		public void SensorsActOnceOrWhileSomethingIsInside()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				Sensor once = Level.Box("Sensor", -30, 30, new Vector3(4, 4, 20), false).AddComponent<Sensor>();
+				Sensor held = Level.Box("Sensor2", -50, 30, new Vector3(4, 4, 20), false).AddComponent<Sensor>();
+				once.targetGameObject = Level.Emitter(Level.Object("Lamp", -70, 30));
+				held.targetGameObject = Level.Emitter(Level.Object("Lamp2", -80, 30));
+				once.monoScript = held.monoScript = "OnActivateParticleController";
+				once.onlyTriggerOnce = true;
+				held.removeOnExit = true;
+				held.prefabToCreate = Level.Asset("Glow");
+				GameObject a = Level.Box("BallA", -30, 60, Vector3.one, true, true);
+				GameObject b = Level.Box("BallB", -50, 60, Vector3.one, true, true);
+				foreach (float y in new float[] { 30, 60, 30 })
+				{
+					a.transform.position = new Vector3(-30, y, 0);
+					run.Do("wait 3");
+				}
+				Assert.Single(once.targetGameObject.transform.GetComponents<OnActivateParticleController>());
+
+				a.transform.position = b.transform.position = held.transform.position;
+				run.Do("wait 3");
+				a.transform.position = new Vector3(-30, 60, 0);
+				run.Do("wait 3");
+				Assert.True(held.targetGameObject.GetComponent<OnActivateParticleController>() != null);
+				Assert.True(GameObject.Find("Glow(Clone)") != null);
+				b.transform.position = new Vector3(-50, 60, 0);
+				run.Do("wait 3");
+				Assert.Empty(held.targetGameObject.transform.GetComponents<OnActivateParticleController>());
+				Assert.True(GameObject.Find("Glow(Clone)") == null);
+			}
+		}
+
+		/// <summary>
 		/// Two balls pass two timed zones: the secret replaces its target only while both windows
 		/// are open at once.
 		/// </summary>
@@ -298,8 +347,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The stay trigger counts only free drawings and level objects, and sends its message each
-		/// frame once the count reaches its threshold while something stays inside.
+		/// The stay trigger counts only free drawings and level objects (a body it did not count
+		/// takes nothing off when it leaves), and sends its message each frame once the count
+		/// reaches its threshold while something stays inside; one set to a target counts it.
 		/// </summary>
 		[Fact]
 		public void StayTriggerWaitsForEnoughDrawings()
@@ -314,12 +364,20 @@ namespace Game.Tests
 				stay.sendMessageOnTrigger = true;
 				stay.messageReciever = Level.Object("Door", -50, 0).AddComponent<MessageLog>();
 				stay.messageString = "OnActivate";
+				GameObject aimedZone = Level.Box("Basket", 30, 5, new Vector3(10, 10, 20), false);
+				aimedZone.collider.isTrigger = true;
+				StayTriggerScript aimed = aimedZone.AddComponent<StayTriggerScript>();
+				aimed.useTarget = true;
+				aimed.target = Level.Box("Ball", 30, 15, new Vector3(2, 2, 2), true).transform;
 				Level.Box("Held", -27, 7, new Vector3(2, 2, 2), true, true).AddComponent<ObjectAttributes>();
-				Level.Box("Plain", -31, 15, new Vector3(4, 4, 4), true);
+				GameObject plain = Level.Box("Plain", -31, 15, new Vector3(4, 4, 4), true);
 				Level.Box("Crate", -37, 15, new Vector3(4, 4, 4), true).AddComponent<ObjectAttributes>();
 				run.Do("wait 60");
 				Assert.Equal(1, stay.triggerCount);
 				Assert.False(stay.activated);
+				plain.transform.position = new Vector3(-60, 15, 0);
+				run.Do("wait 5");
+				Assert.Equal(1, stay.triggerCount);
 
 				Level.Box("Crate2", -23, 15, new Vector3(2, 2, 2), true).AddComponent<ObjectAttributes>();
 				run.Do("wait 60");
@@ -328,6 +386,7 @@ namespace Game.Tests
 				int sent = ((MessageLog)stay.messageReciever).got.Count;
 				run.Do("wait 10");
 				Assert.Equal(sent + 10, ((MessageLog)stay.messageReciever).got.Count);
+				Assert.True(aimed.activated);
 			}
 		}
 
