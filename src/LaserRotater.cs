@@ -39,10 +39,12 @@ public class LaserRotater : MonoBehaviour {
 
             transform.eulerAngles = currentAngle;
 
-            // Stops once past maxRotation from the start or back below the start angle.
+            // Stops once past maxRotation from the start or back below the start angle, and sits
+            // on the limit it passed, so the next turn back starts inside the range.
             if (currentAngle.z - startRotation.z > maxRotation || currentAngle.z < startRotation.z)
             {
                 isRotating = false;
+                transform.eulerAngles = new Vector3(currentAngle.x, currentAngle.y, startRotation.z + (rotationDir > 0 ? maxRotation : 0));
             }
         }
 	}

@@ -122,6 +122,9 @@ public class ShipSinker : MonoBehaviour {
 		go1.AddComponent(typeof(AudioSource));
 		go1.audio.clip = sinkingShipSound;
 		go1.audio.loop = false;
+		go1.audio.Play();
+		// The helper goes once its sound has played.
+		Destroy(go1, sinkingShipSound != null ? sinkingShipSound.length : 0);
 		
 		cs.SetTarget(watchSinkingShip.transform);
 		cs.SetTargetAttributes((CameraTargetAttributes) watchSinkingShip.GetComponent(typeof(CameraTargetAttributes)));

@@ -168,6 +168,28 @@ namespace Game.Tests
 			}
 		}
 
+		// A laser turner stops at its limit; turned back, even at a slower speed, it goes back from
+		// there towards its start.
+		[Fact]
+		public void LaserTurnerTurnsBackFromItsLimit()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				LaserRotater turner = Level.Object("LaserTurner", -30, 30).AddComponent<LaserRotater>();
+				turner.maxRotation = 45;
+				turner.rotationSpeed = 110;
+				run.Do("wait 2");
+				turner.OnActivate();
+				run.Do("wait 60");
+				Assert.Equal(45, turner.transform.eulerAngles.z, 1);
+				turner.rotationSpeed = 30;
+				turner.OnActivate();
+				run.Do("wait 12");
+				Assert.Equal(39, turner.transform.eulerAngles.z, 0);
+			}
+		}
+
 		// An OnOffLaser at (x, 5) whose beam runs along its local x, turned by angle about z.
 		static GameObject Laser(float x, float angle)
 		{

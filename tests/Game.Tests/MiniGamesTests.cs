@@ -296,7 +296,7 @@ namespace Game.Tests
 	
 		// Max walking into the ship's trigger starts the sequence: the camera looks at the cannon
 		// ball, which is fired after 3 s while the pickups hide; 4 s later the ship tilts to its sink
-		// angle, and once the monster is gone the pickups come back and the camera returns to Max.
+		// angle to its sinking sound, and once the monster is gone the pickups come back and the camera returns to Max.
 		[Fact]
 		public void MaxSetsOffTheShipSinkingAndThePickupsComeBackAfter()
 		{
@@ -327,6 +327,7 @@ namespace Game.Tests
 				GameObject coin = Level.Asleep("Coin", 100, 5, ship.pickupHolder);
 				ship.sinkRotation = 30;
 				ship.rotationTime = 1;
+				ship.sinkingShipSound = Level.Clip("sinking");
 				Level.Wake(monster, dummy.meshAnimHolder.gameObject, sinker, ship.sinkingShip, ship.watchSinkingShip, ship.pickupHolder, coin);
 				CameraScroller camera = GameHandler.instance.camScroller;
 
@@ -341,7 +342,9 @@ namespace Game.Tests
 				log = run.Do("wait 240");
 				Assert.Contains("SinkShip", log);
 				Assert.True(camera.target == ship.watchSinkingShip.transform);
+				Assert.True(GameObject.Find("sinkingshipSound").audio.isPlaying);
 				run.Do("wait 90");
+				Assert.Null(GameObject.Find("sinkingshipSound"));
 				Assert.Equal(30, ship.sinkingShip.transform.eulerAngles.z, 0);
 				Assert.True(camera.target == monster.transform);
 				Assert.False(coin.active);
