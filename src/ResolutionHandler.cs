@@ -22,9 +22,8 @@ public class ResolutionHandler : MonoBehaviour
     {
         _instance = this;
         DontDestroyOnLoad(this.gameObject);
-        // Throws if this object has no parent; it keeps the whole parent hierarchy across scene
-        // loads.
-        DontDestroyOnLoad(this.gameObject.transform.parent);
+        // Keeps the whole hierarchy from the root across scene loads.
+        DontDestroyOnLoad(this.gameObject.transform.root);
     }
 
     void Start()

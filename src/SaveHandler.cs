@@ -51,9 +51,9 @@ public class SaveHandler : MonoBehaviour
     {
         _instance = this;
         DontDestroyOnLoad(this.gameObject);
-        // The parent is kept too, so the object stays alive even when it sits under another
+        // The root is kept too, so the object stays alive even when it sits under another
         // object.
-        DontDestroyOnLoad(this.gameObject.transform.parent);
+        DontDestroyOnLoad(this.gameObject.transform.root);
         LoadLatestGame();
 
         // In the editor the sound settings read from the save are overridden, so this has to run

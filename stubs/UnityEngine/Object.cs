@@ -461,8 +461,13 @@ namespace UnityEngine
 			obj.destroyed = true;
 		}
 
+		// As Unity: a null target throws.
 		public static void DontDestroyOnLoad(Object target)
 		{
+			if (target == null)
+			{
+				throw new NullReferenceException("DontDestroyOnLoad: the target is null");
+			}
 			GameObject go = target as GameObject;
 			Component c = target as Component;
 			if (c != null)

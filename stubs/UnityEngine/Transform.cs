@@ -58,7 +58,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal Transform root
+		public Transform root
 		{
 			get
 			{

@@ -169,6 +169,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The save and resolution handlers on an object at the scene root load and are kept over a
+		/// scene load.
+		/// </summary>
+		[Fact]
+		public void HandlersAtTheSceneRootLoadAndStay()
+		{
+			using (Run run = new Run())
+			{
+				GameObject root = new GameObject("Handlers");
+				SaveHandler save = root.AddComponent<SaveHandler>();
+				root.AddComponent<ResolutionHandler>();
+				Assert.True(save.hasLoaded);
+				run.Do("wait 10", "press Space", "wait 120");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.True(root != null);
+				Assert.DoesNotContain("NullReferenceException", run.log.ToString());
+			}
+		}
+
 		[Fact]
 		public void WithoutAnOldSaveTheDefaultsStand()
 		{
