@@ -48,7 +48,8 @@ public class OutroHandler : MonoBehaviour {
 		
 		lastFrameFreezed = Time.timeScale == 0.0f ? true : false;
 
-		if(time > 11.0f) {
+		// With the music off OutroSounds has removed its AudioSource, so there is nothing to fade.
+		if(time > 11.0f && outroSnd.audio != null) {
 			// Drops 0.05 per frame with no floor; Unity clamps AudioSource volume at 0.
 			outroSnd.audio.volume = outroSnd.audio.volume - 0.05f;
 		}

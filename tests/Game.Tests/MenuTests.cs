@@ -178,6 +178,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithTheMusicOffTheOutroEndsInTheMenu()
+		{
+			using (Run run = ToMainMenu())
+			{
+				SaveHandler.Instance.backgroundMusic = false;
+				MenuHandler.instance.state = MenuHandler.MenuStates.OUTRO;
+				Application.LoadLevel("Outro");
+				run.Do("wait 900");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal(MenuHandler.MenuStates.MAINMENU, MenuHandler.instance.state);
+			}
+		}
+
+		[Fact]
 		public void WorldSelectionGoesToTheNextWorldAndBack()
 		{
 			using (Run run = ToMainMenu())
