@@ -87,21 +87,20 @@ public class AchievementHelper {
     return (SaveHandler.Instance.GetHighestCompletedLevel() == 14);
   }
   /// <summary>
-  /// Equality, not at-least: this is true only while the streak is exactly 3, so it must be checked
-  /// at that moment or it is passed over.
+  /// At least: a streak that passed 3 while no check was made still counts.
   /// </summary>
   public static bool StayingAlive(object obj)
   {
     //3 levels without dying
-    return (SaveHandler.levelsCompletedWithoutDeath == 3);
+    return (SaveHandler.levelsCompletedWithoutDeath >= 3);
   }
   /// <summary>
-  /// Same exact-match rule as StayingAlive, with a streak of exactly 10.
+  /// Same at-least rule as StayingAlive, with a streak of 10.
   /// </summary>
   public static bool Highlander(object obj)
   {
     //10 levels without dying
-    return (SaveHandler.levelsCompletedWithoutDeath == 10);
+    return (SaveHandler.levelsCompletedWithoutDeath >= 10);
   }
 
   public static bool HighGround(object obj)
@@ -148,13 +147,12 @@ public class AchievementHelper {
   public static bool GetAllSecretsOnALevel(object obj)
   {
 
-    // The first level with zero secrets ends the search with false, so levels after it are never
-    // looked at.
+    // A level with zero secrets taken is skipped, so it never counts as all taken.
     for (int i = 0; i < SaveHandler.Instance.GetHighestCompletedLevel(); i++)
     {
       SaveHandler.LevelScore levelScore = SaveHandler.Instance.GetScoreForLevel(i);
       if (levelScore.Secrets == 0)
-        return false;
+        continue;
       if (levelScore.Secrets == Consts.secretsOnLevels[i])
         return true;
     }
@@ -206,13 +204,13 @@ public class AchievementHelper {
   }
   public static bool GettingSTARTed(object obj)
   {
-    // Exact counts: 10 here, 30 and 58 in the next two, each true only while the three-star count
-    // equals that value.
-    return (SaveHandler.Instance.GetLevelsWithThreeStars() == 10);
+    // At least 10 here and 30 in the next one, so a count passed while no check was made still
+    // counts; 58 in the third is every level.
+    return (SaveHandler.Instance.GetLevelsWithThreeStars() >= 10);
   }
   public static bool StarSpangledMax(object obj)
   {
-    return (SaveHandler.Instance.GetLevelsWithThreeStars() == 30);
+    return (SaveHandler.Instance.GetLevelsWithThreeStars() >= 30);
   }
   public static bool AllStar(object obj)
   {
@@ -235,12 +233,12 @@ public class AchievementHelper {
   }
   public static bool SpeedyGonzales(object obj)
   {
-    // Exact counts: 5 here, 15 and 58 in the next two.
-    return (SaveHandler.Instance.GetTotalSpeedRuns() == 5);
+    // At least 5 here and 15 in the next one; 58 in the third is every level.
+    return (SaveHandler.Instance.GetTotalSpeedRuns() >= 5);
   }
   public static bool TheFlash(object obj)
   {
-    return (SaveHandler.Instance.GetTotalSpeedRuns() == 15);
+    return (SaveHandler.Instance.GetTotalSpeedRuns() >= 15);
   }
   public static bool Schumi(object obj)
   {

@@ -296,6 +296,32 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Counts passed in the trial (10 levels with three stars, 5 speed runs, 3 levels without a
+		/// death) unlock their rules at the next level end once the game is full.
+		/// </summary>
+		[Fact]
+		public void CountsPassedInTheTrialUnlockAtTheNextLevelEnd()
+		{
+			List<string> save = FreshSave(0);
+			for (int i = 1; i <= 10; i++)
+			{
+				save[7 + 7 * i] = "50";
+				save[8 + 7 * i] = "3";
+				save[11 + 7 * i] = (i <= 5).ToString();
+			}
+			using (Run run = new Run(Seed(Text(save))))
+			{
+				Level.Start(run);
+				SettingsHandler.isTrial = false;
+				SaveHandler.levelsCompletedWithoutDeath = 3;
+				string log = Level.Finish(run);
+				Assert.Contains("Achievement complete Getting STARted", log);
+				Assert.Contains("Achievement complete Speedy Gonzales", log);
+				Assert.Contains("Achievement complete Staying Alive", log);
+			}
+		}
+
 		[Fact]
 		public void InTheTrialNothingUnlocks()
 		{
