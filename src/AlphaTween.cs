@@ -75,6 +75,8 @@ public class AlphaTween : MonoBehaviour
 				float tmp = startAlpha;
 				startAlpha = targetAlpha;
 				targetAlpha = tmp;
+				// The curve below then gives the new start, the end just reached.
+				curTime = 0;
 			}				
 			
 			//send message:
@@ -87,7 +89,7 @@ public class AlphaTween : MonoBehaviour
 		//goto the correct time in the tween and set it..
 		renderer.material.color = new Color(renderer.material.color.r, renderer.material.color.g,renderer.material.color.b, Tween.easeOutRegular(curTime, startAlpha, delta, duration));
 		
-		//increment time, note it is based on realtime!		
-		curTime += Time.realtimeSinceStartup - startTime;
+		//set time, note it is based on realtime!		
+		curTime = Time.realtimeSinceStartup - startTime;
 	}
 }

@@ -1993,7 +1993,7 @@ public class Max :  MonoBehaviour
 		GameHandler.instance.fadeToBlack.sendMessageOnComplete = true;
 		GameHandler.instance.fadeToBlack.messageTarget = GameHandler.instance.startFade.gameObject;
 		GameHandler.instance.fadeToBlack.message = "DeathAnimationComplete";
-		GameHandler.instance.fadeToBlack.duration = 30;
+		GameHandler.instance.fadeToBlack.duration = 1;
 		GameHandler.instance.fadeToBlack.startAlpha = 0;
 		GameHandler.instance.fadeToBlack.targetAlpha = 1f;
 		GameHandler.instance.fadeToBlack.StartTween();

@@ -45,9 +45,8 @@ public class PickupGotoBulp : MonoBehaviour
         startPos = transform.position;
         dVector = vector - transform.position;
         transform.localPosition = new Vector3(Tween.easeOutRegular(curTime, startPos.x, dVector.x, duration), Tween.easeInRegular(curTime, startPos.y, dVector.y, duration), Tween.easeInRegular(curTime, startPos.z, dVector.z, duration));
-        // Adds the total time since Start each frame, not the frame step, so curTime grows faster
-        // and faster.
-        curTime += Time.realtimeSinceStartup - startTime;
+        // The real time since Start.
+        curTime = Time.realtimeSinceStartup - startTime;
         Vector3 vector2 = transform.position - vector;
         // Uses scaled deltaTime while the tween uses real time, so this part stops when the game
         // is paused.

@@ -50,7 +50,7 @@ public class RotationTween : MonoBehaviour {
 		dVector = targetRot - startRot;
 		curTime = 0;
 		// Apply the start rotation so that it really starts in the right place. Should not be visible for a player as far as I see it
-		transform.localRotation = Quaternion.AxisAngle(Vector3.forward, startRot);
+		transform.localRotation = Quaternion.AngleAxis(startRot, rotationAxis);
 	}
 	
 	void Update() {
@@ -67,6 +67,8 @@ public class RotationTween : MonoBehaviour {
 				float tempVal = startRot;
 				startRot = targetRot;
 				targetRot = tempVal;
+				// The curve below then gives the new start, the end just reached.
+				curTime = 0;
 			}			
 			if (loop) {
 				StartTween();

@@ -56,6 +56,8 @@ public class SecretFeedbackDestroy : MonoBehaviour
 
                 Tools.MakeSoundObject(transform.position, popSoundSnd, 200);
 
+                // The bounce is timed from here.
+                startTime = Time.realtimeSinceStartup;
                 particleAdded = true;
             }
             destroy = true;
@@ -69,9 +71,8 @@ public class SecretFeedbackDestroy : MonoBehaviour
             transform.localScale = new Vector3(Tween.easeOutBounce(curTime, startScale.x, dVector.x, duration),
                                                Tween.easeOutBounce(curTime, startScale.y, dVector.y, duration),
                                                Tween.easeOutBounce(curTime, startScale.z, dVector.z, duration));
-            // Adds all the real time elapsed since Start on each step, so curTime grows by a
-            // larger amount every step.
-            curTime += Time.realtimeSinceStartup - startTime;
+            // The real time since the pop began.
+            curTime = Time.realtimeSinceStartup - startTime;
             if (curTime >= duration)
             {
                 Destroy(gameObject);

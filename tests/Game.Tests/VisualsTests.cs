@@ -115,5 +115,51 @@ namespace Game.Tests
 				Assert.False(trail.active);
 			}
 		}
+
+		/// <summary>
+		/// Tweens timed in real seconds last their duration: a 2 s fade is half way at 1 s, the
+		/// secret pops after 300 steps (3 s) and bounces for its 1 s, and the flying bulp still closes
+		/// on its corner after 3 s. Yoyo tweens stop at their target.
+		/// </summary>
+		[Fact]
+		public void RealTimeTweensLastTheirDurationAndStopAtTheirTarget()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				AlphaTween alpha = Add<AlphaTween>("fader", 30, 20);
+				alpha.duration = 2;
+				alpha.targetAlpha = 1;
+				alpha.yoyo = true;
+				alpha.playOnStart = true;
+				RotationTween rotation = Add<RotationTween>("turner", 50, 20);
+				rotation.duration = 1;
+				rotation.targetRot = 90;
+				rotation.rotationAxis = Vector3.forward;
+				rotation.yoyo = true;
+				rotation.playOnStart = true;
+				SecretFeedbackDestroy secret = Add<SecretFeedbackDestroy>("secretPop", 40, 20);
+				secret.duration = 1;
+				secret.targetScale = Vector3.one;
+				secret.particleSystemRed = Level.Asset("red");
+				PickupGotoBulp bulp = new GameObject("bulp").AddComponent<PickupGotoBulp>();
+				run.Do("wait 60");
+				Assert.InRange(alpha.renderer.material.color.a, 0.6f, 0.9f);
+
+				// The bulp has reached its corner; one unit off it (as when the view scrolls), it
+				// closes in again.
+				run.Do("wait 150");
+				Camera cam = GameHandler.instance.penCam;
+				Vector3 corner = cam.ScreenToWorldPoint(new Vector3(Screen.width - 40, Screen.height - 40, -cam.transform.position.z));
+				bulp.transform.position = corner + Vector3.left;
+				run.Do("wait 1");
+				Assert.InRange((bulp.transform.position - corner).magnitude, 0f, 1f);
+				Assert.True(secret != null);
+				run.Do("wait 60");
+				Assert.True(secret == null);
+				Assert.Equal(1f, alpha.renderer.material.color.a, 3);
+				Assert.Equal(90f, rotation.transform.eulerAngles.z, 1);
+			}
+		}
 	}
 }
