@@ -16,14 +16,16 @@ public class PickupTempHolder : MonoBehaviour
 	{
 		if (particleEmitter.particleCount > 0)
 		{
-			// Only one removal is requested, and only while particles exist.
-			particleEmitter.Emit(-1);
+			// Only one removal is requested, and only while particles exist: the last one goes.
+			Particle[] sparks = particleEmitter.particles;
+			System.Array.Resize(ref sparks, sparks.Length - 1);
+			particleEmitter.particles = sparks;
 		}
 	}
 	
 	public void RemoveAllSparks()
 	{
-		particleEmitter.Emit(-particleEmitter.particleCount);
+		particleEmitter.ClearParticles();
 	}
 	
 }

@@ -97,6 +97,7 @@ public class PoolableTrailRenderer : PoolableObject
 		transform.parent = _parent;
 		fadeTime = _time;
 		fadeStartTime = Time.time;
+		isFading = true;
 	}
 	
 	private void DoFade()

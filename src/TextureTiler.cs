@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Every physics step replaces the material with a copy tiled horizontally at localScale.x / 10,
-/// e.g. scale 30 tiles 3 times.
+/// Every physics step tiles this renderer's own copy of the material horizontally at
+/// localScale.x / 10, e.g. scale 30 tiles 3 times.
 /// </summary>
 public class TextureTiler : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class TextureTiler : MonoBehaviour
 
 	public void FixedUpdate ()
 	{
-		Material tmp  = new Material(renderer.sharedMaterial);
+		Material tmp  = renderer.material;
 		Transform t  = (Transform) this.gameObject.GetComponent(typeof(Transform));
 		tmp.SetTextureScale ("_MainTex", new Vector2(t.localScale.x/10, 1));
 		

@@ -56,6 +56,8 @@ public class TextureAtlasMaker : MonoBehaviour {
 			xDiff = tmpWidth/tmpHeight;
 		}
 		
+		// Uploads the squared atlas.
+		target.Apply();
 		
 		for(int i=0; i< rectArr.Length; i++)
 		{

@@ -249,14 +249,12 @@ namespace UnityEngine
 			live = new Particle[0];
 		}
 
-		// Emits count new particles; a negative count removes that many of the newest ones.
+		// Emits count new particles; as in Unity, a negative count emits none and removes none.
 		public void Emit(int count)
 		{
 			Advance();
 			if (count < 0)
 			{
-				int keep = Math.Max(0, live.Length + count);
-				Array.Resize(ref live, keep);
 				return;
 			}
 			AddNew(count);

@@ -93,6 +93,11 @@ namespace UnityEngine
 			}
 		}
 
+		// Uploads the pixels in Unity; nothing is drawn here.
+		public void Apply()
+		{
+		}
+
 		// As Unity: the new size is set and the contents are not kept.
 		public bool Resize(int width, int height)
 		{

@@ -161,5 +161,36 @@ namespace Game.Tests
 				Assert.Equal(90f, rotation.transform.eulerAngles.z, 1);
 			}
 		}
+
+		/// <summary>
+		/// A trail told to fade goes back to the pool once faded; the spark holder shows one
+		/// particle a spark; the tiler keeps one copy of its material.
+		/// </summary>
+		[Fact]
+		public void TrailFadesSparksCountAndTilerKeepsOneMaterial()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				GameObject trail = new GameObject("trail");
+				trail.AddComponent<TrailRenderer>().time = 0.5f;
+				trail.AddComponent<PoolableTrailRenderer>().autodestroy = false;
+				TextureTiler tiler = Add<TextureTiler>("tiled", 20, 30);
+				PickupTempHolder sparks = Level.Emitter(new GameObject("sparks")).AddComponent<PickupTempHolder>();
+				run.Do("press Space", "wait 30");
+				Material tiled = tiler.renderer.sharedMaterial;
+				trail.GetComponent<PoolableTrailRenderer>().Fade(null, 1);
+				sparks.AddSpark();
+				sparks.AddSpark();
+				sparks.AddSpark();
+				sparks.RemoveSpark();
+				Assert.Equal(2, sparks.particleEmitter.particleCount);
+				sparks.RemoveAllSparks();
+				Assert.Equal(0, sparks.particleEmitter.particleCount);
+				run.Do("wait 90");
+				Assert.False(trail.active);
+				Assert.Same(tiled, tiler.renderer.sharedMaterial);
+			}
+		}
 	}
 }
