@@ -169,9 +169,9 @@ public class AchievementsScreen : MenuScreen
 		
 		if(isEntering)
 		{
-			if(transPos > 0.7f)
+			if(transPos > 0.6f)
 			{
-				// The title starts fading in only after transPos passes 0.7 and is fully opaque at
+				// The title starts fading in after transPos passes 0.6 and is fully opaque at
 				// 0.85.
 				title.ChangeAlpha(Mathf.Min((transPos - 0.6f) * 4f, 1f));
 			}

@@ -96,7 +96,7 @@ public class AnimationTimerStory : MonoBehaviour
 			cameraFly.speed = 0.0f;
 			letter.speed = 0.0f;
 			hand.speed = 0.0f;
-		} else if (lastFrameFreezed && Time.timeScale == 1.0f){
+		} else if (lastFrameFreezed && Time.timeScale == 1.0f && hasStarted){
 			cameraFly.speed = 1.0f;
 			letter.speed = 1.0f;
 			hand.speed = 1.0f;

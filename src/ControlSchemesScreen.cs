@@ -147,9 +147,9 @@ public class ControlSchemesScreen : MenuScreen {
 				if(Input.GetKeyDown(KeyCode.Joystick1Button4) || Input.GetKeyDown(KeyCode.Joystick8Button0) || horiz < 0 || dHor < 0)
 						Prev();
 				
-				// Mouse button 0 is read as held, not just pressed, so a click over L1 or R1 goes
-				// to the page change and only elsewhere presses Select.
-				if(Input.GetKeyDown(KeyCode.Joystick8Button5) || Input.GetMouseButton(0) || Input.GetKeyDown(KeyCode.Joystick1Button0))
+				// Mouse button 0 is read on its press, so a click over L1 or R1 goes to the page
+				// change and only elsewhere presses Select.
+				if(Input.GetKeyDown(KeyCode.Joystick8Button5) || Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Joystick1Button0))
 				{
 					if(L1.mouseOver)
 						Prev();

@@ -58,9 +58,9 @@ public class DrawCollidersInEditor : MonoBehaviour
         {
             SphereCollider c = (SphereCollider)sphereColliders[i];
 
-            // Radius is scaled by the parent's x scale, so a collider with no parent throws here.
+            // Radius is scaled by the parent's x scale, or its own on a root object.
             Gizmos.DrawWireSphere(c.transform.position,
-                c.radius * c.transform.parent.localScale.x);
+                c.radius * (c.transform.parent != null ? c.transform.parent : c.transform).localScale.x);
         }
 
         Component[] capsuleColliders = gameObject.GetComponentsInChildren(typeof(CapsuleCollider));
@@ -70,7 +70,7 @@ public class DrawCollidersInEditor : MonoBehaviour
             CapsuleCollider c = (CapsuleCollider)capsuleColliders[i];
 
             Gizmos.DrawWireSphere(c.transform.position,
-                c.radius * c.transform.parent.localScale.x);
+                c.radius * (c.transform.parent != null ? c.transform.parent : c.transform).localScale.x);
         }
 
         if (!drawGrid) return;

@@ -114,9 +114,9 @@ public class HintsScreen : MenuScreen
         }
         if (isEntering)
         {
-            if (transPos > 0.7f)
+            if (transPos > 0.6f)
             {
-                // The title begins fading in only once transPos is above 0.7.
+                // The title begins fading in only once transPos is above 0.6.
                 title.ChangeAlpha(Mathf.Min((transPos - 0.6f) * 4f, 1f));
             }
             else

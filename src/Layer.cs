@@ -4,6 +4,7 @@ using UnityEngine;
 /// Sets the render queue of each material from layers by index; materials past the end of layers
 /// reuse the last entry.
 /// </summary>
+[ExecuteInEditMode]
 public class Layer : MonoBehaviour
 {
 	/// <summary>

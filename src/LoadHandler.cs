@@ -24,9 +24,9 @@ public class LoadHandler : MonoBehaviour
 		
 		if (instance == null)
 		{
-			// The added component sets instance only in its own Start, so calls before then add
-			// further components.
+			// The added component is the instance at once, so a call before its Start finds it.
 			LoadHandler temp = MenuHandler.guiCam.gameObject.AddComponent<LoadHandler>();
+			instance = temp;
 			return temp;
 		}
 		return instance;

@@ -163,9 +163,8 @@ public class MenuScreen : MonoBehaviour {
 			if(exitTime == -1)
 				exitTime = Time.realtimeSinceStartup;
 			
-			// The exit path tests transOnTime rather than transOffTime, so a zero exit time with a
-			// nonzero enter time still divides and animates.
-			if(transOnTime == 0)
+			// A zero exit time leaves at once.
+			if(transOffTime == 0)
 			{
 				transPos = 1;
 				isExiting = false;
@@ -246,7 +245,7 @@ public class MenuScreen : MonoBehaviour {
 			!verticalButtons && InputHandler.instance.menuLeft.onDown)
 		{
 			// Moves only when the current index names a real button; if none is highlighted, the
-			// first press just wraps or clamps the index.
+			// first press just wraps to the last button or clamps to the first.
 			int i = GetButtonWithIndex(curIndex);
 			
 			if(i != -1)
@@ -255,9 +254,9 @@ public class MenuScreen : MonoBehaviour {
 			if(curIndex < 0)
 			{
 				if(wrapMenuOptions)
-					curIndex = curIndex + highestIndex + 1;
+					curIndex = highestIndex;
 				else
-					++curIndex;
+					curIndex = 0;
 			}
 		}
 		else if(verticalButtons && InputHandler.instance.menuDown.onDown ||
@@ -267,6 +266,10 @@ public class MenuScreen : MonoBehaviour {
 			
 			if(i != -1)
 				++curIndex;
+			
+			// With none highlighted (a negative index), the first press goes to the first button.
+			if(curIndex < 0)
+				curIndex = 0;
 			
 			if(curIndex > highestIndex)
 			{

@@ -191,6 +191,24 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Ten frames with the pointer off every button clear the highlight; Down on a pad then
+		/// highlights the first button, and a click presses it.
+		/// </summary>
+		[Fact]
+		public void DownAfterThePointerLeftTheButtonsHighlightsTheFirst()
+		{
+			using (Run run = ToMainMenu())
+			{
+				run.Do("mouse 518 480", "wait 2", "mouse 1500 900", "wait 10");
+				// The pad's Down as the input handler gives it (the stand-in has no pad axes).
+				InputHandler.instance.menuDown.onDown = true;
+				MenuHandler.instance.GetComponent<MainMenuScreen>().HandleButtonInput();
+				run.Do("click left", "wait 200");
+				Assert.Contains("menu WorldSelectionScreen", run.Screen());
+			}
+		}
+
 		[Fact]
 		public void WorldSelectionGoesToTheNextWorldAndBack()
 		{
