@@ -169,6 +169,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The save and resolution handlers on an object at the scene root load and are kept over a
+		/// scene load.
+		/// </summary>
+		[Fact]
+		public void HandlersAtTheSceneRootLoadAndStay()
+		{
+			using (Run run = new Run())
+			{
+				GameObject root = new GameObject("Handlers");
+				SaveHandler save = root.AddComponent<SaveHandler>();
+				root.AddComponent<ResolutionHandler>();
+				Assert.True(save.hasLoaded);
+				run.Do("wait 10", "press Space", "wait 120");
+				Assert.Equal(1, Application.loadedLevel);
+				Assert.True(root != null);
+				Assert.DoesNotContain("NullReferenceException", run.log.ToString());
+			}
+		}
+
 		[Fact]
 		public void WithoutAnOldSaveTheDefaultsStand()
 		{
@@ -273,6 +293,32 @@ namespace Game.Tests
 				Assert.Equal(discovered, AchievementHelper.achievements[0].UnlockDate);
 				Assert.Equal(maxed, AchievementHelper.achievements[6].UnlockDate);
 				Assert.Equal(2, AchievementHelper.achievements.Count(a => a.IsUnlocked));
+			}
+		}
+
+		/// <summary>
+		/// Counts passed in the trial (10 levels with three stars, 5 speed runs, 3 levels without a
+		/// death) unlock their rules at the next level end once the game is full.
+		/// </summary>
+		[Fact]
+		public void CountsPassedInTheTrialUnlockAtTheNextLevelEnd()
+		{
+			List<string> save = FreshSave(0);
+			for (int i = 1; i <= 10; i++)
+			{
+				save[7 + 7 * i] = "50";
+				save[8 + 7 * i] = "3";
+				save[11 + 7 * i] = (i <= 5).ToString();
+			}
+			using (Run run = new Run(Seed(Text(save))))
+			{
+				Level.Start(run);
+				SettingsHandler.isTrial = false;
+				SaveHandler.levelsCompletedWithoutDeath = 3;
+				string log = Level.Finish(run);
+				Assert.Contains("Achievement complete Getting STARted", log);
+				Assert.Contains("Achievement complete Speedy Gonzales", log);
+				Assert.Contains("Achievement complete Staying Alive", log);
 			}
 		}
 
