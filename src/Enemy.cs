@@ -287,6 +287,9 @@ public class Enemy : MonoBehaviour
 			}
             break;
         }
+        // jointDrive is a copy of the joint's drive, so the mode set this step reaches the joint
+        // only here: None in the air, where the body then moves freely.
+        moveJoint.xDrive = jointDrive;
     }
 
 	protected virtual bool LiftDrawing()

@@ -98,6 +98,23 @@ namespace Game.Tests
 			}
 		}
 
+		// A gobo walking off a step frees its drive in the air: it keeps its pace while it falls.
+		[Fact]
+		public void GoboWalkingOffAStepKeepsItsPaceInTheAir()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				Level.Box("Step", 50, 2, new Vector3(40, 4, 20), false);
+				Enemy gobo = Gobo(40);
+				gobo.transform.position = new Vector3(40, 8, 0);
+				Level.Until(run, () => gobo.state == Enemy.States.IN_JUMP, 120);
+				run.Do("wait 3");
+				Assert.Equal(Enemy.States.IN_JUMP, gobo.state);
+				Assert.True(gobo.rigidbody.velocity.x < -10, "falls at " + gobo.rigidbody.velocity);
+			}
+		}
+
 		// A laser gobo fires its laser while its hat is on; the beam flies to Max and kills him.
 		[Fact]
 		public void LaserGoboShootsMaxWhileProtected()
