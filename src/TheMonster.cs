@@ -608,8 +608,9 @@ public class TheMonster : MonoBehaviour
     
     private void StartVacuumDrawing(Drawing _drawing)
     {
-        // The TURNING branch in FixedUpdate calls this again once a turn finishes.
-        if (state == States.VACUM_DRAWING || state == States.TURNING)
+        // The TURNING branch in FixedUpdate calls this again once a turn finishes, with the drawing
+        // it remembers; no other drawing starts a vacuum during a turn.
+        if (state == States.VACUM_DRAWING || (state == States.TURNING && _drawing != currentVacuumDrawing))
         {
             return;
         }

@@ -189,6 +189,35 @@ namespace Game.Tests
 			}
 		}
 
+		// Stunned while it sucks at a drawing (the full marker keeps drawings on a hit), it faces a
+		// drawing touching its back, which is then erased: after its next turn, to face Max, it goes
+		// back to the drawing it was sucking at.
+		[Fact]
+		public void AfterATurnTheStunnedBossGoesBackToTheDrawingItWasSuckingAt()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run, 58);
+				TheMonster monster = Boss(60, 15000);
+				monster.vacuumStartupTime = 100;
+				monster.chaseMax = true;
+				Spawner(80);
+				SettingsHandler.fullMarker = true;
+				run.Do("press Space", "wait 30");
+				Drawing drawing = Level.Draw(run, 44, 1.2f, 47, 1.2f, 50, 1.2f);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 30);
+				DropBar(run);
+				Assert.Equal(TheMonster.States.STUNNED, monster.state);
+				Level.Draw(run, 66, 1.2f, 70, 1.2f, 74, 1.2f);
+				run.Do(Level.Mouse(70, 1), "click right");
+				Assert.Equal(1, monster.dir);
+				Level.Until(run, () => monster.state == TheMonster.States.TURNING, 300);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 120);
+				Assert.Equal(-1, monster.dir);
+				Assert.Equal(new[] { drawing }, Drawing.drawings);
+			}
+		}
+
 		[Fact]
 		public void TheFlyingBossBeatenShowsItsDeathObjectsAndFliesOff()
 		{
