@@ -80,6 +80,7 @@ public class MonsterDummyScript : MonoBehaviour
 	private Audio audioScript;
 	
 	private bool actionStarted;
+	private bool thingKicked;
 	
 	//-----------------
 	
@@ -346,15 +347,17 @@ public class MonsterDummyScript : MonoBehaviour
 	public void OnKick ()
 	{
 		PlayAnim("Kick", 0.4f);
-		// normalizedTime stays at 0.4 or above for the rest of the state, so Shoot and the
-		// velocity assignment repeat on every frame until the state changes.
+		// normalizedTime stays at 0.4 or above for the rest of the state, so Shoot repeats on every
+		// frame until the state changes (the ball takes only the first), and thingKicked keeps the
+		// kick to one.
 		if (meshAnim["Kick"].normalizedTime >= 0.4f && football != null)
 		{
 			MonsterFootball monsterFootball = (MonsterFootball)football.GetComponent(typeof(MonsterFootball));
 			monsterFootball.Shoot();
 		}
-		if (meshAnim["Kick"].normalizedTime >= 0.4f && thingToKick != null)
+		if (meshAnim["Kick"].normalizedTime >= 0.4f && thingToKick != null && !thingKicked)
 		{
+			thingKicked = true;
 			thingToKick.rigidbody.velocity = kickVelocity;
 			thingToKick.rigidbody.angularVelocity = new Vector3(0, 0, kickVelocity.z);
 		}

@@ -293,6 +293,8 @@ namespace Game.Tests
 				dummy.meshAnim = Level.Animation(mesh, mesh.name, "Laugh", "run", "Kick", "Load Cannon");
 				dummy.puffParticlesPrefab = Level.Asset("puff");
 				dummy.football = ball;
+				dummy.thingToKick = Level.Box("crate", 80, 60, new Vector3(4, 4, 4), true);
+				dummy.kickVelocity = new Vector3(0, 30, 0);
 				dummy.actionState = MonsterDummyScript.States.KICK;
 				dummy.actionDir = -1;
 				dummy.runDir = 1;
@@ -323,6 +325,9 @@ namespace Game.Tests
 				// its spin allows); touching him it turns into the reward half a second later.
 				run.Do("wait 60");
 				Assert.True(ball.rigidbody.velocity.x < -10, "ball at " + ball.rigidbody.velocity);
+				// The crate is kicked up once, then gravity turns it back.
+				Rigidbody crate = dummy.thingToKick.rigidbody;
+				Assert.True(crate.velocity.y < 20 && crate.position.y > 3, "crate at " + crate.position + " " + crate.velocity);
 				Assert.False(reward.active);
 				run.Do("wait 150");
 				Assert.True(ball == null);
