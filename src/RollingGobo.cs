@@ -216,7 +216,7 @@ public class RollingGobo : MonoBehaviour
 	{
 		float lineLength = 1.95f;	
 		
-		Vector3 a = transform.position + Vector3.up * lineLength + Vector3.right * (float)directionSign * (sphereCol.radius + 1) + Vector3.up * lineLength;
+		Vector3 a = transform.position + Vector3.up * sphereCol.radius + Vector3.right * (float)directionSign * (sphereCol.radius + 1) + Vector3.up * lineLength;
 		Vector3 b = transform.position + Vector3.up * sphereCol.radius + Vector3.right * (float)directionSign * (sphereCol.radius + 1)  + Vector3.down * lineLength;
 		
 		Debug.DrawLine(a,b, Color.red);
