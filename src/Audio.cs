@@ -151,11 +151,10 @@ public class Audio : MonoBehaviour {
 				firstPlay = false;
 	        }
 
-	        // A non-looping sound without externalControl is stopped on the very frame it is seen
-	        // playing.
+	        // A non-looping sound without externalControl plays once: the request is cleared on the
+	        // frame it is seen playing, so it is not started again when it ends.
 	        if (audioSource.isPlaying && !externalControl && !looping) {
 	            play = false;
-	            audioSource.Stop();
 	        }
 	        
 	        if(autoPlay && firstPlay && volume > 0){

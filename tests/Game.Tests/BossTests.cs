@@ -319,6 +319,9 @@ namespace Game.Tests
 				Assert.False(reward.active);
 				run.Do("hold D", "wait 30", "release D", "wait 10");
 				Assert.Equal(MonsterDummyScript.States.IDLE, dummy.state);
+				// Its laugh, a sound that plays once, is heard.
+				Assert.StartsWith("monsterLaugh", go.audio.clip.name);
+				Assert.True(go.audio.isPlaying);
 				run.Do("wait 60");
 				Assert.Equal(MonsterDummyScript.States.KICK, dummy.state);
 				// Half way through its kick the ball flies at Max (rolling on the floor as fast as
