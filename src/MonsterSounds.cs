@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class MonsterSounds : MonoBehaviour {
 	// Manages soundeffects for monster.
@@ -38,6 +39,7 @@ public class MonsterSounds : MonoBehaviour {
 	AudioSource idleSoundHolder;
 	AudioSource startLaughSoundHolder;
 	bool wasShooting = false;
+	List<AudioSource> pausedSounds = new List<AudioSource>();
 	bool playWalkSound = false;
 	Metronom metronom;
 	int measure;
@@ -108,6 +110,11 @@ public class MonsterSounds : MonoBehaviour {
 			PauseSounds();
 			return;
 		}
+		// What PauseSounds paused goes on where it stopped.
+		foreach(AudioSource paused in pausedSounds) {
+			paused.Play();
+		}
+		pausedSounds.Clear();
 		// On every state change the loops are stopped first, and a shot that was going plays its
 		// ending sound.
 		if(prevState != monster.state){
@@ -159,8 +166,13 @@ public class MonsterSounds : MonoBehaviour {
 		}
 	}
 	
-	// Puases sounds while game is paused.
+	// Puases sounds while game is paused, and keeps those that were playing.
 	void PauseSounds(){
+		foreach(AudioSource source in new AudioSource[] { suckSoundHolder, walkSoundHolder, shootSoundHolder }) {
+			if(source.isPlaying) {
+				pausedSounds.Add(source);
+			}
+		}
 		suckSoundHolder.Pause();
 		walkSoundHolder.Pause();
 		shootSoundHolder.Pause();

@@ -59,12 +59,13 @@ public class PenDrawingSound : MonoBehaviour {
 
     void Update()
     {
-        // Outside a game both sounds stop and no movement tracking runs, so lastPenposition stays
+        // Outside a game the sounds stop and no movement tracking runs, so lastPenposition stays
         // stale until play resumes.
         if (GameHandler.instance != null && !GameHandler.instance.inGame)
         {
             GOdeleteSound.audio.Stop();
             audio.Stop();
+            suckSound.audio.Stop();
             return;
         }
 

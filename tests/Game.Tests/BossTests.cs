@@ -189,6 +189,25 @@ namespace Game.Tests
 			}
 		}
 
+		// While it sucks at a drawing, its sucking sound stops with the game paused and goes on after.
+		[Fact]
+		public void TheBossSuckingSoundPausesWithTheGame()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run, 58);
+				TheMonster monster = Boss(60, 15000);
+				monster.vacuumStartupTime = 100;
+				MonsterSounds sounds = monster.GetComponent<MonsterSounds>();
+				sounds.suckingSound = Level.Clip("monsterSuck");
+				run.Do("press Space", "wait 30");
+				Level.Draw(run, 44, 1.2f, 47, 1.2f, 50, 1.2f);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 30);
+				run.Do("wait 2");
+				MusicTests.PausesWithTheGame(run, System.Array.Find(monster.GetComponents<AudioSource>(), a => a.clip == sounds.suckingSound));
+			}
+		}
+
 		// Stunned while it sucks at a drawing (the full marker keeps drawings on a hit), it faces a
 		// drawing touching its back, which is then erased: after its next turn, to face Max, it goes
 		// back to the drawing it was sucking at.

@@ -73,5 +73,30 @@ namespace Game.Tests
 				Assert.DoesNotContain("Error:", run.log.ToString());
 			}
 		}
+
+		// The pen's suck sound loops while the delete key is held, stops while the pause menu is up
+		// and goes on after.
+		[Fact]
+		public void ThePensSuckSoundStopsWhileTheGameIsPaused()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				AudioSource suck = GameObject.Find("suckSound").audio;
+				suck.clip = Level.Clip("suck");
+				run.Do("hold Q", "wait 10");
+				PausesWithTheGame(run, suck);
+			}
+		}
+
+		// A sound playing in a level stops while the pause menu is up and goes on once it resumes.
+		internal static void PausesWithTheGame(Run run, AudioSource sound)
+		{
+			Assert.True(sound.isPlaying);
+			run.Do("press Escape", "wait 90");
+			Assert.False(sound.isPlaying);
+			run.Do("mouse 960 780", "wait 5", "click left", "wait 90");
+			Assert.True(sound.isPlaying);
+		}
 	}
 }
