@@ -200,15 +200,16 @@ public class MusicLooperWii: MonoBehaviour
 				isFrozen = true;
 
 			// if game is not frozen, but music is frozen, remove it
-			}else if(GameHandler.instance != null && !GameHandler.instance.freezeMode && isFrozen){
+			}else if(GameHandler.instance != null && !GameHandler.instance.freezeMode && isFrozen && activePlayer != -1){
 				freezeSoundHolder.Play();
 				pauseMusikPlayer.volume = 0;
 				musicPlayers[activePlayer].audio.volume = musicLvl;
 				isFrozen = false;
 			}
 			
-			// if game is running, make sure active music is playing
-			if(!isFrozen){
+			// if game is running, make sure active music is playing; a player fading in is left to
+			// FadePlayers
+			if(!isFrozen && activePlayer != -1 && fadeInNum == 0){
 				musicPlayers[activePlayer].audio.volume = musicLvl;
 			}
 		}
@@ -237,8 +238,10 @@ public class MusicLooperWii: MonoBehaviour
 		if(measure == 0)
 		{
 
-			musicPlayers[activePlayer].audio.Play();
-			pauseMusikPlayer.Play();
+			if(activePlayer != -1){
+				musicPlayers[activePlayer].audio.Play();
+				pauseMusikPlayer.Play();
+			}
 
 			if(musicLoop != oldMusicLoop){
 				oldMusicLoop = musicLoop;

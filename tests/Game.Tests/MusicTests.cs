@@ -70,6 +70,12 @@ namespace Game.Tests
 				Assert.Equal(0.8f, cave.volume, 2);
 				Assert.Equal(1f, waterfall.audio.volume);
 				Assert.Equal(1f, AudioListener.volume);
+
+				// At the next loop start the players cross-fade back: the silent one fades in.
+				int active = looper.activePlayer;
+				Level.Until(run, () => looper.activePlayer != active, 300);
+				run.Do("wait 1");
+				Assert.InRange(looper.musicPlayers[looper.activePlayer].audio.volume, 0.01f, 0.3f);
 				Assert.DoesNotContain("Error:", run.log.ToString());
 			}
 		}
@@ -97,6 +103,22 @@ namespace Game.Tests
 			Assert.False(sound.isPlaying);
 			run.Do("mouse 960 780", "wait 5", "click left", "wait 90");
 			Assert.True(sound.isPlaying);
+		}
+
+		// With no active player (-1) the looper plays nothing, from the music's start on.
+		[Fact]
+		public void WithNoActivePlayerTheLooperStaysSilent()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run);
+				MusicLooperWii looper = (MusicLooperWii)Object.FindObjectOfType(typeof(MusicLooperWii));
+				looper.activePlayer = -1;
+				run.Do("press Space", "wait 150");
+				Assert.True(Metronom.getInstance().musicPlay);
+				Assert.False(looper.musicPlayers[0].audio.isPlaying || looper.musicPlayers[1].audio.isPlaying);
+				Assert.DoesNotContain("Error:", run.log.ToString());
+			}
 		}
 	}
 }
