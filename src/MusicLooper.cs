@@ -171,8 +171,8 @@ public class MusicLooper: MonoBehaviour
 	}
 
 	/// <summary>
-	/// mid2 is left out on purpose here; its volume is set per beat from Max's idle state in
-	/// Update.
+	/// mid2's volume is set per beat from Max's idle state in Update; here it is only held at or
+	/// under newVol, so freezing and the music settings mute it too.
 	/// </summary>
 	void AdjustClipVolume(float newVol)
 	{
@@ -182,6 +182,7 @@ public class MusicLooper: MonoBehaviour
 			goMid1[i].audio.volume = newVol;
 			goTromme[i].audio.volume = newVol;
 			goMelodi[i].audio.volume = newVol;
+			goMid2[i].audio.volume = Mathf.Min(goMid2[i].audio.volume, newVol);
 		}
 	}
 	

@@ -120,5 +120,24 @@ namespace Game.Tests
 				Assert.DoesNotContain("Error:", run.log.ToString());
 			}
 		}
+
+		// The layered looper's mid2 layer, heard while Max runs, is muted with the others when the
+		// options turn the music off.
+		[Fact]
+		public void TheMusicOffOptionMutesEveryLayerOfTheLoops()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				GameObject.Find("soundController").AddComponent<MusicLooper>();
+				run.Do("hold D", "wait 30");
+				AudioSource mid2 = GameObject.Find("mid21").audio;
+				Assert.Equal(AudioMixer.Instance.MusicLvl, mid2.volume);
+				SaveHandler.Instance.backgroundMusic = false;
+				run.Do("wait 30", "release D");
+				Assert.Equal(0f, GameObject.Find("bas1").audio.volume);
+				Assert.Equal(0f, mid2.volume);
+			}
+		}
 	}
 }
