@@ -65,9 +65,11 @@ public class MusicCodeGenerator : MonoBehaviour
     private static bool Decipher(int sum, string n)
     {
         char[] chars = n.ToCharArray();
-        // Throws on an empty string or a non-digit first or last character.
-        int startDigit = Convert.ToInt32(chars[0].ToString());
-        int endDigit = Convert.ToInt32(chars[chars.Length - 1].ToString());
+        int startDigit;
+        int endDigit;
+        // An empty string, or a first or last character that is no digit, is no code.
+        if (chars.Length == 0 || !int.TryParse(chars[0].ToString(), out startDigit) || !int.TryParse(chars[chars.Length - 1].ToString(), out endDigit))
+            return false;
 
         Debug.Log("sum " + sum + " string " + n + " startDigit " + startDigit + " endDigit " + endDigit);
         

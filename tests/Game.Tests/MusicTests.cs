@@ -139,5 +139,18 @@ namespace Game.Tests
 				Assert.Equal(0f, mid2.volume);
 			}
 		}
+
+		// The music code is the prefix and digits whose first and last add up to 7; anything else
+		// is no code.
+		[Fact]
+		public void MusicCodesAreCheckedByTheirFirstAndLastDigits()
+		{
+			Assert.True(MusicCodeGenerator.CheckCode(MusicCodeGenerator.CreateCode()));
+			Assert.True(MusicCodeGenerator.CheckCode("HARD PLASTIC - 34"));
+			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - 35"));
+			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - "));
+			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - x4"));
+			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - 3x"));
+		}
 	}
 }
