@@ -9,7 +9,7 @@ public class EnviromentSoundTrigger : MonoBehaviour
 
 	/// <summary>
 	/// Two ambience slots. A new trigger takes slot 0 if it is empty and otherwise overwrites slot
-	/// 1.
+	/// 1; a trigger whose slot still holds its clip keeps that slot.
 	/// </summary>
 	private AudioSource[] audioSources = new AudioSource[2];
 
@@ -71,7 +71,9 @@ public class EnviromentSoundTrigger : MonoBehaviour
 			active = true;
 			
 			// If Start found no ambience objects, the array entries are null and this line throws.
-			if(audioSources[0].clip == null) {
+			if(activeClip != -1 && audioSources[activeClip].clip == base.audio.clip) {
+				// Back in before the fade-out freed its slot: that slot fades in again.
+			} else if(audioSources[0].clip == null) {
 				audioSources[0].clip = base.audio.clip;
 				activeClip = 0;
 			} else {

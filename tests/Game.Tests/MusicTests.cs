@@ -152,5 +152,31 @@ namespace Game.Tests
 			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - x4"));
 			Assert.False(MusicCodeGenerator.CheckCode("HARD PLASTIC - 3x"));
 		}
+
+		// A trigger's ambience fades in on slot 0 while Max is inside and out when he leaves; coming
+		// back before it is silent takes the same slot up again, and leaving silences it.
+		[Fact]
+		public void AnAmbienceTriggerFadesItsSoundInAndOutOnOneSlot()
+		{
+			using (Run run = new Run())
+			{
+				Level.Play(run);
+				new GameObject("Ambience").AddComponent<AmbiencePlayer>();
+				GameObject zone = Level.Zone("AmbienceTrigger", 25, 5, 40, 20);
+				zone.AddComponent<AudioSource>().clip = Level.Clip("birds");
+				zone.AddComponent<EnviromentSoundTrigger>().soundVolume = 0.8f;
+				AudioSource slot0 = GameObject.Find("ambience2").audio;
+				AudioSource slot1 = GameObject.Find("ambience3").audio;
+				Level.WalkTo(run, 50);
+				Assert.True(slot0.isPlaying);
+				run.Do("hold LeftArrow");
+				Level.Until(run, () => GameHandler.instance.max.transform.position.x < 40, 60);
+				Assert.True(slot0.volume > 0);
+				Assert.False(slot1.isPlaying);
+				Level.Until(run, () => GameHandler.instance.max.transform.position.x < -5, 200);
+				run.Do("release LeftArrow", "wait 60");
+				Assert.False(slot0.isPlaying || slot1.isPlaying);
+			}
+		}
 	}
 }
