@@ -189,6 +189,54 @@ namespace Game.Tests
 			}
 		}
 
+		// While it sucks at a drawing, its sucking sound stops with the game paused and goes on after.
+		[Fact]
+		public void TheBossSuckingSoundPausesWithTheGame()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run, 58);
+				TheMonster monster = Boss(60, 15000);
+				monster.vacuumStartupTime = 100;
+				MonsterSounds sounds = monster.GetComponent<MonsterSounds>();
+				sounds.suckingSound = Level.Clip("monsterSuck");
+				run.Do("press Space", "wait 30");
+				Level.Draw(run, 44, 1.2f, 47, 1.2f, 50, 1.2f);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 30);
+				run.Do("wait 2");
+				MusicTests.PausesWithTheGame(run, System.Array.Find(monster.GetComponents<AudioSource>(), a => a.clip == sounds.suckingSound));
+			}
+		}
+
+		// Stunned while it sucks at a drawing (the full marker keeps drawings on a hit), it faces a
+		// drawing touching its back, which is then erased: after its next turn, to face Max, it goes
+		// back to the drawing it was sucking at.
+		[Fact]
+		public void AfterATurnTheStunnedBossGoesBackToTheDrawingItWasSuckingAt()
+		{
+			using (Run run = new Run())
+			{
+				Level.Start(run, 58);
+				TheMonster monster = Boss(60, 15000);
+				monster.vacuumStartupTime = 100;
+				monster.chaseMax = true;
+				Spawner(80);
+				SettingsHandler.fullMarker = true;
+				run.Do("press Space", "wait 30");
+				Drawing drawing = Level.Draw(run, 44, 1.2f, 47, 1.2f, 50, 1.2f);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 30);
+				DropBar(run);
+				Assert.Equal(TheMonster.States.STUNNED, monster.state);
+				Level.Draw(run, 66, 1.2f, 70, 1.2f, 74, 1.2f);
+				run.Do(Level.Mouse(70, 1), "click right");
+				Assert.Equal(1, monster.dir);
+				Level.Until(run, () => monster.state == TheMonster.States.TURNING, 300);
+				Level.Until(run, () => monster.state == TheMonster.States.VACUM_DRAWING, 120);
+				Assert.Equal(-1, monster.dir);
+				Assert.Equal(new[] { drawing }, Drawing.drawings);
+			}
+		}
+
 		[Fact]
 		public void TheFlyingBossBeatenShowsItsDeathObjectsAndFliesOff()
 		{
@@ -264,6 +312,8 @@ namespace Game.Tests
 				dummy.meshAnim = Level.Animation(mesh, mesh.name, "Laugh", "run", "Kick", "Load Cannon");
 				dummy.puffParticlesPrefab = Level.Asset("puff");
 				dummy.football = ball;
+				dummy.thingToKick = Level.Box("crate", 80, 60, new Vector3(4, 4, 4), true);
+				dummy.kickVelocity = new Vector3(0, 30, 0);
 				dummy.actionState = MonsterDummyScript.States.KICK;
 				dummy.actionDir = -1;
 				dummy.runDir = 1;
@@ -288,12 +338,18 @@ namespace Game.Tests
 				Assert.False(reward.active);
 				run.Do("hold D", "wait 30", "release D", "wait 10");
 				Assert.Equal(MonsterDummyScript.States.IDLE, dummy.state);
+				// Its laugh, a sound that plays once, is heard.
+				Assert.StartsWith("monsterLaugh", go.audio.clip.name);
+				Assert.True(go.audio.isPlaying);
 				run.Do("wait 60");
 				Assert.Equal(MonsterDummyScript.States.KICK, dummy.state);
 				// Half way through its kick the ball flies at Max (rolling on the floor as fast as
 				// its spin allows); touching him it turns into the reward half a second later.
 				run.Do("wait 60");
 				Assert.True(ball.rigidbody.velocity.x < -10, "ball at " + ball.rigidbody.velocity);
+				// The crate is kicked up once, then gravity turns it back.
+				Rigidbody crate = dummy.thingToKick.rigidbody;
+				Assert.True(crate.velocity.y < 20 && crate.position.y > 3, "crate at " + crate.position + " " + crate.velocity);
 				Assert.False(reward.active);
 				run.Do("wait 150");
 				Assert.True(ball == null);
