@@ -141,31 +141,31 @@ public class MusicLooper: MonoBehaviour
 		{
 			// Only jumps when drift exceeds 0.02 s, since setting time every bar would itself
 			// cause audible clicks. Example: at 2 s per measure and measure 3, the target is 6 s.
-			if(Mathf.Abs(goBas[i].audio.time - (float)(secondsPerMeasure * curMeas)) > 0.02f)
+			if(Mathf.Abs(goBas[i].audio.time - secondsPerMeasure * curMeas) > 0.02f)
 			{
-				goBas[i].audio.time = (float)(secondsPerMeasure * curMeas);
+				goBas[i].audio.time = secondsPerMeasure * curMeas;
 			}
-			if(Mathf.Abs(goTromme[i].audio.time - (float)(secondsPerMeasure * curMeas)) > 0.02f)
+			if(Mathf.Abs(goTromme[i].audio.time - secondsPerMeasure * curMeas) > 0.02f)
 			{
-				goTromme[i].audio.time = (float)(secondsPerMeasure * curMeas);
+				goTromme[i].audio.time = secondsPerMeasure * curMeas;
 			}
-			if(Mathf.Abs(goMelodi[i].audio.time - (float)(secondsPerMeasure * curMeas)) > 0.02f)
+			if(Mathf.Abs(goMelodi[i].audio.time - secondsPerMeasure * curMeas) > 0.02f)
 			{
-				goMelodi[i].audio.time = (float)(secondsPerMeasure * curMeas);
+				goMelodi[i].audio.time = secondsPerMeasure * curMeas;
 			}
-			if(Mathf.Abs(goMid1[i].audio.time - (float)(secondsPerMeasure * curMeas)) > 0.02f)	
+			if(Mathf.Abs(goMid1[i].audio.time - secondsPerMeasure * curMeas) > 0.02f)	
 			{
-				goMid1[i].audio.time = (float)(secondsPerMeasure * curMeas);
+				goMid1[i].audio.time = secondsPerMeasure * curMeas;
 			}
-			if(Mathf.Abs(goMid2[i].audio.time - (float)(secondsPerMeasure * curMeas)) > 0.02f)
+			if(Mathf.Abs(goMid2[i].audio.time - secondsPerMeasure * curMeas) > 0.02f)
 			{
-				goMid2[i].audio.time = (float)(secondsPerMeasure * curMeas);
+				goMid2[i].audio.time = secondsPerMeasure * curMeas;
 			}
 			// The pause player sits inside the per-index loop, so it is checked once per layer
 			// index with the same target each time.
-			if(Mathf.Abs(pauseMusikPlayer.audio.time - (float)(secondsPerMeasure * curMeas) ) > 0.02f)
+			if(Mathf.Abs(pauseMusikPlayer.audio.time - secondsPerMeasure * curMeas ) > 0.02f)
 			{
-				pauseMusikPlayer.audio.time = (float)(secondsPerMeasure * curMeas);
+				pauseMusikPlayer.audio.time = secondsPerMeasure * curMeas;
 			}
 		}
 	}
