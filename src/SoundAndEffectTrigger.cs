@@ -44,13 +44,11 @@ public class SoundAndEffectTrigger : MonoBehaviour {
 				
 				if(impactObject != null)
 				{
-					GameObject go;
-					go = (GameObject)Instantiate(impactObject,coll.transform.position,Quaternion.identity);
+					Instantiate(impactObject,coll.transform.position,Quaternion.identity);
 				}
 				if(impactObjectThisTransform != null)
 				{
-					GameObject go;
-					go = (GameObject)Instantiate(impactObjectThisTransform,transform.position,Quaternion.identity);
+					Instantiate(impactObjectThisTransform,transform.position,Quaternion.identity);
 				}
 			}	
 		}
