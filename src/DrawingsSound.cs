@@ -17,7 +17,7 @@ public class DrawingsSound : MonoBehaviour {
 	private Vector3 colPos;
 
 	private AudioClip clip;
-	private AudioClip clip2;
+	private AudioClip surfaceHitClip;
 	private bool playFallSound = false;
 	private Pen thePen;
 
@@ -71,12 +71,12 @@ public class DrawingsSound : MonoBehaviour {
 			} catch (System.DivideByZeroException) {
 				Debug.Log("DivideByZeroException");
 			}
-			if(clip2 != null) {
+			if(surfaceHitClip != null) {
 				if(float.IsNaN(colPos.x)){
 					return;
 				}
 				try {
-					AudioSource.PlayClipAtPoint(clip2 , colPos, 1.0F);
+					AudioSource.PlayClipAtPoint(surfaceHitClip , colPos, 1.0F);
 				} catch (System.DivideByZeroException) {
 					Debug.Log("DivideByZeroException");
 				}
@@ -122,19 +122,19 @@ public class DrawingsSound : MonoBehaviour {
 				colPos = collision.contacts[0].point;
 				Transform t = collision.transform;
             
-				ObjectAttributes startDrawingAttributes = (ObjectAttributes)t.GetComponent(typeof(ObjectAttributes));
+				ObjectAttributes hitAttributes = (ObjectAttributes)t.GetComponent(typeof(ObjectAttributes));
 				t = t.parent;
             
 				// Walks up the hit object's parents until it finds ObjectAttributes, and uses its
 				// walkSound as the second hit clip.
-				while (startDrawingAttributes == null && t != null) {
-					startDrawingAttributes = (ObjectAttributes)t.GetComponent(typeof(ObjectAttributes));
+				while (hitAttributes == null && t != null) {
+					hitAttributes = (ObjectAttributes)t.GetComponent(typeof(ObjectAttributes));
 					t = t.parent;
 				}
             
-				if (startDrawingAttributes != null && startDrawingAttributes.walkSound != null) {
-					// clip2 is kept from an earlier hit if the new target has no walkSound.
-					clip2 = startDrawingAttributes.walkSound;
+				if (hitAttributes != null && hitAttributes.walkSound != null) {
+					// surfaceHitClip is kept from an earlier hit if the new target has no walkSound.
+					surfaceHitClip = hitAttributes.walkSound;
 				}
 			}
 		}
