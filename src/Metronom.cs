@@ -22,7 +22,7 @@ public class Metronom : MonoBehaviour {
 	private float startupTime;
 	public GameObject microphone;
 	
-	//Wii fix
+	//Wii music looper and the clip time read from it
 	MusicLooperWii musicLooper;
 	float lastTime;
 	float nextBeat;

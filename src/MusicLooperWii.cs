@@ -143,7 +143,7 @@ public class MusicLooperWii: MonoBehaviour
 	
 	void Update ()
 	{	
-		// bugfix thowing exceptions
+		// nothing runs until the metronome and the mixer exist
 		if(Metronom.getInstance() == null || AudioMixer.Instance == null) return; 
 
 		
