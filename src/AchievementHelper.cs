@@ -214,7 +214,7 @@ public class AchievementHelper {
   }
   public static bool AllStar(object obj)
   {
-    return (SaveHandler.Instance.GetLevelsWithThreeStars() == 58);
+    return (SaveHandler.Instance.GetLevelsWithThreeStars() == SettingsHandler.LEVELS_IN_GAME);
   }
   public static bool CannibalSoup(object obj)
   {
@@ -242,7 +242,7 @@ public class AchievementHelper {
   }
   public static bool Schumi(object obj)
   {
-    return (SaveHandler.Instance.GetTotalSpeedRuns() == 58 );
+    return (SaveHandler.Instance.GetTotalSpeedRuns() == SettingsHandler.LEVELS_IN_GAME);
   }
   public static bool ShipAhoy(object obj)
   {

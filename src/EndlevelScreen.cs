@@ -426,7 +426,7 @@ public class EndlevelScreen : MenuScreen
 		if(SettingsHandler.isTrial && level == 8){
 			upsellOnExit = true;
 		}
-		else if(level == 58)
+		else if(level == SettingsHandler.LEVELS_IN_GAME)
 		{
 			outroOnExit = true;
 		}
@@ -434,7 +434,7 @@ public class EndlevelScreen : MenuScreen
 		{
 			continueOnExit = true;
 			
-			if(level == 4 && SaveHandler.Instance.childrensMode)
+			if(level == SettingsHandler.LEVELS_BEFORE_TOGGLE_DRAWHINTS_POPUP && SaveHandler.Instance.childrensMode)
 				drawHintsPopupOnExit = true;
 		}
 		
@@ -446,7 +446,7 @@ public class EndlevelScreen : MenuScreen
 		int level = Application.loadedLevel - 1;
 		
 		// Level select from level 58 also goes to the outro, not the menu.
-		if(level == 58)
+		if(level == SettingsHandler.LEVELS_IN_GAME)
 		{
 			menuOnExit = false;
 			outroOnExit = true;
@@ -455,7 +455,7 @@ public class EndlevelScreen : MenuScreen
 		{
 			menuOnExit = true;
 			
-			if(level == 4 && SaveHandler.Instance.childrensMode)
+			if(level == SettingsHandler.LEVELS_BEFORE_TOGGLE_DRAWHINTS_POPUP && SaveHandler.Instance.childrensMode)
 				drawHintsPopupOnExit = true;
 		}
 		

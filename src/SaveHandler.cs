@@ -31,7 +31,7 @@ public class SaveHandler : MonoBehaviour
     /// One entry per level, indexed from zero; the text and binary formats both write and read
     /// exactly this many entries, so changing the size breaks older saves.
     /// </summary>
-    private LevelScore[] Scores = new LevelScore[58];
+    private LevelScore[] Scores = new LevelScore[SettingsHandler.LEVELS_IN_GAME];
 
     private int totalSecrets;
     private int totalPickups;
