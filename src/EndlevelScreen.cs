@@ -160,12 +160,12 @@ public class EndlevelScreen : MenuScreen
 		{
 			// Random speed factor per balloon; at 2 a balloon rises twice as fast as at 1.
 			balloonSpeed[i] = UnityEngine.Random.Range(0.5f, 2f);
-			float s = UnityEngine.Random.Range(3f, 8f);
+			float size = UnityEngine.Random.Range(3f, 8f);
             // Random extra height of up to 10 above the top edge, so balloons arrive at different
             // times.
-            float ay = UnityEngine.Random.Range(0f, 10f);
+            float extraHeight = UnityEngine.Random.Range(0f, 10f);
 			balloons.Add(LabelIcon.CreateLabel(LabelIcon.LabelIconType.BALLOON, 
-            new Vector3(i*(1f/numBalloons), 1f + 0.2f + ay), new Vector2(s, s),
+            new Vector3(i*(1f/numBalloons), 1f + 0.2f + extraHeight), new Vector2(size, size),
 			this));
 		}
 		
