@@ -40,7 +40,7 @@ public class CalibrateScreen : MenuScreen {
 	{
 		base.Start();
 		
-		screens = (LabelIcon)LabelIcon.CreateLabel(LabelIcon.LabelIconType.MOVE_SCREENS, new Vector2(0.5f, 0.5f), new Vector2(20f, 20f), this);
+		screens = LabelIcon.CreateLabel(LabelIcon.LabelIconType.MOVE_SCREENS, new Vector2(0.5f, 0.5f), new Vector2(20f, 20f), this);
 		
 		title = Label.CreateLabel(Consts.calibrate[SettingsHandler.LANGUAGE].ToUpper(), Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.25f), 2f, this);
 		text = Label.CreateLabel(Consts.Calibrate_move_description[SettingsHandler.LANGUAGE], Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.4f), 1.3f, this);

@@ -34,9 +34,9 @@ public class HudScreen : MenuScreen {
 		Vector2 pickupsPos = hudbarPos + new Vector2(-0.004f, -0.0025f);
 		Vector2 secretsPos = hudbarPos + new Vector2(0.0825f, -0.0025f);
 
-		freezeHint = (LabelIcon)LabelIcon.CreateLabel(LabelIcon.LabelIconType.FREEZE_NORMAL, new Vector2(0.5f, 0.1f), new Vector2(3, 3), this);
+		freezeHint = LabelIcon.CreateLabel(LabelIcon.LabelIconType.FREEZE_NORMAL, new Vector2(0.5f, 0.1f), new Vector2(3, 3), this);
 
-		hudBar = (LabelIcon)LabelIcon.CreateLabel(LabelIcon.LabelIconType.HUD_BAR, hudbarPos, new Vector2(10f, 2.5f), this);
+		hudBar = LabelIcon.CreateLabel(LabelIcon.LabelIconType.HUD_BAR, hudbarPos, new Vector2(10f, 2.5f), this);
 
 		pickups = Label.CreateLabel("", Label.LabelType.LEFT_LABEL, pickupsPos, 1, this);
 		pickups.transform.parent = hudBar.transform;

@@ -33,12 +33,12 @@ public class MoveSelectionScreen : MenuScreen
 		title = Label.CreateLabel(Consts.controls[SettingsHandler.LANGUAGE], Label.LabelType.CAPTION_LABEL, new Vector2(0.5f, 0.075f), 3, this);
 		title.ChangeAlpha(0);
 
-		controls_move = (LabelIcon)LabelIcon.CreateLabel(LabelIcon.LabelIconType.CONTROL_SELECT_MOVE, 
+		controls_move = LabelIcon.CreateLabel(LabelIcon.LabelIconType.CONTROL_SELECT_MOVE, 
 			new Vector2(-0.5f, 0.5f), 
 			new Vector2(15,15),
 			this);
 		
-		controls_move_plus = (LabelIcon)LabelIcon.CreateLabel(LabelIcon.LabelIconType.CONTROL_SELECT_MOVE_PLUS, 
+		controls_move_plus = LabelIcon.CreateLabel(LabelIcon.LabelIconType.CONTROL_SELECT_MOVE_PLUS, 
 			new Vector2(1.5f, 0.5f), 
 			new Vector2(15,15),
 			this);
