@@ -54,7 +54,7 @@ public class DrawHintsOffScreen : MenuScreen
 
 	public new static void Create(DrawHintsOffScreen.DoOnExit _doOnExit)
 	{
-		DrawHintsOffScreen d = (DrawHintsOffScreen) MenuHandler.instance.gameObject.AddComponent<DrawHintsOffScreen>();
+		DrawHintsOffScreen d = MenuHandler.instance.gameObject.AddComponent<DrawHintsOffScreen>();
 		d.doOnExit = _doOnExit;
 		d.transOnTime = 1f;
 	}
