@@ -317,7 +317,7 @@ public class LabelButton : Label {
 		if (changeText == null){
 			return;
 		}
-		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, (float) 0);
+		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, 0f);
 	}
 	#endregion FadeIn
 
@@ -332,7 +332,7 @@ public class LabelButton : Label {
 			return;
 		}
 		// Half alpha marks the button as locked.
-		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, (float) 0.5);
+		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, 0.5f);
 	}
 	#endregion Lock
 
@@ -348,7 +348,7 @@ public class LabelButton : Label {
 		if (changeText == null){
 			return;
 		}
-		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, (float) 1);
+		changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, 1f);
 	}
 	#endregion UnLock
 
@@ -363,7 +363,7 @@ public class LabelButton : Label {
 		fadeIn = false;
 
 		if (changeText != null){
-			changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, (float) 0);
+			changeText.color = new Color(changeText.color.r,changeText.color.g,changeText.color.b, 0f);
 			renderer.material.color = changeText.color;
 		} else {
 			MeshRenderer[] mrs = gameObject.GetComponentsInChildren<MeshRenderer>();
@@ -371,7 +371,7 @@ public class LabelButton : Label {
 				mr.material.color = new Color(mr.material.color.r,
 				                              mr.material.color.g,
 				                              mr.material.color.b,
-				                              (float) 0);
+				                              0f);
 			}
 		}
 	}
@@ -406,7 +406,7 @@ public class LabelButton : Label {
 
 		if (btnType == ButtonType.ON_OFF_BUTTON) {
 			ChangeText stateText = 
-				((GameObject)transform.FindChild("state").gameObject).GetComponent<ChangeText>();
+				transform.FindChild("state").gameObject.GetComponent<ChangeText>();
 			stateText.text = on ? Consts.on[SettingsHandler.LANGUAGE].ToUpper() 
 				: Consts.off[SettingsHandler.LANGUAGE].ToUpper();
 			
