@@ -86,30 +86,30 @@ public class Hud : MonoBehaviour
     }
 
     /// <summary>
-    /// num runs 0..1 across materials 1-3, a third each. For example, 0.5 gives alpha 1,
+    /// fill runs 0..1 across materials 1-3, a third each. For example, 0.5 gives alpha 1,
     /// (0.5-0.33)*3 = 0.51 and 0. The renderer needs at least four materials.
     /// </summary>
-    public void SetLight(float num)
+    public void SetLight(float fill)
     {
-        lightInBulp = num;
+        lightInBulp = fill;
 
-        if (num < 0.33f)
+        if (fill < 0.33f)
         {
-            renderer.materials[1].color = new Color(1, 1, 1, num*3);
+            renderer.materials[1].color = new Color(1, 1, 1, fill*3);
             renderer.materials[2].color = new Color(1, 1, 1, 0);
             renderer.materials[3].color = new Color(1, 1, 1, 0);
         }
-        else if (num < 0.66f)
+        else if (fill < 0.66f)
         {
             renderer.materials[1].color = new Color(1, 1, 1, 1);
-            renderer.materials[2].color = new Color(1, 1, 1, (num - 0.33f)*3);
+            renderer.materials[2].color = new Color(1, 1, 1, (fill - 0.33f)*3);
             renderer.materials[3].color = new Color(1, 1, 1, 0);
         }
         else
         {
             renderer.materials[1].color = new Color(1, 1, 1, 1);
             renderer.materials[2].color = new Color(1, 1, 1, 1);
-            renderer.materials[3].color = new Color(1, 1, 1, (num - 0.66f)*3);
+            renderer.materials[3].color = new Color(1, 1, 1, (fill - 0.66f)*3);
         }
     }
 }
