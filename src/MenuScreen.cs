@@ -364,16 +364,16 @@ public class MenuScreen : MonoBehaviour {
 	{
 		// Height of the letterboxed area; example: on 1920x1200 with aspect 16/9 it is 1080,
 		// leaving 60 px bars top and bottom.
-		float aspect = Mathf.Min(Screen.width/SettingsHandler.menuCamAspect, Screen.height);
-		float yTransform = (Screen.height - aspect)*0.5f;
+		float areaHeight = Mathf.Min(Screen.width/SettingsHandler.menuCamAspect, Screen.height);
+		float yTransform = (Screen.height - areaHeight)*0.5f;
 
 		if(yTransform < 0)
 		{
 			yTransform = 0;
 		}
 
-		float aspect2 = Mathf.Min(Screen.width, Screen.height*SettingsHandler.menuCamAspect);
-		float xTransform = (Screen.width - aspect2)*0.5f;
+		float areaWidth = Mathf.Min(Screen.width, Screen.height*SettingsHandler.menuCamAspect);
+		float xTransform = (Screen.width - areaWidth)*0.5f;
 		
 		if(xTransform < 0)
 		{
@@ -383,11 +383,11 @@ public class MenuScreen : MonoBehaviour {
 		if(isGUI)
 		{
 			return MenuHandler.guiCam.ScreenToWorldPoint(
-				new Vector3(percentage.x*aspect2 + xTransform, aspect - percentage.y*aspect + yTransform, depth));
+				new Vector3(percentage.x*areaWidth + xTransform, areaHeight - percentage.y*areaHeight + yTransform, depth));
 		}
 
 		return MenuHandler.menuCam.ScreenToWorldPoint(
-			new Vector3(percentage.x*Screen.width, aspect - percentage.y*aspect + yTransform, depth - MenuHandler.menuCam.transform.position.z));
+			new Vector3(percentage.x*Screen.width, areaHeight - percentage.y*areaHeight + yTransform, depth - MenuHandler.menuCam.transform.position.z));
 	}
 	
 	/// <summary>
