@@ -72,8 +72,8 @@ public class GameHandler : MonoBehaviour
 		{
 			// Only when the scene starts without static assets, e.g. run straight from the editor;
 			// they are then created and Message initialised here.
-			GameObject obj = (GameObject)Instantiate((GameObject)Resources.Load("StaticAssets"));
-			obj.name = "__staticAssets";
+			GameObject staticAssets = (GameObject)Instantiate((GameObject)Resources.Load("StaticAssets"));
+			staticAssets.name = "__staticAssets";
 			//init all the static vars;
 			messageScr = (Message)FindObjectOfType(typeof(Message));
 			messageScr.Init();
@@ -125,8 +125,7 @@ public class GameHandler : MonoBehaviour
 				// A load screen still shows, so fade out first and copy its material to the dummy
 				// loader before StartTransIn removes it.
 				Transition.GetInstance().TransOut("StartTransIn", gameObject);
-				GameObject loadscreenObj = _scr.gameObject;
-				Transition.GetInstance().dummyLoader.renderer.material = loadscreenObj.renderer.material;
+				Transition.GetInstance().dummyLoader.renderer.material = _scr.gameObject.renderer.material;
 				Transition.GetInstance().dummyLoader.renderer.enabled = true;
 			}
 		}
