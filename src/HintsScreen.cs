@@ -50,19 +50,19 @@ public class HintsScreen : MenuScreen
         {
             selectedHints = "HintsC";
         }
-        HintsPrefabs hintsT = ((GameObject)Instantiate(Resources.Load("Hints/" + selectedHints))).GetComponent<HintsPrefabs>();
+        HintsPrefabs hintsPrefabs = ((GameObject)Instantiate(Resources.Load("Hints/" + selectedHints))).GetComponent<HintsPrefabs>();
         hints = new List<GameObject>();
-        for (int i = 0; i < hintsT.prefabs.Length; i++)
+        for (int i = 0; i < hintsPrefabs.prefabs.Length; i++)
         {
             // Page i starts at screen x 0.5 + 0.7 * i, so page 0 is centered and page 1 starts at
             // 1.2.
-            GameObject obj = Instantiate(hintsT.prefabs[i],
+            GameObject hint = Instantiate(hintsPrefabs.prefabs[i],
                 GetWorldPointFromScreen(new Vector2(0.5f + 0.7f * i, 1f), hintDepth), 
                 Quaternion.Euler(0f, 180f, 0f)) as GameObject;
             // Layer 21 is set on the whole hierarchy, since layer is not inherited by children.
-            MoveToLayer(obj.transform, 21);
-            obj.transform.localScale = new Vector3(19, 19, obj.transform.localScale.z);
-            hints.Add(obj);
+            MoveToLayer(hint.transform, 21);
+            hint.transform.localScale = new Vector3(19, 19, hint.transform.localScale.z);
+            hints.Add(hint);
         }
 
         L1 = LabelButton.CreateButton(string.Empty, LabelButton.ButtonType.L1_BUTTON, new Vector3(-0.1f, l1_r1_y_pos), 1.5f, Prev, 1, "prevPage", this);
