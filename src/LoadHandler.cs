@@ -25,9 +25,8 @@ public class LoadHandler : MonoBehaviour
 		if (instance == null)
 		{
 			// The added component is the instance at once, so a call before its Start finds it.
-			LoadHandler temp = MenuHandler.guiCam.gameObject.AddComponent<LoadHandler>();
-			instance = temp;
-			return temp;
+			instance = MenuHandler.guiCam.gameObject.AddComponent<LoadHandler>();
+			return instance;
 		}
 		return instance;
 		
