@@ -7,7 +7,7 @@ public class SlideShowScript : MonoBehaviour
     public float fadeDuration;
 
     private Component[] slideHolderArr;
-    private float deltaTime = 0;
+    private float slideStartTime = 0;
     private int counter = 0;
 
     private Component fadeUpObj;
@@ -39,9 +39,9 @@ public class SlideShowScript : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        if (Time.realtimeSinceStartup > deltaTime + timeForEachFrame)
+        if (Time.realtimeSinceStartup > slideStartTime + timeForEachFrame)
         {
-            deltaTime = Time.realtimeSinceStartup;
+            slideStartTime = Time.realtimeSinceStartup;
 
             slideHolderArr[counter].renderer.material.color = new Color(slideHolderArr[counter].renderer.material.color.r,
                                                                         slideHolderArr[counter].renderer.material.color.g,
@@ -76,7 +76,7 @@ public class SlideShowScript : MonoBehaviour
     {
         if (fadeDownObj.renderer.material.color.a < 1)
         {
-            alphaValue = 1 - ((Time.realtimeSinceStartup - deltaTime)/fadeDuration);
+            alphaValue = 1 - ((Time.realtimeSinceStartup - slideStartTime)/fadeDuration);
 
             fadeDownObj.renderer.material.color = new Color(fadeDownObj.renderer.material.color.r,
                                                             fadeDownObj.renderer.material.color.g,
@@ -92,7 +92,7 @@ public class SlideShowScript : MonoBehaviour
     {
         if (fadeUpObj.renderer.material.color.a < 1)
         {
-            alphaValue = ((Time.realtimeSinceStartup - deltaTime)/fadeDuration);
+            alphaValue = ((Time.realtimeSinceStartup - slideStartTime)/fadeDuration);
 
             fadeUpObj.renderer.material.color = new Color(fadeUpObj.renderer.material.color.r,
                                                           fadeUpObj.renderer.material.color.g,
