@@ -261,10 +261,10 @@ public class LevelSelectionScreen : MenuScreen {
 		// When a new world is picked, this screen rebuilds itself, and the parent is told about
 		// the replacement screen.
 		if (loadNewWorldOnExit == true) {
-			LevelSelectionScreen level = LevelSelectionScreen.Create();
+			LevelSelectionScreen screen = LevelSelectionScreen.Create();
 			WorldSelectionScreen parent = this.gameObject.GetComponent<WorldSelectionScreen>();
-			parent.levelSelectionScreen = level;
-			level.transOnTime = 1;
+			parent.levelSelectionScreen = screen;
+			screen.transOnTime = 1;
 		}
 
 		if (loadLevelOnExit == true) {
