@@ -19,7 +19,7 @@ public class AnimationTimerStory : MonoBehaviour
 	private  AnimationState hand;
 	private  AnimationState letter;
 
-	private Component[] atoas;
+	private Component[] storyFades;
 
 	private AudioSource efxSound;
 	private float startTime;
@@ -34,12 +34,12 @@ public class AnimationTimerStory : MonoBehaviour
     void Awake()
     {
 		 // search fadeoutAnimations - delay mod
-		 atoas = GetComponentsInChildren(typeof(AlphaTweenForStory));
+		 storyFades = GetComponentsInChildren(typeof(AlphaTweenForStory));
 		 // Pushes startDelay into every child fade before their Start runs, so the fades and the
 		 // animations begin together.
-		 for(int i = 0; i < atoas.Length; i++)
+		 for(int i = 0; i < storyFades.Length; i++)
 		 {
-			 ((AlphaTweenForStory)atoas[i]).delay = startDelay;
+			 ((AlphaTweenForStory)storyFades[i]).delay = startDelay;
 		 }
 	}
 	void Start()
