@@ -160,12 +160,12 @@ public class EndlevelScreen : MenuScreen
 		{
 			// Random speed factor per balloon; at 2 a balloon rises twice as fast as at 1.
 			balloonSpeed[i] = UnityEngine.Random.Range(0.5f, 2f);
-			float s = UnityEngine.Random.Range(3f, 8f);
+			float size = UnityEngine.Random.Range(3f, 8f);
             // Random extra height of up to 10 above the top edge, so balloons arrive at different
             // times.
-            float ay = UnityEngine.Random.Range(0f, 10f);
+            float extraHeight = UnityEngine.Random.Range(0f, 10f);
 			balloons.Add(LabelIcon.CreateLabel(LabelIcon.LabelIconType.BALLOON, 
-            new Vector3(i*(1f/numBalloons), 1f + 0.2f + ay), new Vector2(s, s),
+            new Vector3(i*(1f/numBalloons), 1f + 0.2f + extraHeight), new Vector2(size, size),
 			this));
 		}
 		
@@ -426,7 +426,7 @@ public class EndlevelScreen : MenuScreen
 		if(SettingsHandler.isTrial && level == 8){
 			upsellOnExit = true;
 		}
-		else if(level == 58)
+		else if(level == SettingsHandler.LEVELS_IN_GAME)
 		{
 			outroOnExit = true;
 		}
@@ -434,7 +434,7 @@ public class EndlevelScreen : MenuScreen
 		{
 			continueOnExit = true;
 			
-			if(level == 4 && SaveHandler.Instance.childrensMode)
+			if(level == SettingsHandler.LEVELS_BEFORE_TOGGLE_DRAWHINTS_POPUP && SaveHandler.Instance.childrensMode)
 				drawHintsPopupOnExit = true;
 		}
 		
@@ -446,7 +446,7 @@ public class EndlevelScreen : MenuScreen
 		int level = Application.loadedLevel - 1;
 		
 		// Level select from level 58 also goes to the outro, not the menu.
-		if(level == 58)
+		if(level == SettingsHandler.LEVELS_IN_GAME)
 		{
 			menuOnExit = false;
 			outroOnExit = true;
@@ -455,7 +455,7 @@ public class EndlevelScreen : MenuScreen
 		{
 			menuOnExit = true;
 			
-			if(level == 4 && SaveHandler.Instance.childrensMode)
+			if(level == SettingsHandler.LEVELS_BEFORE_TOGGLE_DRAWHINTS_POPUP && SaveHandler.Instance.childrensMode)
 				drawHintsPopupOnExit = true;
 		}
 		
