@@ -29,8 +29,8 @@ public class PhysicsTweakerTrigger : MonoBehaviour
                 // throws here.
                 for(int i=0; i < runObjects.Length; i++)
                 {
-                    var luckyBastard = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
-                    luckyBastard.run = true;
+                    var tweaker = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
+                    tweaker.run = true;
                 }
             }
         }   
@@ -38,8 +38,8 @@ public class PhysicsTweakerTrigger : MonoBehaviour
             {
                 for(int i=0; i < runObjects.Length; i++)
                 {
-                    var luckyBastard = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
-                    luckyBastard.run = true;
+                    var tweaker = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
+                    tweaker.run = true;
                 }
         }
     }
@@ -55,8 +55,8 @@ public class PhysicsTweakerTrigger : MonoBehaviour
                 {
                     for(int i= 0; i < runObjects.Length; i++)
                     {
-                        var luckyBastard = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
-                        luckyBastard.run = false;
+                        var tweaker = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
+                        tweaker.run = false;
                     }   
                 }
             }   
@@ -64,8 +64,8 @@ public class PhysicsTweakerTrigger : MonoBehaviour
             {
                 for(int i=0; i < runObjects.Length; i++)
                 {
-                    var luckyBastard = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
-                    luckyBastard.run = false;
+                    var tweaker = runObjects[i].GetComponent(typeof(PhysicsTweaker)) as PhysicsTweaker;
+                    tweaker.run = false;
                 }
             }
         }   
