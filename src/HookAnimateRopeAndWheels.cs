@@ -39,10 +39,10 @@ public class HookAnimateRopeAndWheels : MonoBehaviour
 
 
         // invert flips only the rope scroll, not the wheel spin.
-        int local = invert ? (inverseDir*-1) : inverseDir;
+        int ropeDir = invert ? (inverseDir*-1) : inverseDir;
         // At velocity 10 with ropeModder 0, the scroll is 1.5 texture units per second. curOffset
         // keeps growing with no wrap.
-        curOffset.x -= 0.15f*(1 + ropeModder)*Time.deltaTime*hook.rigidbody.velocity.x*local;
+        curOffset.x -= 0.15f*(1 + ropeModder)*Time.deltaTime*hook.rigidbody.velocity.x*ropeDir;
         rope.renderer.material.SetTextureOffset("_MainTex", curOffset);
 
         // 10° per second for each unit of x velocity, reversed when mirrored.
