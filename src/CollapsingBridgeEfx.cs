@@ -46,13 +46,13 @@ public class CollapsingBridgeEfx : MonoBehaviour
             audio1.externalControl = true;
             audio1.looping = false;
 
-            EmitEffectSound em = (EmitEffectSound) newObject.AddComponent(typeof (EmitEffectSound));
+            newObject.AddComponent(typeof (EmitEffectSound));
         }
     }
 
 
     public void spawnParticles()
     {
-        GameObject newParticleObject = (GameObject) Instantiate(particleSystem, particlePos, Quaternion.identity);
+        Instantiate(particleSystem, particlePos, Quaternion.identity);
     }
 }
