@@ -59,40 +59,40 @@ public class FollowTarget2D : MonoBehaviour {
         }
         else
         {
-            Transform target2 = null;
+            Transform editorTarget = null;
 
             if (defaultTarget == Target.Camera)
             {
                 // Needs an object named "Camera" or "Max" in the scene, or Find returns null and
                 // reading its transform throws.
-                target2 = GameObject.Find("Camera").transform;
+                editorTarget = GameObject.Find("Camera").transform;
             }
 
             if (defaultTarget == Target.Max)
             {
-                target2 = GameObject.Find("Max").transform;
+                editorTarget = GameObject.Find("Max").transform;
             }
            
             //still need this bit or the editor will not update the target
             if (target != null)
-                target2 = target;
+                editorTarget = target;
 
-            if (target2 == null)
+            if (editorTarget == null)
                 return;
 
             if (followOnZ)
             {
                 // In the editor the followOnZ branch keeps the object's own y, unlike the play
                 // mode branch.
-                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, target2.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, transform.position.y + yOffset, editorTarget.position.z + zOffset);
             }
             else if (followOnY)
             {
-                transform.position = new Vector3(target2.position.x + xOffset, target2.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, editorTarget.position.y + yOffset, transform.position.z + zOffset);
             }
             else
             {
-                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
             }
         }
     }
@@ -123,26 +123,26 @@ public class FollowTarget2D : MonoBehaviour {
         else
         {
             // The editor path in Update uses only the explicit target, never a default target.
-            Transform target2 = null;
+            Transform editorTarget = null;
 
             //still need this bit or the editor will not update the target
             if (target != null)
-                target2 = target;
+                editorTarget = target;
 
-            if (target2 == null)
+            if (editorTarget == null)
                 return;
 
             if (followOnZ)
             {
-                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, target2.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, transform.position.y + yOffset, editorTarget.position.z + zOffset);
             }
             else if (followOnY)
             {
-                transform.position = new Vector3(target2.position.x + xOffset, target2.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, editorTarget.position.y + yOffset, transform.position.z + zOffset);
             }
             else
             {
-                transform.position = new Vector3(target2.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
+                transform.position = new Vector3(editorTarget.position.x + xOffset, transform.position.y + yOffset, transform.position.z + zOffset);
             }
         }
     }
