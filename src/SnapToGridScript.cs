@@ -18,10 +18,10 @@ public class SnapToGridScript : MonoBehaviour
         float z = 10;
 
         // move platform position according to its current position
-        Vector3 newTransform = transform.position;
-        newTransform.x = Mathf.Round(newTransform.x / x) * x;
-        newTransform.y = Mathf.Round(newTransform.y / y) * y;
-        newTransform.z = Mathf.Round(newTransform.z / z) * z;
-        transform.position = newTransform;
+        Vector3 newPosition = transform.position;
+        newPosition.x = Mathf.Round(newPosition.x / x) * x;
+        newPosition.y = Mathf.Round(newPosition.y / y) * y;
+        newPosition.z = Mathf.Round(newPosition.z / z) * z;
+        transform.position = newPosition;
     }
 }
