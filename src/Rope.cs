@@ -78,7 +78,7 @@ public class Rope : MonoBehaviour {
 	
 	private void UpdatePosition() {
 		Transform parent = transform;
-		int a = 0;
+		int vertex = 0;
 		
 		for (int i=0; i<parent.childCount; i++) {
 			Transform child = parent.GetChild(i);
@@ -88,16 +88,16 @@ public class Rope : MonoBehaviour {
 			if (i == 0) {
 					// The first section extends half its height along its local up axis to reach
 					// its end.
-					lr.SetPosition(a, (child.position + (child.rotation*new Vector3(0, (child.collider as CapsuleCollider).height/2, 0))));
+					lr.SetPosition(vertex, (child.position + (child.rotation*new Vector3(0, (child.collider as CapsuleCollider).height/2, 0))));
 				}
 				else if (i == parent.childCount-1) {
-					lr.SetPosition(a, (child.position - (child.rotation*new Vector3(0, (child.collider as CapsuleCollider).height/2, 0))));
+					lr.SetPosition(vertex, (child.position - (child.rotation*new Vector3(0, (child.collider as CapsuleCollider).height/2, 0))));
 				}
 				else {	
-					lr.SetPosition(a,child.position); 
+					lr.SetPosition(vertex,child.position); 
 				}		
 				
-				a++;
+				vertex++;
 			}
 		}
 	}
