@@ -18,14 +18,14 @@ public class PickupParticleScript : MonoBehaviour
             GameHandler.instance.pickupMade = true;
             if (particleSystem != null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
+                GameObject particles = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
                 // Destroyed in the same frame it is created, so it is never shown.
-                UnityEngine.Object.Destroy(gameObject);
+                UnityEngine.Object.Destroy(particles);
             }
             if (dustParticleSystem != null)
             {
-                GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
-                UnityEngine.Object.Destroy(gameObject2);
+                GameObject dust = (GameObject)UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
+                UnityEngine.Object.Destroy(dust);
             }
         }
     }
@@ -41,11 +41,11 @@ public class PickupParticleScript : MonoBehaviour
         {
             if (particleSystem != null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
+                UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
             }
             if (dustParticleSystem != null)
             {
-                GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
+                UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
             }
         }
     }
@@ -57,11 +57,11 @@ public class PickupParticleScript : MonoBehaviour
         {
             if (particleSystem != null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
+                UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
             }
             if (dustParticleSystem != null)
             {
-                GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
+                UnityEngine.Object.Instantiate(dustParticleSystem, transform.position, transform.rotation);
             }
         }
     }
