@@ -26,7 +26,7 @@ public class ScoreParticleScript : MonoBehaviour
         if (other.gameObject == GameHandler.instance.max)
         {
             // particleSystem must be assigned; a null prefab makes Instantiate throw.
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
+            UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
         }
     }
 
@@ -35,7 +35,7 @@ public class ScoreParticleScript : MonoBehaviour
     {
         if (other.gameObject == GameHandler.instance.max)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
+            UnityEngine.Object.Instantiate(particleSystem, transform.position, transform.rotation);
         }
     }
 }
