@@ -50,9 +50,7 @@ public class SecretFeedbackDestroy : MonoBehaviour
             // every later step.
             if (!particleAdded)
             {
-                GameObject newParticleObject =
-                    (GameObject) Instantiate(particleSystemRed, new Vector3(transform.position.x, transform.position.y, transform.position.z),
-                                             transform.rotation);
+                Instantiate(particleSystemRed, transform.position, transform.rotation);
 
                 Tools.MakeSoundObject(transform.position, popSoundSnd, 200);
 
