@@ -41,15 +41,14 @@ public class PickupGotoBulp : MonoBehaviour
 
     private void Update()
     {
-        Vector3 vector = GameHandler.instance.penCam.ScreenToWorldPoint(new Vector3(Screen.width - 40, Screen.height - 40, -GameHandler.instance.penCam.transform.position.z));
+        Vector3 goalPos = GameHandler.instance.penCam.ScreenToWorldPoint(new Vector3(Screen.width - 40, Screen.height - 40, -GameHandler.instance.penCam.transform.position.z));
         startPos = transform.position;
-        dVector = vector - transform.position;
+        dVector = goalPos - transform.position;
         transform.localPosition = new Vector3(Tween.easeOutRegular(curTime, startPos.x, dVector.x, duration), Tween.easeInRegular(curTime, startPos.y, dVector.y, duration), Tween.easeInRegular(curTime, startPos.z, dVector.z, duration));
         // The real time since Start.
         curTime = Time.realtimeSinceStartup - startTime;
-        Vector3 vector2 = transform.position - vector;
         // Uses scaled deltaTime while the tween uses real time, so this part stops when the game
         // is paused.
-        float sqrMagnitude = vector2.sqrMagnitude; transform.position = Vector3.Lerp(transform.position, vector, Time.deltaTime * 6f);
+        transform.position = Vector3.Lerp(transform.position, goalPos, Time.deltaTime * 6f);
     }
 }
