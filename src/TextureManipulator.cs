@@ -39,12 +39,12 @@ public class TextureManipulator : MonoBehaviour {
 		if(!Application.isPlaying)
 		{
 			gameObject.renderer.sharedMaterial.SetTextureOffset ("_MainTex", offset);
-			gameObject.renderer.sharedMaterial.SetTextureScale  ("_MainTex", new Vector2(scale.x,scale.y));
+			gameObject.renderer.sharedMaterial.SetTextureScale  ("_MainTex", scale);
 		}
 		else
 		{
 			gameObject.renderer.material.SetTextureOffset ("_MainTex", offset);
-			gameObject.renderer.material.SetTextureScale  ("_MainTex", new Vector2(scale.x,scale.y));			
+			gameObject.renderer.material.SetTextureScale  ("_MainTex", scale);			
 		}
 		
 	}
