@@ -185,8 +185,8 @@ public class PositionTween : MonoBehaviour {
 										  Tween.easeInStrong(curTime, startPos.z, dVector.z, duration));
 		}
 		if (tween == PositionTween.TweenMethod.LINEAR) {
-			// A duration of 0 never reaches this line, because curTime 0 is not greater than 0
-			// only on the first frame. That frame divides by zero.
+			// With a duration of 0 this line runs only on the first frame, where curTime 0 is not
+			// greater than 0; that frame divides by zero.
 			float t = curTime/duration;
 			target.position = new Vector3(startPos.x + (dVector.x * t),
 										  startPos.y + (dVector.y * t),
