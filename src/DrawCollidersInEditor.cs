@@ -29,7 +29,7 @@ public class DrawCollidersInEditor : MonoBehaviour
         rectangle.y = transform.position.y - rectangle.height * 0.5f;
         Gizmos.color = rectangleColour;
 
-        // Includes inactive-free children and this object itself, so nested pieces of a level are
+        // Includes active children and this object itself, so nested pieces of a level are
         // outlined too.
         Component[] boxColliders = gameObject.GetComponentsInChildren(typeof(BoxCollider));
 
