@@ -15,10 +15,9 @@ public class TextureTiler : MonoBehaviour
 
 	public void FixedUpdate ()
 	{
-		Material tmp  = renderer.material;
-		Transform t  = (Transform) this.gameObject.GetComponent(typeof(Transform));
-		tmp.SetTextureScale ("_MainTex", new Vector2(t.localScale.x/10, 1));
+		Material material  = renderer.material;
+		material.SetTextureScale ("_MainTex", new Vector2(transform.localScale.x/10, 1));
 		
-		renderer.sharedMaterial = tmp;
+		renderer.sharedMaterial = material;
 	}
 }
