@@ -98,7 +98,7 @@ public class ParticleCollisionEffect : MonoBehaviour
             return;
         }
         // Computed but not used; the push is always straight up.
-        float num = (base.transform.rotation.eulerAngles.z + 90f) * 0.0174532924f;
+        float rad = (transform.rotation.eulerAngles.z + 90f) * Mathf.Deg2Rad;
         forceVector = new Vector3(0f, 1f, 0f);
         rb.angularVelocity *= 0.5f;
 
