@@ -15,20 +15,20 @@ public class ProximityTrigger : MonoBehaviour
 
 	void Update ()
 	{
-		Collider[] playerId = Physics.OverlapSphere(transform.position, triggerRange);
+		Collider[] nearbyColliders = Physics.OverlapSphere(transform.position, triggerRange);
 
-		for(int i = 0; i<playerId.Length; i++)
+		for(int i = 0; i<nearbyColliders.Length; i++)
 		{
-			if (playerId[i].gameObject.rigidbody != null)
+			if (nearbyColliders[i].gameObject.rigidbody != null)
 			{
-				playerId[i].gameObject.SendMessage("OnProximityToMax", SendMessageOptions.DontRequireReceiver);
+				nearbyColliders[i].gameObject.SendMessage("OnProximityToMax", SendMessageOptions.DontRequireReceiver);
 			}
 			else
 			{
-				if(playerId[i].transform.parent != null
-				&& playerId[i].transform.parent.rigidbody != null)
+				if(nearbyColliders[i].transform.parent != null
+				&& nearbyColliders[i].transform.parent.rigidbody != null)
 				{
-					playerId[i].transform.parent.gameObject.SendMessage("OnProximityToMax", SendMessageOptions.DontRequireReceiver);
+					nearbyColliders[i].transform.parent.gameObject.SendMessage("OnProximityToMax", SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
