@@ -64,9 +64,9 @@ public class RainRaycast : MonoBehaviour
 		
 		// Random sideways jitter within plus or minus half the width, so each frame samples a
 		// different strand of rain.
-		Vector3 fucVector = new Vector3(Random.Range(-width / 2, width / 2), 0, 0);
+		Vector3 jitter = new Vector3(Random.Range(-width / 2, width / 2), 0, 0);
 
-		if (Physics.Linecast(transform.position + fucVector, laserTarget.position, out laserHit, layerObstacles))
+		if (Physics.Linecast(transform.position + jitter, laserTarget.position, out laserHit, layerObstacles))
 		{
 			float newLength = laserHit.distance;
 			// A closer hit shortens the beam at once; a farther one is reached gradually, at
@@ -95,7 +95,7 @@ public class RainRaycast : MonoBehaviour
 
 			laserGraphic.localPosition = Vector3.right * (laserLength * 0.5f);
 			laserSparks.localPosition = Vector3.right * newLength;
-			laserSparks.position += fucVector;
+			laserSparks.position += jitter;
 			// Only non-kinematic rigidbodies receive OnTakeDamage; static and kinematic hits
 			// return here.
 			if (!laserHit.collider.attachedRigidbody || (laserHit.collider.attachedRigidbody && laserHit.collider.attachedRigidbody.isKinematic))
