@@ -5,7 +5,7 @@ public class VolcanoStone : MonoBehaviour {
 	public float breakForce;
 	public GameObject explosion;
 	
-	int HitPoints;
+	int hitCount;
 	
 	public AudioClip rockDestroy;
 	public AudioClip rockCol;
@@ -27,9 +27,9 @@ public class VolcanoStone : MonoBehaviour {
 		Tools.MakeSoundObject(gameObject, transform.position, rockCol, 200);
 		
 		// Every collision, of any kind, counts toward rockLife.
-		HitPoints++;
+		hitCount++;
 		
-		if(HitPoints >= rockLife)
+		if(hitCount >= rockLife)
 		{
 			Tools.MakeSoundObject(transform.position, rockDestroy, 200);
 			Instantiate(explosion, gameObject.transform.position, Quaternion.identity);
