@@ -62,8 +62,8 @@ public class StayTriggerScript : MonoBehaviour {
 			
 			
 			
-			Component drawingScript = (Component) other.attachedRigidbody.gameObject.GetComponent(typeof(Drawing));
-			Component atScript = (Component) other.attachedRigidbody.gameObject.GetComponent(typeof(ObjectAttributes));
+			Component drawingScript = other.attachedRigidbody.gameObject.GetComponent(typeof(Drawing));
+			Component atScript = other.attachedRigidbody.gameObject.GetComponent(typeof(ObjectAttributes));
 			if( drawingScript != null || atScript != null)
 			{
 			counted.Add(other);
