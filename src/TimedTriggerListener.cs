@@ -22,16 +22,15 @@ public class TimedTriggerListener : MonoBehaviour
 		{
 			Debug.Log("MAKE SECRET");
 			
-			GameObject rep = replacer;
-			Tools.ActivateObjectAndChildren(rep);
-			rep.transform.position = target.transform.position;
+			Tools.ActivateObjectAndChildren(replacer);
+			replacer.transform.position = target.transform.position;
 			if (particles != null)
 			{
 				Instantiate(particles, target.transform.position, Quaternion.AngleAxis(0, Vector3.forward));
 			}
 			// The replacer takes over the target's position and velocity, then every object in the
 			// setup is destroyed so this fires once.
-			rep.rigidbody.velocity = target.rigidbody.velocity;
+			replacer.rigidbody.velocity = target.rigidbody.velocity;
 			Destroy(target);
 			Destroy(trigger1.gameObject);
 			Destroy(trigger2.gameObject);
