@@ -50,7 +50,7 @@ public class CannonBall : MonoBehaviour
             Tools.PlaySoundEffectAt(explosionSound, transform.position);
             if (explosion != null)
             {
-                GameObject newExplosion = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
+                Instantiate(explosion, transform.position, Quaternion.identity);
             }
             Destroy(gameObject);
         }

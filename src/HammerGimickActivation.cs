@@ -26,11 +26,11 @@ public class HammerGimickActivation : MonoBehaviour {
 			 
 			if(particleSystem != null)
 			{
-				GameObject instance = (GameObject)Instantiate(particleSystem, transform.position, transform.rotation);
+				Instantiate(particleSystem, transform.position, transform.rotation);
 			}
 			if(dustParticleSystem != null)
 			{
-				GameObject instance2 = (GameObject)Instantiate(dustParticleSystem, transform.position, transform.rotation);
+				Instantiate(dustParticleSystem, transform.position, transform.rotation);
 			}
 			pushForce = new Vector3(0, (col.impactForceSum.magnitude*2), 0);
 			pushCounter.rigidbody.velocity = pushForce;

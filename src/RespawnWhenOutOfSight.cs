@@ -42,7 +42,7 @@ public class RespawnWhenOutOfSight : MonoBehaviour {
 	
 	public void MakeDust() {
 		// spawnParticles must be set, or Instantiate fails.
-		GameObject make = (GameObject) Instantiate(spawnParticles, startPos, Quaternion.identity);
+		Instantiate(spawnParticles, startPos, Quaternion.identity);
 	}
 	
 	public void RePos() {

@@ -157,7 +157,7 @@ public class SpaceInvaderCannon : MonoBehaviour {
 			// spawn particles
 			if(spawnParticles!=null)
 			{
-				GameObject obj = (GameObject)Instantiate(spawnParticles, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y + 20, 0), this.gameObject.transform.rotation);
+				Instantiate(spawnParticles, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y + 20, 0), this.gameObject.transform.rotation);
 			}
 
 			audioScript.StopSound();

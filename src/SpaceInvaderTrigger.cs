@@ -27,7 +27,7 @@ public class SpaceInvaderTrigger : MonoBehaviour {
 			if(col.attachedRigidbody.velocity.y > 100)
 			{
 				allreadyHit = true;
-				GameObject obj = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+				Instantiate(explosion, transform.position, Quaternion.identity);
 				sig.HitObject();
 				Destroy(this.gameObject);
 				if(shield != null){

@@ -79,7 +79,7 @@ public class Water : MonoBehaviour {
                 partEmitter.maxEmission = emitAmt;
                 partEmitter.minEmission = emitAmt;
                 partEmitter.localVelocity = new Vector3(0, emitAmt * 2);
-                GameObject splash = (GameObject) Instantiate(particleSplash, partPos, Quaternion.identity);
+                Instantiate(particleSplash, partPos, Quaternion.identity);
             }
 
             // Make sure object is stored in list and adhere adequate physics behavior. 
