@@ -65,18 +65,18 @@ public class FireParticleController : MonoBehaviour{
 		backEmitter.minEmission = fireSize*2;
 		backEmitter.maxEmission = fireSize*2;
 		
-		Color[] colors = new Color[5];
-		Color[] colors2 = new Color[5];
-		for(int i = 0;i< colors.Length;i++){
+		Color[] frontColors = new Color[5];
+		Color[] backColors = new Color[5];
+		for(int i = 0;i< frontColors.Length;i++){
 			// The first two front colours stay at the default value, clear black, so front
 			// particles fade in from nothing.
 			if(i>1){
-				colors[i] = frontColor;
+				frontColors[i] = frontColor;
 			}
-			colors2[i] = backColor;
+			backColors[i] = backColor;
 		}
-		frontAnimator.colorAnimation = colors;
-		backAnimator.colorAnimation = colors2;
+		frontAnimator.colorAnimation = frontColors;
+		backAnimator.colorAnimation = backColors;
 
 		// Reschedules itself with a random delay between 0.2 and activity seconds, so the force
 		// keeps changing indefinitely.
