@@ -8,10 +8,10 @@ public GameObject[] gos;
 	void Start () {
 		// Collects every child with an emitter once; objects that are later destroyed are skipped
 		// by the null checks.
-		Component[] emitter = gameObject.GetComponentsInChildren(typeof(ParticleEmitter));
-		gos = new GameObject[emitter.Length];
-		for(int i = 0; i < emitter.Length; i++){
-			gos[i] = emitter[i].transform.gameObject;
+		Component[] emitters = gameObject.GetComponentsInChildren(typeof(ParticleEmitter));
+		gos = new GameObject[emitters.Length];
+		for(int i = 0; i < emitters.Length; i++){
+			gos[i] = emitters[i].transform.gameObject;
 		}
 	}
 	
