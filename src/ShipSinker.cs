@@ -50,8 +50,6 @@ public class ShipSinker : MonoBehaviour {
 				if(Time.timeScale == 0)
 					return;
 				
-				float adder = rotationSpeed*Time.deltaTime;
-				
 				sinkingShip.transform.Rotate(Vector3.forward * rotationSpeed * Time.deltaTime);
 				
 				// eulerAngles.z is in 0..360; mapping values above 180 to negative lets the Abs
@@ -118,13 +116,13 @@ public class ShipSinker : MonoBehaviour {
 	{
 		Debug.Log("SinkShip");
 		
-		GameObject go1 =  new GameObject("sinkingshipSound");
-		go1.AddComponent(typeof(AudioSource));
-		go1.audio.clip = sinkingShipSound;
-		go1.audio.loop = false;
-		go1.audio.Play();
+		GameObject soundObject =  new GameObject("sinkingshipSound");
+		soundObject.AddComponent(typeof(AudioSource));
+		soundObject.audio.clip = sinkingShipSound;
+		soundObject.audio.loop = false;
+		soundObject.audio.Play();
 		// The helper goes once its sound has played.
-		Destroy(go1, sinkingShipSound != null ? sinkingShipSound.length : 0);
+		Destroy(soundObject, sinkingShipSound != null ? sinkingShipSound.length : 0);
 		
 		cs.SetTarget(watchSinkingShip.transform);
 		cs.SetTargetAttributes((CameraTargetAttributes) watchSinkingShip.GetComponent(typeof(CameraTargetAttributes)));
