@@ -83,10 +83,10 @@ public class WackAMoleGimick : MonoBehaviour {
 			}
 		}
 		// Jitters the next popup by -0.5 to +0.5 seconds, e.g. popupTime 1 gives 0.5 to 1.5.
-		float f = UnityEngine.Random.Range(0f, 1f) - 0.5f;
+		float jitter = UnityEngine.Random.Range(0f, 1f) - 0.5f;
 		if(hits < 4 && !spawned)
 		{
-			Tools.Invoke("PopUp", popupTime + f, gameObject);
+			Tools.Invoke("PopUp", popupTime + jitter, gameObject);
 		}
 	}
 	
