@@ -37,25 +37,25 @@ public class ParticleCollisionEffect : MonoBehaviour
     {
         // Hits on objects with no attached rigidbody give null and do nothing; a null entry in
         // ignoreRigidBodies matches that case too.
-        Rigidbody rigidbody = other.collider.attachedRigidbody;
+        Rigidbody hitBody = other.collider.attachedRigidbody;
         for (int i = 0; i < ignoreRigidBodies.Length; i++)
         {
-            if (ignoreRigidBodies[i] == rigidbody)
+            if (ignoreRigidBodies[i] == hitBody)
             {
                 return;
             }
         }
 
-        if (rigidbody != null)
+        if (hitBody != null)
         {
             // Kill wins over hurt when both flags are set; each returns so the hero is never also
             // pushed.
-            if (killmax && rigidbody.gameObject == GameHandler.instance.max)
+            if (killmax && hitBody.gameObject == GameHandler.instance.max)
             {
                 GameHandler.instance.max.SendMessage("OnDeath", SendMessageOptions.DontRequireReceiver);
                 return;
             }
-            if (hurtmax && rigidbody.gameObject == GameHandler.instance.max)
+            if (hurtmax && hitBody.gameObject == GameHandler.instance.max)
             {
                 if (minimalDamage)
                 {
@@ -70,7 +70,7 @@ public class ParticleCollisionEffect : MonoBehaviour
             // Drawings are deleted instead of pushed when the flag is set.
             if (killDrawings)
             {
-                Drawing drawing = (Drawing)rigidbody.GetComponent(typeof(Drawing));
+                Drawing drawing = (Drawing)hitBody.GetComponent(typeof(Drawing));
                 if (drawing != null)
                 {
                     drawing.Delete(true);
@@ -83,11 +83,11 @@ public class ParticleCollisionEffect : MonoBehaviour
             }
 
             // Kinematic bodies are not moved by velocity changes, so they are skipped.
-            if (rigidbody.isKinematic)
+            if (hitBody.isKinematic)
             {
                 return;
             }
-            addForceTo(rigidbody);
+            addForceTo(hitBody);
         }
     }
 
