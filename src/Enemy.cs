@@ -128,7 +128,7 @@ public class Enemy : MonoBehaviour
 
     private void FixedUpdate()
 	{
-        var temp = onGround;
+        var wasOnGround = onGround;
         // Two downward rays, 3 units to each side of centre and 2 above it. The enemy counts as
         // grounded if either ray hits within groundDist.
         onGround = DirBlocked(transform.position + new Vector3(-3, 2, 0), Vector3.down, groundDist) || DirBlocked(transform.position + new Vector3(3, 2, 0), Vector3.down, groundDist);
@@ -140,7 +140,7 @@ public class Enemy : MonoBehaviour
             jointDrive.mode = JointDriveMode.None;
             moveJoint.targetVelocity = Vector3.zero;
         }
-        else if (!temp && onGround && state == States.IN_JUMP) {
+        else if (!wasOnGround && onGround && state == States.IN_JUMP) {
             collider.material = groundMaterial;
             state = States.WALKING;
         }
