@@ -15,7 +15,7 @@ public class MonsterDeathExplosion : MonoBehaviour
 
     public float waitTime3;
 
-    private bool acticated;
+    private bool activated;
 
 
     private void Start()
@@ -30,14 +30,14 @@ public class MonsterDeathExplosion : MonoBehaviour
         {
             return;
         }
-        if (!acticated)
+        if (!activated)
         {
             Exp1();
             // Started together, so both delays are measured from the same moment, not from each
             // other.
-            Tools.Invoke("Exp2", this.waitTime2, base.gameObject);
-            Tools.Invoke("Exp3", this.waitTime3, base.gameObject);
-            acticated = true;
+            Tools.Invoke("Exp2", waitTime2, gameObject);
+            Tools.Invoke("Exp3", waitTime3, gameObject);
+            activated = true;
         }
     }
 
