@@ -148,7 +148,7 @@ public class RollingGobo : MonoBehaviour
 	{
 		// Angular speed is moveSpeed divided by the circumference. The boost factor rises by up to
 		// 10 while the actual speed is below moveSpeed.
-		rotationSpeed = moveSpeed/(sphereCol.radius * (float)Mathf.PI*2);
+		rotationSpeed = moveSpeed/(sphereCol.radius * Mathf.PI*2);
 		rigidbody.angularVelocity = (new Vector3(0, 0, -rotationSpeed*directionSign))*(1+Mathf.Clamp(moveSpeed-rigidbody.velocity.magnitude,0f,10f));
 	}
 	
@@ -157,7 +157,7 @@ public class RollingGobo : MonoBehaviour
 		// The ray starts frontSearchDist ahead, at maxObstacleHeight above the bottom of the
 		// sphere. If nothing is hit within the obstacle height plus the drop height, a drop lies
 		// ahead.
-		Vector3 testPos = transform.position + Vector3.down*((sphereCol.radius - maxObstacleHeight)) + Vector3.right * (float)directionSign * frontSearchDist;
+		Vector3 testPos = transform.position + Vector3.down*((sphereCol.radius - maxObstacleHeight)) + Vector3.right * directionSign * frontSearchDist;
 		
 		Ray searchRay = new Ray(testPos, Vector3.down);
 		
@@ -216,8 +216,8 @@ public class RollingGobo : MonoBehaviour
 	{
 		float lineLength = 1.95f;	
 		
-		Vector3 a = transform.position + Vector3.up * sphereCol.radius + Vector3.right * (float)directionSign * (sphereCol.radius + 1) + Vector3.up * lineLength;
-		Vector3 b = transform.position + Vector3.up * sphereCol.radius + Vector3.right * (float)directionSign * (sphereCol.radius + 1)  + Vector3.down * lineLength;
+		Vector3 a = transform.position + Vector3.up * sphereCol.radius + Vector3.right * directionSign * (sphereCol.radius + 1) + Vector3.up * lineLength;
+		Vector3 b = transform.position + Vector3.up * sphereCol.radius + Vector3.right * directionSign * (sphereCol.radius + 1)  + Vector3.down * lineLength;
 		
 		Debug.DrawLine(a,b, Color.red);
 		Debug.DrawRay(a,Vector3.right * lineLength, Color.blue);
@@ -245,7 +245,7 @@ public class RollingGobo : MonoBehaviour
 	void LateUpdate()
 	{
 		if (gfxSpriteSheet == null)
-			gfxSpriteSheet = gameObject.GetComponentInChildren<UVSpriteSheetAnimator>() as UVSpriteSheetAnimator;
+			gfxSpriteSheet = gameObject.GetComponentInChildren<UVSpriteSheetAnimator>();
 		
 		gfx.transform.rotation = Quaternion.identity;
 		int index;
