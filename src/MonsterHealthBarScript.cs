@@ -14,7 +14,7 @@ public class MonsterHealthBarScript : MonoBehaviour
 	private int FILL_COUNT_TO = 60;
 	private bool filling;
 	private int fillCount;
-	private float fillTo, fillFrom;
+	private float fillChange, fillFrom;
 
 	private Vector3 origPos;
 
@@ -86,9 +86,9 @@ public class MonsterHealthBarScript : MonoBehaviour
 	{
 		fillCount++;
 		
-		// fillTo holds the change in value (end minus start), not the end value, because the tween
-		// takes a start and a delta.
-		SetScale(Tween.easeInOutRegular(fillCount, fillFrom, fillTo, FILL_COUNT_TO));
+		// fillChange is the change in value (end minus start), because the tween takes a start and
+		// a delta.
+		SetScale(Tween.easeInOutRegular(fillCount, fillFrom, fillChange, FILL_COUNT_TO));
 
 		if (fillCount >= FILL_COUNT_TO)
 		{
@@ -107,7 +107,7 @@ public class MonsterHealthBarScript : MonoBehaviour
 		SetScale(0);
 
 		fillFrom = _fillFrom;
-		fillTo	 = _fillTo - _fillFrom;
+		fillChange = _fillTo - _fillFrom;
 		
 		filling = true;
 		// Runs one step immediately so the bar shows fillFrom in the same frame. Stay starts
