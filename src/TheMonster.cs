@@ -958,20 +958,20 @@ public class TheMonster : MonoBehaviour
         }
     }
     
-    private void DrainHealth(float _health)
+    private void DrainHealth(float amount)
     {
          // The new health, floored at 0 for the bar. For example, health 30000, drain 50000 and
          // start 100000 give Fill(0.3, 0, 2).
-         float previousValue = health - _health;
+         float newHealth = health - amount;
         
         
-        if (previousValue < 0f)
+        if (newHealth < 0f)
         {
-            previousValue = 0f;
+            newHealth = 0f;
         }
         
-        healthBarScript.Fill(health / startHealth, previousValue/startHealth, 2f);
-        health -= _health;
+        healthBarScript.Fill(health / startHealth, newHealth/startHealth, 2f);
+        health -= amount;
         if (health <= 0)
         {
             StartDying();
