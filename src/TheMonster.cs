@@ -665,9 +665,9 @@ public class TheMonster : MonoBehaviour
         float time = Time.time - stateStartTime;
         Vector3 VectorToDrawing = gameObject.transform.position - _drawing.rigidbody.centerOfMass;
         
-        // f3 runs from 0 at vacuumStartupTime to 1 after a further vacuumTimeBeforeDestroy. For
-        // example, startup 0.5 and time 2 give f3 = 0.5 at 1.5 s.
-        float f3 = (time - vacuumStartupTime) / vacuumTimeBeforeDestroy;
+        // progress runs from 0 at vacuumStartupTime to 1 after a further vacuumTimeBeforeDestroy.
+        // For example, startup 0.5 and time 2 give progress = 0.5 at 1.5 s.
+        float progress = (time - vacuumStartupTime) / vacuumTimeBeforeDestroy;
         
         if (VectorToDrawing.x < 0f)
         {
@@ -684,14 +684,14 @@ public class TheMonster : MonoBehaviour
         {
             // Cancels gravity on the drawing so it floats while being pulled.
             _drawing.rigidbody.AddForce(-_drawing.rigidbody.mass * Physics.gravity);
-            Vector3 force1 = VectorToDrawing.normalized * _drawing.rigidbody.mass * vacuumForce;
-            Vector3 force2 = new Vector3(UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), 0f);
+            Vector3 pullForce = VectorToDrawing.normalized * _drawing.rigidbody.mass * vacuumForce;
+            Vector3 randomForce = new Vector3(UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), 0f);
             
-            // Blends the straight pull into random jitter as f3 grows: half pull and half jitter
-            // at f3 = 0.5.
-            force1 = force1 * (1f - f3) + force2 * f3;
+            // Blends the straight pull into random jitter as progress grows: half pull and half
+            // jitter at progress = 0.5.
+            pullForce = pullForce * (1f - progress) + randomForce * progress;
             
-            _drawing.rigidbody.AddForce(force1);
+            _drawing.rigidbody.AddForce(pullForce);
 
             if (VectorToDrawing.magnitude < vacuumDestroyDistance)
             {
@@ -702,7 +702,7 @@ public class TheMonster : MonoBehaviour
         }
         
         // Deletes the drawing on timeout even if it never got close enough.
-        if (f3 >= 1f)
+        if (progress >= 1f)
         {
             DeleteDrawing(currentVacuumDrawing);
             currentVacuumDrawing = null;
