@@ -390,21 +390,21 @@ public class MonsterDummyScript : MonoBehaviour
 		Instantiate(puffParticlesPrefab, transform.position, transform.rotation);
 	}
 	
-	protected void PlayAnim (string a)
+	protected void PlayAnim (string animName)
 	{
-		PlayAnim(a, 1);
+		PlayAnim(animName, 1);
 	}
 	
-	protected void PlayAnim (string a, float speed)
+	protected void PlayAnim (string animName, float speed)
 	{
 		// Already playing animation, fade dat shit
-		meshAnim[a].speed = speed;
+		meshAnim[animName].speed = speed;
 		
 		// Crossfades when another animation is playing so the change is not abrupt; calling Play
 		// directly avoids a fade out of nothing.
 		if (meshAnim.isPlaying)
-			meshAnim.CrossFade(a, 0.25f);
+			meshAnim.CrossFade(animName, 0.25f);
 		else
-			meshAnim.Play(a);
+			meshAnim.Play(animName);
 	}
 }

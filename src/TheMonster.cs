@@ -1036,24 +1036,24 @@ public class TheMonster : MonoBehaviour
         StopMovement();
     }
 
-    protected void PlayAnim(string a)
+    protected void PlayAnim(string animName)
     {
-        PlayAnim(a, 1f);
+        PlayAnim(animName, 1f);
     }
 
-    protected void PlayAnim(string a, float speed)
+    protected void PlayAnim(string animName, float speed)
     {
         // The speed is set on the clip before it starts. If something is already playing, it fades
         // over 0.25 s instead of cutting.
-        meshAnim[a].speed = speed;
+        meshAnim[animName].speed = speed;
         
         if (meshAnim.isPlaying)
         {
-            meshAnim.CrossFade(a, 0.25f);
+            meshAnim.CrossFade(animName, 0.25f);
         }
         else
         {
-            meshAnim.Play(a);
+            meshAnim.Play(animName);
         }
     }
 
