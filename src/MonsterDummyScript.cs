@@ -227,7 +227,6 @@ public class MonsterDummyScript : MonoBehaviour
 	private void StandAndLaugh ()
 	{
 		PlayAnim("Laugh");
-		float start = Time.realtimeSinceStartup;
 		
 		// The clip is set on this object's own AudioSource while playback goes through
 		// audioScript, so both must refer to the same source for the laugh to be heard.
