@@ -261,7 +261,7 @@ public class EvilGoboAnimation : MonoBehaviour {
         
         int index = frame;
         // Frame 70 gives material 1, cell 6, column 6, row 0.
-        int mat = (int)(((float)frame) / (float)totalCells);
+        int mat = (int)((float)frame / totalCells);
         index %= totalCells;
 
         Vector2 size = new Vector2(1.0f / colCount, 1.0f / rowCount);

@@ -240,7 +240,7 @@ public class MonsterAnimation : MonoBehaviour {
 	{	
 		// Picks the material for the frame's sheet. For frame 150, sub-material 2 shows cell 22,
 		// which is column 6 and row 2 counted from the top.
-		int subMat = (int) ((float) frame / (float) totalCells);
+		int subMat = (int) ((float) frame / totalCells);
 		
 		frame = frame % totalCells;
 		

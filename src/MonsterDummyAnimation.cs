@@ -165,7 +165,7 @@ public class MonsterDummyAnimation : MonoBehaviour {
 	
 	void SetSpriteAnimation(int frame, int colCount, int rowCount, int rowNumber, int colNumber, int totalCells)
 	{	
-		int subMat = (int) ((float) frame / (float) totalCells);
+		int subMat = (int) ((float) frame / totalCells);
 		frame = frame % totalCells;
 		
 		Vector2 size = new Vector2 (1.0f/colCount, 1.0f/rowCount);
