@@ -99,7 +99,7 @@ public class MechaGobo : MonoBehaviour
 		// Raycasts ignore triggers, other enemies and the "Max" layer, so the ledge probe only
 		// hits ground and obstacles.
 		layerObstacles = ~(1 << LayerMask.NameToLayer("Triggers") | 1 << LayerMask.NameToLayer("Enemies") | 1 << LayerMask.NameToLayer("Max"));
-		origScale = gfx.transform.localScale;;
+		origScale = gfx.transform.localScale;
 		origPosition = transform.position;
 		nextDir = dir;
 		moveJoint = (ConfigurableJoint)GetComponent(typeof(ConfigurableJoint));
