@@ -665,9 +665,9 @@ public class TheMonster : MonoBehaviour
         float time = Time.time - stateStartTime;
         Vector3 VectorToDrawing = gameObject.transform.position - _drawing.rigidbody.centerOfMass;
         
-        // f3 runs from 0 at vacuumStartupTime to 1 after a further vacuumTimeBeforeDestroy. For
-        // example, startup 0.5 and time 2 give f3 = 0.5 at 1.5 s.
-        float f3 = (time - vacuumStartupTime) / vacuumTimeBeforeDestroy;
+        // progress runs from 0 at vacuumStartupTime to 1 after a further vacuumTimeBeforeDestroy.
+        // For example, startup 0.5 and time 2 give progress = 0.5 at 1.5 s.
+        float progress = (time - vacuumStartupTime) / vacuumTimeBeforeDestroy;
         
         if (VectorToDrawing.x < 0f)
         {
@@ -684,14 +684,14 @@ public class TheMonster : MonoBehaviour
         {
             // Cancels gravity on the drawing so it floats while being pulled.
             _drawing.rigidbody.AddForce(-_drawing.rigidbody.mass * Physics.gravity);
-            Vector3 force1 = VectorToDrawing.normalized * _drawing.rigidbody.mass * vacuumForce;
-            Vector3 force2 = new Vector3(UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), 0f);
+            Vector3 pullForce = VectorToDrawing.normalized * _drawing.rigidbody.mass * vacuumForce;
+            Vector3 randomForce = new Vector3(UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), UnityEngine.Random.RandomRange(-vacuumRandomForce*_drawing.rigidbody.mass, vacuumRandomForce*_drawing.rigidbody.mass), 0f);
             
-            // Blends the straight pull into random jitter as f3 grows: half pull and half jitter
-            // at f3 = 0.5.
-            force1 = force1 * (1f - f3) + force2 * f3;
+            // Blends the straight pull into random jitter as progress grows: half pull and half
+            // jitter at progress = 0.5.
+            pullForce = pullForce * (1f - progress) + randomForce * progress;
             
-            _drawing.rigidbody.AddForce(force1);
+            _drawing.rigidbody.AddForce(pullForce);
 
             if (VectorToDrawing.magnitude < vacuumDestroyDistance)
             {
@@ -702,7 +702,7 @@ public class TheMonster : MonoBehaviour
         }
         
         // Deletes the drawing on timeout even if it never got close enough.
-        if (f3 >= 1f)
+        if (progress >= 1f)
         {
             DeleteDrawing(currentVacuumDrawing);
             currentVacuumDrawing = null;
@@ -958,20 +958,20 @@ public class TheMonster : MonoBehaviour
         }
     }
     
-    private void DrainHealth(float _health)
+    private void DrainHealth(float amount)
     {
          // The new health, floored at 0 for the bar. For example, health 30000, drain 50000 and
          // start 100000 give Fill(0.3, 0, 2).
-         float previousValue = health - _health;
+         float newHealth = health - amount;
         
         
-        if (previousValue < 0f)
+        if (newHealth < 0f)
         {
-            previousValue = 0f;
+            newHealth = 0f;
         }
         
-        healthBarScript.Fill(health / startHealth, previousValue/startHealth, 2f);
-        health -= _health;
+        healthBarScript.Fill(health / startHealth, newHealth/startHealth, 2f);
+        health -= amount;
         if (health <= 0)
         {
             StartDying();
@@ -1036,24 +1036,24 @@ public class TheMonster : MonoBehaviour
         StopMovement();
     }
 
-    protected void PlayAnim(string a)
+    protected void PlayAnim(string animName)
     {
-        PlayAnim(a, 1f);
+        PlayAnim(animName, 1f);
     }
 
-    protected void PlayAnim(string a, float speed)
+    protected void PlayAnim(string animName, float speed)
     {
         // The speed is set on the clip before it starts. If something is already playing, it fades
         // over 0.25 s instead of cutting.
-        meshAnim[a].speed = speed;
+        meshAnim[animName].speed = speed;
         
         if (meshAnim.isPlaying)
         {
-            meshAnim.CrossFade(a, 0.25f);
+            meshAnim.CrossFade(animName, 0.25f);
         }
         else
         {
-            meshAnim.Play(a);
+            meshAnim.Play(animName);
         }
     }
 
