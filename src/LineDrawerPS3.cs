@@ -114,10 +114,10 @@ public class LineDrawerPs3 : MonoBehaviour
         // Arrays and uvs depend only on the point count, and triangle indices on it and on the
         // side each joint turns to, so they are rebuilt only when these change; vertices are
         // recomputed every time.
-        bool flag = !(oldPointCnt == pointCnt);
+        bool rebuildTopology = !(oldPointCnt == pointCnt);
         oldPointCnt = pointCnt;
 
-        if (flag)
+        if (rebuildTopology)
         {
             vertices = new Vector3[pointCnt * 5];
             uvs = new Vector2[pointCnt * 5];
@@ -144,28 +144,28 @@ public class LineDrawerPs3 : MonoBehaviour
 
             // x difference is reversed (p1 - p2), so this angle is mirrored; the Sin/Cos offset
             // below relies on that sign convention.
-            float num = Mathf.Atan2(p2.y - p1.y, p1.x - p2.x);
-            float num2 = num;
-            if (num2 < 0f)
+            float segmentAngle = Mathf.Atan2(p2.y - p1.y, p1.x - p2.x);
+            float wrappedAngle = segmentAngle;
+            if (wrappedAngle < 0f)
             {
-                num2 += 6.28318548f;
+                wrappedAngle += 6.28318548f;
             }
-            float num3 = Mathf.Atan2(p3.y - p2.y, p2.x - p3.x);
-            if (num3 < 0f)
+            float turnAngle = Mathf.Atan2(p3.y - p2.y, p2.x - p3.x);
+            if (turnAngle < 0f)
             {
-                num3 += 6.28318548f;
+                turnAngle += 6.28318548f;
             }
             // Turn between this segment and the next, wrapped to 0..2π and converted to degrees;
             // 180 or more marks a turn to the other side, which picks which outer corner the joint
             // triangle uses.
-            num3 = num2 - num3;
-            if (num3 < 0f)
+            turnAngle = wrappedAngle - turnAngle;
+            if (turnAngle < 0f)
             {
-                num3 += 6.28318548f;
+                turnAngle += 6.28318548f;
             }
-            num3 *= 57.29578f;
-            flag |= flipped[i] != (num3 >= 180f);
-            if (num3 >= 180f)
+            turnAngle *= Mathf.Rad2Deg;
+            rebuildTopology |= flipped[i] != (turnAngle >= 180f);
+            if (turnAngle >= 180f)
             {
                 flipped[i] = true;
             }
@@ -176,97 +176,97 @@ public class LineDrawerPs3 : MonoBehaviour
 
             // Offset perpendicular to the segment, half the width each side; with width 2.5 each
             // edge sits 1.25 units from the centre line.
-            Vector3 vector = new Vector3(Mathf.Sin(num) * width * 0.5f, width * 0.5f * Mathf.Cos(num), 0f);
+            Vector3 offset = new Vector3(Mathf.Sin(segmentAngle) * width * 0.5f, width * 0.5f * Mathf.Cos(segmentAngle), 0f);
 
-            vertices[i * 5] = this.p1 + vector;
-            vertices[i * 5 + 1] = this.p1 - vector;
-            vertices[i * 5 + 2] = this.p2 + vector;
-            vertices[i * 5 + 3] = this.p2 - vector;
+            vertices[i * 5] = this.p1 + offset;
+            vertices[i * 5 + 1] = this.p1 - offset;
+            vertices[i * 5 + 2] = this.p2 + offset;
+            vertices[i * 5 + 3] = this.p2 - offset;
             vertices[i * 5 + 4] = this.p2;
         }
-        if (flag)
+        if (rebuildTopology)
         {
             for (int j = 0; j < pointCnt - 1; j++)
             {
                 // u runs 0..1 along the whole line, split evenly by segment; e.g. 5 points give
                 // steps of 0.25.
-                float num4 = j * lineIncrementDeltaFraction;
-                uvs[j * 5].x = num4;
+                float u = j * lineIncrementDeltaFraction;
+                uvs[j * 5].x = u;
                 uvs[j * 5].y = 0f;
-                uvs[j * 5 + 1].x = num4;
+                uvs[j * 5 + 1].x = u;
                 uvs[j * 5 + 1].y = 1f;
-                uvs[j * 5 + 2].x = num4 + lineIncrementDeltaFraction;
+                uvs[j * 5 + 2].x = u + lineIncrementDeltaFraction;
                 uvs[j * 5 + 2].y = 0f;
-                uvs[j * 5 + 3].x = num4 + lineIncrementDeltaFraction;
+                uvs[j * 5 + 3].x = u + lineIncrementDeltaFraction;
                 uvs[j * 5 + 3].y = 1f;
                 // The joint centre vertex samples the middle of the texture.
                 uvs[j * 5 + 4] = new Vector2(0.5f, 0.5f);
             }
         }
-        if (flag)
+        if (rebuildTopology)
         {
             for (int k = 0; k < triangles.Length; k++)
             {
                 // k/9 picks the segment, k%9 the slot; slots 0–5 are the segment's quad as two
                 // triangles.
-                int num5 = k / 9 * 5;
-                int num6 = k % 9;
-                if (num6 == 0)
+                int vertexBase = k / 9 * 5;
+                int slot = k % 9;
+                if (slot == 0)
                 {
-                    triangles[k] = 0 + num5;
+                    triangles[k] = 0 + vertexBase;
                 }
-                else if (num6 == 1)
+                else if (slot == 1)
                 {
-                    triangles[k] = 1 + num5;
+                    triangles[k] = 1 + vertexBase;
                 }
-                else if (num6 == 2)
+                else if (slot == 2)
                 {
-                    triangles[k] = 2 + num5;
+                    triangles[k] = 2 + vertexBase;
                 }
-                else if (num6 == 3)
+                else if (slot == 3)
                 {
-                    triangles[k] = 3 + num5;
+                    triangles[k] = 3 + vertexBase;
                 }
-                else if (num6 == 4)
+                else if (slot == 4)
                 {
-                    triangles[k] = 2 + num5;
+                    triangles[k] = 2 + vertexBase;
                 }
-                else if (num6 == 5)
+                else if (slot == 5)
                 {
-                    triangles[k] = 1 + num5;
+                    triangles[k] = 1 + vertexBase;
                 }
                 // Slots 6–8 form the joint triangle to the next segment; the last segment has only
                 // six slots, so they are skipped for it.
                 if (k < triangles.Length - 6)
                 {
-                    if (flipped[num5 / 5])
+                    if (flipped[vertexBase / 5])
                     {
-                        if (num6 == 6)
+                        if (slot == 6)
                         {
-                            triangles[k] = 3 + num5;
+                            triangles[k] = 3 + vertexBase;
                         }
-                        else if (num6 == 7)
+                        else if (slot == 7)
                         {
                             // Index 6 + base is the next segment's lower-left vertex; 5 + base
                             // below is its upper-left.
-                            triangles[k] = 6 + num5;
+                            triangles[k] = 6 + vertexBase;
                         }
-                        else if (num6 == 8)
+                        else if (slot == 8)
                         {
-                            triangles[k] = 4 + num5;
+                            triangles[k] = 4 + vertexBase;
                         }
                     }
-                    else if (num6 == 6)
+                    else if (slot == 6)
                     {
-                        triangles[k] = 5 + num5;
+                        triangles[k] = 5 + vertexBase;
                     }
-                    else if (num6 == 7)
+                    else if (slot == 7)
                     {
-                        triangles[k] = 2 + num5;
+                        triangles[k] = 2 + vertexBase;
                     }
-                    else if (num6 == 8)
+                    else if (slot == 8)
                     {
-                        triangles[k] = 4 + num5;
+                        triangles[k] = 4 + vertexBase;
                     }
                 }
             }
