@@ -89,9 +89,9 @@ public class MaxStates {
 		}
 		//CHANGING STATES
 		prevState = state;
-		// ToEulerAngles returns radians, and 57.29578 converts them to degrees; values over 180
-		// are wrapped into -180 to 180.
-		float rotZ = (avatar.transform.localRotation.ToEulerAngles().z * 57.29578f);
+		// ToEulerAngles returns radians, converted here to degrees; values over 180 are wrapped
+		// into -180 to 180.
+		float rotZ = (avatar.transform.localRotation.ToEulerAngles().z * Mathf.Rad2Deg);
 		if(rotZ > 180.0f)
 		{
 			rotZ -= 360.0f;
