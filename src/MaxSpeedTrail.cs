@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class MaxSpeedTrail : MonoBehaviour
 {
-	public MaxSpeedTrail()
-	{
-	}
-
 	private void Start()
 	{
 		base.particleEmitter.emit = false;
@@ -21,20 +17,20 @@ public class MaxSpeedTrail : MonoBehaviour
 		{
 			return;
 		}
-		float num = this.max.gameObject.rigidbody.velocity.magnitude;
-		if (!this.max.onGround && num > this.velocityMin)
+		float speed = this.max.gameObject.rigidbody.velocity.magnitude;
+		if (!this.max.onGround && speed > this.velocityMin)
 		{
 			base.particleEmitter.emit = true;
 			// Rate starts at 20 just above velocityMin and gains 1 per 5 units: 30 over gives 26,
 			// reaching the 50 cap at 150 over.
-			int num2 = (int)((num - this.velocityMin) / 5f) + 20;
-			if (num2 > 50)
+			int rate = (int)((speed - this.velocityMin) / 5f) + 20;
+			if (rate > 50)
 			{
-				num2 = 50;
+				rate = 50;
 			}
 			// Equal min and max keep emission fixed at that rate.
-			base.particleEmitter.minEmission = (float)num2;
-			base.particleEmitter.maxEmission = (float)num2;
+			base.particleEmitter.minEmission = rate;
+			base.particleEmitter.maxEmission = rate;
 		}
 		else
 		{
