@@ -168,9 +168,9 @@ public class Drawing : MonoBehaviour
         {
             pos = GameHandler.instance.pen.transform.position;
         }
-        GameObject goo = (GameObject)Instantiate(deleteEffect, pos, Quaternion.identity);
-        InkFollowPen wof = goo.GetComponent<InkFollowPen>();
-        wof.inkAmount = inkAmount;
+        GameObject inkEffect = (GameObject)Instantiate(deleteEffect, pos, Quaternion.identity);
+        InkFollowPen inkFollow = inkEffect.GetComponent<InkFollowPen>();
+        inkFollow.inkAmount = inkAmount;
     }
     public void Delete(bool replenishPen = true)
     {

@@ -96,9 +96,9 @@ public class DrawingPart : MonoBehaviour
     {
         Collider col = (Collider)gameObject.GetComponentInChildren(typeof(Collider));
 
-        GameObject goo = (GameObject)Instantiate(deleteEffect, col.transform.position, col.transform.rotation);
-        InkFollowPen wof = goo.GetComponent<InkFollowPen>();
-        wof.inkAmount = inkAmount;
+        GameObject inkEffect = (GameObject)Instantiate(deleteEffect, col.transform.position, col.transform.rotation);
+        InkFollowPen inkFollow = inkEffect.GetComponent<InkFollowPen>();
+        inkFollow.inkAmount = inkAmount;
     }
     public void Delete(bool replenishPen)
     {
