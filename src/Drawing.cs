@@ -221,8 +221,6 @@ public class Drawing : MonoBehaviour
     /// </summary>
     static public void Clean(bool replenishPen)
     {
-        Object[] drawings =  FindObjectsOfType(typeof(Drawing));
-
         Drawing drawingLoop = null;
         Drawing[] drawingCopy = new Drawing[Drawing.drawings.Count];
         Drawing.drawings.CopyTo(drawingCopy);
