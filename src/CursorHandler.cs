@@ -54,7 +54,7 @@ public class CursorHandler :MonoBehaviour
 			pos.y -=10 *  Mathf.Round(Input.GetAxis("LeftAnalogY"));
 		}				
 		if (SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOVE ||
-			(int)SettingsHandler.controlScheme == (int)SettingsHandler.ControlScheme.MOVE_NAV)
+			SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOVE_NAV)
 		{
 			pos = Ps3MoveInfo.movePos;
 			
@@ -166,7 +166,7 @@ public class CursorHandler :MonoBehaviour
 	public static void ShowCursor()
 	{
 		if (SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOVE ||
-			(int)SettingsHandler.controlScheme == (int)SettingsHandler.ControlScheme.MOVE_NAV ||
+			SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOVE_NAV ||
 			SettingsHandler.controlScheme == SettingsHandler.ControlScheme.MOUSE_KEYBOARD)
 		{
 			// Only one cursor object by that name is ever created; repeated calls reuse it.

@@ -39,7 +39,7 @@ public class LookAfterDrawing : MonoBehaviour
 	    	rotation = Quaternion.Euler(spin);
 	    	// The Slerp factor grows by 1/40 per frame, reaching the full target rotation after 40
 	    	// frames and staying there.
-	    	transform.rotation = Quaternion.Slerp (transform.rotation, rotation, (float)count/(float)COUNT_TO);
+	    	transform.rotation = Quaternion.Slerp (transform.rotation, rotation, (float)count/COUNT_TO);
     	}
 		else
 		{
