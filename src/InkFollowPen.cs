@@ -55,7 +55,6 @@ public class InkFollowPen : MonoBehaviour {
 		lastTime = Time.realtimeSinceStartup;
 		// Spiral offset radius shrinks linearly from circleSize to 0 as curTime reaches duration.
 		Vector3 penEndPos = pen.penPosition+penEnd.localPosition+new Vector3(circleSize*(1-curTime/duration)*Mathf.Cos(curTime/duration*2*Mathf.PI*rotDir),circleSize*(1-curTime/duration)*Mathf.Sin(curTime/duration*2*Mathf.PI*rotDir),0);
-		Vector3 myDVector = transform.position - penEndPos;
 		startPos = transform.position;
 		dVector = penEndPos - transform.position;
 		if(curTime>duration + 0.1f){

@@ -31,11 +31,11 @@ public class InkParticleScript : MonoBehaviour {
 	public void InkTaken(GameObject other){	
 				if(other == GameHandler.instance.max){
 					if(particleSystem != null){
-						GameObject ps1 = (GameObject)Instantiate(particleSystem,transform.position,transform.rotation);
+						Instantiate(particleSystem,transform.position,transform.rotation);
 					}
 			
 					if(dustParticleSystem != null){
-						GameObject ps2 = (GameObject)Instantiate(dustParticleSystem,transform.position,transform.rotation);
+						Instantiate(dustParticleSystem,transform.position,transform.rotation);
 					}
 				}
 	}

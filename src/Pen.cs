@@ -1201,7 +1201,7 @@ public class Pen : MonoBehaviour
         // per stroke.
         if (workingInk == 0 && GameHandler.instance.freezeMode == false)
         {
-            GameObject g = (GameObject)Instantiate(SplashBeginDraw, penEnd.transform.position, Quaternion.identity);
+            Instantiate(SplashBeginDraw, penEnd.transform.position, Quaternion.identity);
         }
         workingInk += distance;
         inkUsed += distance;
