@@ -151,8 +151,8 @@ public class Max :  MonoBehaviour
 		//first time in level.
 		if (GameObject.Find("max2ndRender") == null)
 		{	
-			GameObject golight2 = (GameObject) GameObject.Instantiate(max2ndRender);
-			golight2.name = "max2ndRender";
+			GameObject secondRender = (GameObject) GameObject.Instantiate(max2ndRender);
+			secondRender.name = "max2ndRender";
 		}
 		
 		maxCam = (GameObject)GameObject.Instantiate(maxCamera);					
@@ -568,7 +568,7 @@ public class Max :  MonoBehaviour
 			}	
 			else
 			{ 
-				HudScreen hudscr =  (HudScreen) MenuHandler.instance.GetComponent<HudScreen>();
+				HudScreen hudscr =  MenuHandler.instance.GetComponent<HudScreen>();
 				
 				if (hudscr != null)
 				{
@@ -674,9 +674,9 @@ public class Max :  MonoBehaviour
 		ray2 = new Ray(transform.position + transform.rotation * new Vector3(0.0f, -4.0f, 0.0f), Vector3.down);
 		ray3 = new Ray(transform.position + transform.rotation * new Vector3(0.7f, -4.0f, 0.0f), Vector3.down);
 		
-		int gimmonRayHitsCounter = Physics.Raycast(ray1, 4.0f, layerGrabObstacles) ? 1 : 0;
-		gimmonRayHitsCounter +=Physics.Raycast(ray2, 4.0f, layerGrabObstacles) ? 1 : 0;
-		gimmonRayHitsCounter +=Physics.Raycast(ray3, 4.0f, layerGrabObstacles) ? 1 : 0;
+		int groundRayHits = Physics.Raycast(ray1, 4.0f, layerGrabObstacles) ? 1 : 0;
+		groundRayHits +=Physics.Raycast(ray2, 4.0f, layerGrabObstacles) ? 1 : 0;
+		groundRayHits +=Physics.Raycast(ray3, 4.0f, layerGrabObstacles) ? 1 : 0;
 		
 		bool verticaleToSteep = Physics.Linecast(transform.position + Vector3.left * 2.5f, transform.position + Vector3.right * 2.5f, layerGrabObstacles);
 		
@@ -689,7 +689,7 @@ public class Max :  MonoBehaviour
 		// The character is grounded when at least one of three downward rays hits and the body is
 		// not wedged sideways, or when two or more rays hit regardless of that. Grounding is
 		// skipped while setting off or quick-climbing.
-		if (!settingOff && !quickClimb && ((gimmonRayHitsCounter >= 1 && !verticaleToSteep) || gimmonRayHitsCounter >= 2))
+		if (!settingOff && !quickClimb && ((groundRayHits >= 1 && !verticaleToSteep) || groundRayHits >= 2))
 		{
 			
 			SetOnGround(true);
