@@ -222,11 +222,11 @@ public class InputHandler : MonoBehaviour
 	/// </summary>
 	private void HandlerMoveFreezeCombo()
 	{
-		bool g = false;
+		bool comboFired = false;
 		if (Input.GetKey("joystick 8 button 5") && Input.GetKey("joystick 8 button 4") && !freezeComboActivated)
 		{
 			freezeComboActivated = true;
-			g = true;
+			comboFired = true;
 			draw.onDown = draw.isDown = draw.onUp = false;
 			jump.onDown = jump.isDown = jump.onUp = false;
 		}
@@ -234,7 +234,7 @@ public class InputHandler : MonoBehaviour
 		{
 			freezeComboActivated = false;
 		}
-		freeze.onDown = g;
+		freeze.onDown = comboFired;
 	}
 	
 	public void HandleMenuNavigationInput()
