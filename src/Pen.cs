@@ -1330,11 +1330,11 @@ public class Pen : MonoBehaviour
         Component[] cArr = d.GetComponentsInChildren(typeof(DrawingPart));
         // Sized as one less than the part count, on the assumption that the destroyed part is
         // still returned here; Destroy only takes effect at the end of the frame, so it is.
-        DrawingPart[] origAlsoRest = new DrawingPart[cArr.Length - 1];
+        DrawingPart[] remainingParts = new DrawingPart[cArr.Length - 1];
         int restIndex = 0;
-        for (int theAftermath = 0; theAftermath < cArr.Length; theAftermath++)
+        for (int partIndex = 0; partIndex < cArr.Length; partIndex++)
         {
-            DrawingPart tt = (DrawingPart)cArr[theAftermath];
+            DrawingPart tt = (DrawingPart)cArr[partIndex];
             if (tt.gameObject == dp.gameObject)
             {
                 // The deleted part keeps its collider points so that FindConnections can still
@@ -1342,12 +1342,12 @@ public class Pen : MonoBehaviour
                 dp.MakeColliderPoints();
                 continue;
             }
-            origAlsoRest[restIndex] = (DrawingPart)cArr[theAftermath];
-            origAlsoRest[restIndex].MakeColliderPoints();
+            remainingParts[restIndex] = (DrawingPart)cArr[partIndex];
+            remainingParts[restIndex].MakeColliderPoints();
             restIndex++;
         }
         List<DrawingPart> directConnectionToDeletedDrawingPart = new List<DrawingPart>();
-        directConnectionToDeletedDrawingPart = FindConnections(dp, origAlsoRest);
+        directConnectionToDeletedDrawingPart = FindConnections(dp, remainingParts);
 
 
         // With a single neighbour the remaining parts cannot have been split into pieces, so they
@@ -1356,14 +1356,14 @@ public class Pen : MonoBehaviour
         {
             GameObject recombinedObj = new GameObject("DrawingRecombined" + (int)Time.realtimeSinceStartup);
             float inkOfnewDrawing = 0;
-            for (int i = 0; i < origAlsoRest.Length; i++)
+            for (int i = 0; i < remainingParts.Length; i++)
             {
-                if (origAlsoRest[i].gameObject == dp.gameObject)
+                if (remainingParts[i].gameObject == dp.gameObject)
                 {
                     continue;
                 }
-                origAlsoRest[i].transform.parent = recombinedObj.transform;
-                inkOfnewDrawing += origAlsoRest[i].inkAmount;
+                remainingParts[i].transform.parent = recombinedObj.transform;
+                inkOfnewDrawing += remainingParts[i].inkAmount;
             }
             Drawing combinedDrawing = (Drawing)recombinedObj.AddComponent(typeof(Drawing));
             combinedDrawing.deleteEffect = dp.deleteEffect;
@@ -1390,9 +1390,9 @@ public class Pen : MonoBehaviour
             // Several neighbours may now be unconnected from one another. A breadth-first walk
             // over FindConnections, starting from each unvisited neighbour and then from each
             // part none of them reached, collects every connected group into its own drawing.
-            List<List<DrawingPart>> evenMoreSeperateRest = new List<List<DrawingPart>>();
+            List<List<DrawingPart>> separateGroups = new List<List<DrawingPart>>();
             List<DrawingPart> visited = new List<DrawingPart>();
-            directConnectionToDeletedDrawingPart.AddRange(origAlsoRest);
+            directConnectionToDeletedDrawingPart.AddRange(remainingParts);
             for (int i = 0; i < directConnectionToDeletedDrawingPart.Count; i++)
             {
                 DrawingPart currSeperateDp = directConnectionToDeletedDrawingPart[i];
@@ -1409,13 +1409,13 @@ public class Pen : MonoBehaviour
                 currSeperateDrawing.Add(currSeperateDp);
                 visited.Add(currSeperateDp);
 
-                toConnect = FindConnections(currSeperateDp, origAlsoRest);
+                toConnect = FindConnections(currSeperateDp, remainingParts);
 
                 while (toConnect.Count > 0)
                 {
                     DrawingPart currentConnectedP = toConnect[0];
                     List<DrawingPart> conn = new List<DrawingPart>();
-                    conn = FindConnections(currentConnectedP, origAlsoRest);
+                    conn = FindConnections(currentConnectedP, remainingParts);
 
                     if (currSeperateDrawing.Contains(currentConnectedP) == false)
                     {
@@ -1438,22 +1438,22 @@ public class Pen : MonoBehaviour
                     }
                 }
 
-                evenMoreSeperateRest.Add(currSeperateDrawing);
+                separateGroups.Add(currSeperateDrawing);
 
             }
 
             List<GameObject> newSeperateDrawingPiece = new List<GameObject>();
 
-            for (int i = 0; i < evenMoreSeperateRest.Count; i++)
+            for (int i = 0; i < separateGroups.Count; i++)
             {
-                if (evenMoreSeperateRest[i].Count == 0)
+                if (separateGroups[i].Count == 0)
                     continue;
 
                 GameObject newSeperateObj = new GameObject("DrawingRecombined" + i);
                 float inkOfNewDrawing = 0;
-                for (int j = 0; j < evenMoreSeperateRest[i].Count; j++)
+                for (int j = 0; j < separateGroups[i].Count; j++)
                 {
-                    DrawingPart ct = evenMoreSeperateRest[i][j];
+                    DrawingPart ct = separateGroups[i][j];
                     ct.transform.parent = newSeperateObj.transform;
                     inkOfNewDrawing += ct.inkAmount;
                 }
