@@ -1322,8 +1322,6 @@ public class Pen : MonoBehaviour
     private void DeleteDrawingPart(DrawingPart dp)
     {
         Drawing d = (Drawing)Tools.GetComponentInParents(dp.transform, typeof(Drawing));
-        string deleteSoundGo = dp.gameObject.name;
-        Rigidbody r = d.rigidbody;
         d.inkAmount -= dp.inkAmount;
         dp.SpawnInkParticles();
         Destroy(dp.gameObject);
