@@ -21,9 +21,9 @@ public class DrawingAttributes{
     public float deleteFadeTime = 0.2f;
     public float densityScaleFactor = 1;
 
+    public int maxOnDeleteEmitters = 5;
     /// <summary>
     /// The default layer is 22.
     /// </summary>
-    public int maxOnDeleteEmitters = 5;
     public int layer = 22;
 }

@@ -25,7 +25,7 @@ class MagicParticles : MonoBehaviour
             Particle p = particles[i];
             particlesEnergy[i] -= Time.realtimeSinceStartup - lastTime; 
             // Size rises and then falls around 0.2 remaining energy; as energy goes from 0.4 to
-            // 0.1, the size goes from 0 up to 0 at the peak of the formula and then back to about
+            // 0.1, the size goes from 0 up to about 5.9 at 0.2 and then back down to about
             // 3.4.
             float res = Mathf.Abs(particlesEnergy[i] - 0.2f);
             res = Mathf.Sin(((0.2f - res) / (0.2f)))*7;
